@@ -20,7 +20,7 @@ namespace AutoEq_ns
             regAddress = new string[NumberOfFilters];
             data = new string[NumberOfFilters, NumberOfInstance];
             outputByteFormat = BytesFormat.TwentyBytes;
-            curDir = Environment.CurrentDirectory + "\\";
+            curDir = Environment.CurrentDirectory + Path.DirectorySeparatorChar;
             filtersFile = curDir + filtersFile;
         }
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.IO;
 using CalteZa.Jaltetro;
-using CalteZa.Jaltetro.Controls;
 
 namespace AutoEq_ns
 {

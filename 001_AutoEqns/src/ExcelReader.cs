@@ -1,5 +1,5 @@
 using System;
-using System.Data.OleDb;
+using ExcelDataReader;
 using System.Collections.Generic;
 using System.IO;
 
@@ -9,10 +9,6 @@ namespace AutoEq_ns
     {
         public ExcelReader()
         {
-            // The command is created from this connection, so it follows every later
-            // ConnectionString change.
-            conn = new OleDbConnection();
-            cmd = conn.CreateCommand();
         }
 
         // Implement IDisposable.
@@ -30,13 +26,7 @@ namespace AutoEq_ns
         {
             if (!this.disposed)
             {
-                if (disposing)
-                {
-                    if (conn.State == System.Data.ConnectionState.Open)
-                        conn.Close();
-                    conn.Dispose();
-                    cmd.Dispose();
-                }
+                // Each Read opens and closes its own sheet reader, so nothing is held here.
             }
             disposed = true;
         }
@@ -46,13 +36,22 @@ namespace AutoEq_ns
             Dispose(false);
         }
 
-        private static string BuildConnectionString(string path)
+        /// <summary>
+        /// Opens the .xls workbook and moves to the sheet named sheet1 (case ignored); throws
+        /// when there is none.
+        /// </summary>
+        private static IExcelDataReader OpenSheet(string path)
         {
-            OleDbConnectionStringBuilder builder = new OleDbConnectionStringBuilder();
-            builder.Provider = dbProvider;
-            builder.DataSource = path;
-            builder["Extended Properties"] = connStringExtendedProperties;
-            return builder.ConnectionString;
+            IExcelDataReader reader = ExcelReaderFactory.CreateBinaryReader(File.OpenRead(path));
+            while (!string.Equals(reader.Name, sheetName, StringComparison.OrdinalIgnoreCase))
+            {
+                if (!reader.NextResult())
+                {
+                    reader.Close();
+                    throw new InvalidDataException("No sheet named " + sheetName + " in " + path);
+                }
+            }
+            return reader;
         }
 
         /// <summary>
@@ -65,18 +64,15 @@ namespace AutoEq_ns
                 return null;
 
             List<SpeakerCurvePoint> curvePoints = null;
-            OleDbDataReader reader = null;
+            IExcelDataReader reader = null;
 
             try
             {
                 curvePoints = new List<SpeakerCurvePoint>();
-                conn.ConnectionString = BuildConnectionString(path);
-                conn.Open();
 
-                // Only the sheet named sheet1 is read. With HDR=NO the first row counts as data,
-                // so a text header row is dropped by the type checks below.
-                cmd.CommandText = "SELECT * FROM [sheet1$];";
-                reader = cmd.ExecuteReader();
+                // Only the sheet named sheet1 is read. The first row counts as data, so a text
+                // header row is dropped by the type checks below.
+                reader = OpenSheet(path);
 
                 while (reader.Read())
                 {
@@ -104,9 +100,6 @@ namespace AutoEq_ns
             {
                 if (reader != null)
                     reader.Close();
-
-                if (conn != null)
-                    conn.Close();
             }
 
             return curvePoints;
@@ -121,17 +114,13 @@ namespace AutoEq_ns
             if (!File.Exists(inputFile))
                 return false;
 
-            OleDbDataReader reader = null;
+            IExcelDataReader reader = null;
             bool res = false;
             StreamWriter sw = null;
 
             try
             {
-                conn.ConnectionString = BuildConnectionString(inputFile);
-                conn.Open();
-
-                cmd.CommandText = "SELECT * FROM [sheet1$];";
-                reader = cmd.ExecuteReader();
+                reader = OpenSheet(inputFile);
                 sw = new StreamWriter(outputFile);
 
                 while (reader.Read())
@@ -160,20 +149,15 @@ namespace AutoEq_ns
                     reader.Close();
                 if (sw != null)
                     sw.Close();
-                if (conn != null)
-                    conn.Close();
             }
 
             return res;
         }
 
         /// <summary>
-        /// Jet 4.0 with Excel 8.0 opens .xls workbooks and is available only to 32-bit processes.
+        /// ExcelDataReader reads Excel 97-2003 (.xls) workbooks without any installed provider.
         /// </summary>
-        private const string dbProvider = "Microsoft.Jet.OLEDB.4.0";
-        private const string connStringExtendedProperties = "Excel 8.0;HDR=NO;";
-        private OleDbConnection conn = null;
-        private OleDbCommand cmd = null;
+        private const string sheetName = "sheet1";
         private bool disposed = false;
     };
 }

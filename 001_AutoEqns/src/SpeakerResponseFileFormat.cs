@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using SettingsNS;
-using MathNS;
-using DSP_Filter_NS;
-using SignalProcessingNS;
 
 namespace AutoEq_ns {
     /// <summary>

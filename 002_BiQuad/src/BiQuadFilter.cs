@@ -10,7 +10,7 @@ namespace BiQuad
 	/// </summary>
 	public class BiQuadFilter:IPopUp
 	{
-		private BiQuadMainForm form;  //Main GUI of the BiQuad
+		private MainForm form;  //Main GUI of the BiQuad
 		private Form parent;
 		private string componentName;
 		private IPropertyAccess propAccess;
@@ -120,7 +120,7 @@ namespace BiQuad
 			{
 				// Only the filter count goes to the constructor; name, label and property access
 				// are set afterwards.
-				form = new BiQuadMainForm(noOfFilters);
+				form = new MainForm(noOfFilters);
 			}
 			catch(Exception ex)
 			{

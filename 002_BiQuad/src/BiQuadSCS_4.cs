@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using	Syncfusion.Windows.Chart;
 using Syncfusion.Windows.Forms;
-using IPopUp;
-using IPropertyAccess;
 using System.Numerics;
 
 namespace BiQuad

@@ -5,66 +5,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
 using Syncfusion.Windows.Forms.Chart;
-using IPopUp;
 using CalteZa.Jaltetro;
 
 namespace BiQuad
 {
 	public partial class MainForm: Form
 	{
-        private int intNoOfFilters;
-        private CheckBox[] chkFilterStatus;
-        private ComboBox[] cboFilterType;
-        private ComboBox[] cboFilterSubType;
-        private TextBox[] arrFcText;
-        private TextBox[] arrGainText;
-        private TextBox[] arrBWText;
-        private TextBox[] arrQText;
-        private TextBox[] arrPbrText;
-        private bool[] arrFilterCheckedStatus;
-        private bool blnCloseFocused = false;
-        private MenuItem mnuEditFrequencyResponseXAxis;
-        private MenuItem mnuEditFrequencyResponseYAxis;
-        private double[,,] arrFilterCoefficientsA;
-        private double[,,] arrFilterCoefficientsB;
-        private string strBiQuadComponentName;
-        private bool[] arrSamplingFrequencyStatus;
-        private double[] arrSamplingFrequency;
-        private string[] arrRateComponents;
-        private bool blnParameterStatus = false;
-        private bool blnFileLoaded = false;
-        private Array arrFrequencyValidity;
-        private Array arrBandwidthValidity;
-        private Array arrGainValidity;
-        private Array arrQValidity;
-        private Array arrPBRValidity;
-        private int intCurrentRateIndex = 0;
-        private int intcpSelectedIndex;
-        private bool[] arrFilterPrevCheckedStatus;
-        private int intFilterCheckCount;
-        private IPropertyAccess propAccess;
-        private int intFilterCount;
-        private int intPrevTabSelection;
-        private bool blnInitializedListCheckBoxes;
-        private bool[] checkedListBox1checkedStatus;
-        private bool[] checkedListBox2checkedStatus;
-        private ChartControl chartControl1;
-        private ChartControl chartControl3;
-        private ChartControl chartControl2;
-        private TabControl tabControl1;
-        private TextBox txtGraphFrequency;
-        private TextBox txtGraphGain;
-        private MenuItem mnuFrequencyLogScale;
-        private Button btnBiQuadCancel;
-        private Button btnBiQuadApply;
-        private CheckedListBox chklstCheckedListBox1;
-        private CheckedListBox chkcheckedListBox2;
-        private ComboBox cboGraphFilterType;
-        private ComboBox cboGraphFilterSubType;
-        private TextBox txtGraphBW;
-        private TextBox txtGraphQ;
-        private int intPrevPtSelIndex;
-        private int intInc;
 
 		private void tabControl1_SelectedIndexChanged( object sender, System.EventArgs e )
 		{
@@ -1054,11 +1000,8 @@ namespace BiQuad
         
         private void OnFilterDataHelp(object sender, System.EventArgs e)
         {
-            // CodeBase is a file URI. Removing its first six characters leaves a local directory
-            // path for the help file.
-            string strHelpPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-
-            strHelpPath = strHelpPath.Remove(0, 6);
+            // CodeBase is a file URI; its local path gives the directory for the help file.
+            string strHelpPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             try
             {

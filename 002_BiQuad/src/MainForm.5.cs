@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Data;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using IPopUp;
 using CalteZa.Jaltetro;
 using Syncfusion.Windows.Forms.Chart;
 using ComplexLibrary;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Syncfusion;
 using Syncfusion.Windows.Forms.Chart;
 using Microsoft.Win32;
-using IPopUp;
 
 
 namespace BiQuad
@@ -480,6 +479,7 @@ namespace BiQuad
             //This index may differ from the intcpSelected index since indexof Custom points changes when state of
             //CP is applied.
             int intTempCpIndex = -1;
+            double dblgainsmax = 0.0, dblgainsmin = 0.0;
             // The highlighted point is found by its yellow symbol, not by the stored index,
             // because point order can change after an earlier apply. The stored index is then
             // synced to it.

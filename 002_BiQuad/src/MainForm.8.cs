@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.ComponentModel;
 using Syncfusion.Shared;
-using IPopUp;
 using CalteZa.Jaltetro;
 using ComplexLibrary;
 using Syncfusion.Windows.Forms.Chart;

@@ -7,7 +7,6 @@ namespace BiQuad
     using System.Drawing;
     using Syncfusion.Windows.Forms.Chart;
     using ComplexLibrary;
-    using IPopUpMessage;
     using Syncfusion.Windows.Forms;
     using Syncfusion.Windows.Forms.Tools;
     using CalteZa.Jaltetro;

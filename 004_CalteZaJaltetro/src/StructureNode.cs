@@ -67,6 +67,10 @@ namespace CalteZa.Jaltetro
 
             /// <summary>Code is not generated for property.</summary>
             NotGenerated,
+
+            /// <summary>The names code generation uses: READY to generate, DONE generated.</summary>
+            READY = NotGenerated,
+            DONE = Generated,
         }
         #endregion
         #region Constructor

@@ -22,7 +22,7 @@ namespace CalteZa.Jaltetro
         private List<Property> designProperties;
         private List<Property> runtimeProperties;
         private List<Property> i2cProperties;
-        private List<Pins> pins;
+        private List<Connector> pins;
         private uint pinCounter;
         private bool audio;
         private bool control;
@@ -38,7 +38,7 @@ namespace CalteZa.Jaltetro
             designProperties = new List<Property>();
             runtimeProperties = new List<Property>();
             i2cProperties = new List<Property>();
-            pins = new List<Pins>();
+            pins = new List<Connector>();
         }
         #endregion
         #region XmlSerializer accessors
@@ -87,8 +87,8 @@ namespace CalteZa.Jaltetro
         }
 
         [XmlArray("pins")]
-        [XmlArrayItem("pin", typeof(Pins))]
-        public List<Pins> Pins
+        [XmlArrayItem("pin", typeof(Connector))]
+        public List<Connector> Connectors
         {
             get { return pins; }
             set { pins = value;  }
@@ -121,6 +121,44 @@ namespace CalteZa.Jaltetro
             get { return control; }
             set { control = value; }
         }
+
+        /// <summary>The graphic file under the name the palette code uses.</summary>
+        [XmlIgnore]
+        public string Graphic
+        {
+            get { return graphicFile; }
+            set { graphicFile = value; }
+        }
+
+        [XmlElement("component_name")] public string ComponentName;
+        [XmlElement("display_name")] public string DisplayName;
+        [XmlElement("description")] public string ComponentDescription;
+        [XmlElement("version")] public string Version;
+        [XmlElement("revision")] public int Revision;
+        /// <summary>Name of the singleton this component fills (e.g. "Framework"); null when it is none.</summary>
+        [XmlElement("singleton")] public string Singleton;
+        [XmlArray("target_types")]
+        [XmlArrayItem("target_type")]
+        public List<string> TargetTypes = new List<string>();
+        [XmlElement("symmetric")] public bool Symmetric;
+        [XmlElement("palette")] public string Palette;
+        [XmlElement("custom")] public bool Custom;
+        [XmlElement("obsolete")] public bool Obsolete;
+        [XmlElement("resizable")] public bool Resizable;
+        [XmlElement("fill_color")] public string FillColor;
+        [XmlElement("width")] public int Width;
+        [XmlElement("height")] public int Height;
+        [XmlElement("large_icon")] public string LargeIcon;
+        [XmlArray("controls")]
+        [XmlArrayItem("control_item")]
+        public List<ControlItem> ControlList = new List<ControlItem>();
+        [XmlElement("pfc_dll")] public string PfcDll;
+        [XmlElement("popup_dll")] public string PopupDll;
+        [XmlElement("popup_text")] public string PopupText;
+        [XmlElement("help_file")] public string HelpFile;
+        [XmlArray("recipes")]
+        [XmlArrayItem("recipe")]
+        public List<InstantiationRecipe> Recipes = new List<InstantiationRecipe>();
         #endregion
 
         /// <summary>

@@ -69,6 +69,7 @@ namespace CalteZa.Jaltetro
                     Regex end = new Regex(endTag, RegexOptions.Compiled);
                     // Without a <type> line the property is pruned as Int.
                     Property.PropType type = Property.PropType.Int;
+                    string startLine = line;
                     // Reads up to and including the closing tag of the same kind. If the closing
                     // tag never appears, ReadLine returns null and Match throws.
                     while (!end.Match(line = text.ReadLine()).Success)
@@ -87,7 +88,7 @@ namespace CalteZa.Jaltetro
                     property.Write(line);
                     // Put the pruned property body on its own lines
                     // after the opening tag
-                    line += "\r\n";
+                    line = startLine + "\r\n";
                     line += PruneProperty(new StringReader(property.ToString()), type);
                 }
                 // StringWriter declares utf-16 in the XML header. The declaration is rewritten to

@@ -12,8 +12,12 @@ namespace DRCGUI {
 		//
 		// @@@@@@@@@@ BEGIN: Data Member @@@@@@@@@@
 		//
-		[DllImport("user32.dll")]
-			public static extern int PostMessage(IntPtr hWnd, int Msg, UInt32 wParam, UInt32 lParam);
+		// Queues the message to the form's WndProc on its own thread; the words arrive as 32-bit ints.
+		public static int PostMessage(IntPtr hWnd, int Msg, UInt32 wParam, UInt32 lParam) {
+			CCordinatesForm f = (CCordinatesForm)Control.FromHandle(hWnd);
+			f.BeginInvoke(new MethodInvoker(delegate { Message m = Message.Create(hWnd, Msg, (IntPtr)(int)wParam, (IntPtr)(int)lParam); f.WndProc(ref m); }));
+			return 1;
+		}
 
 		[DllImport("user32.dll")]
 			public static extern int SendMessage(IntPtr hWnd, int Msg, UInt32 wParam, UInt32 lParam);

@@ -41,8 +41,17 @@ namespace DRCGUI {
 		public int ptBoneIndex;
 		public int isCanvas;
 
-		[DllImport("gdi32.dll")]
-		public static extern int GetPixel(System.IntPtr hdc, int x, int y);
+		/// <summary>
+		/// The screen pixel at client point (x, y) of the panel, as a COLORREF (0x00BBGGRR).
+		/// </summary>
+		public int GetPixel(System.IntPtr hdc, int x, int y) {
+			using(Bitmap b = new Bitmap(1, 1)) {
+				using(Graphics g = Graphics.FromImage(b))
+					g.CopyFromScreen(pThis.PointToScreen(new Point(x, y)), Point.Empty, new Size(1, 1));
+				Color c = b.GetPixel(0, 0);
+				return c.R | (c.G << 8) | (c.B << 16);
+			}
+		}
 		
 		/// <summary>
 		/// Red channel of a Win32 COLORREF (low byte). For example, 0x00FF0000 gives 0 here and 255

@@ -68,9 +68,9 @@ namespace DRCGUI
 			componentName = strCompname;
 			propAccess = propAccesTmp;
 
-			// CodeBase is a URI string. Two further directory steps take the base directory up two
-			// levels from the assembly folder.
-			string szPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+			// CodeBase is a URI string; its local path names the assembly file. Two further
+			// directory steps take the base directory up two levels from the assembly folder.
+			string szPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 			szPath = Path.GetDirectoryName(szPath);
 			szPath = Path.GetDirectoryName(szPath);
 
@@ -84,7 +84,7 @@ namespace DRCGUI
 
 			baseDir = szPath;
 			
-			string temp_strDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+			string temp_strDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 
 			// The name of the assembly's own folder, wrapped in backslashes, selects the subfolder
 			// of ComponentCache that holds the presets.
@@ -293,10 +293,10 @@ namespace DRCGUI
 			Thread.Sleep(200);
 			Thread.Sleep(200);
 
-			if(File.Exists("c:\\DRC0.jpg"))
-				File.Delete("c:\\DRC0.jpg");
-			if(File.Exists("c:\\DRC1.jpg"))
-				File.Delete("c:\\DRC1.jpg");
+			if(File.Exists(Path.Combine(Path.GetTempPath(), "DRC0.jpg")))
+				File.Delete(Path.Combine(Path.GetTempPath(), "DRC0.jpg"));
+			if(File.Exists(Path.Combine(Path.GetTempPath(), "DRC1.jpg")))
+				File.Delete(Path.Combine(Path.GetTempPath(), "DRC1.jpg"));
 
 			base.OnClosed(e);
 		}

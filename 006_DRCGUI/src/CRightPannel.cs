@@ -59,22 +59,21 @@ namespace DRCGUI
         public Thread thread;
         private int nExit;
 
-        [DllImport("user32.dll")]
-        public static extern int PostMessage(IntPtr hWnd, int Msg, uint wParam, uint lParam);
+        public static int PostMessage(IntPtr hWnd, int Msg, uint wParam, uint lParam) { return CCordinatesForm.PostMessage(hWnd, Msg, wParam, lParam); }
         [DllImport("user32.dll")]
         public static extern int PostMessage(IntPtr hWnd, int Msg, uint wParam, double lParam);
-        [DllImport("user32.dll")]
-        public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
-        [DllImport("user32.dll")]
-        public static extern int SetWindowText(IntPtr hWnd, string lpString);
-        [DllImport("user32.dll")]
-        public static extern int SendMessage(IntPtr hWnd, int Msg, uint wParam, uint lParam);
-        [DllImport("user32.dll")]
-        public static extern int IsWindow(IntPtr hWnd);
-        [DllImport("user32.dll")]
-        public static extern int IsWindowVisible(IntPtr hWnd);
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetParent(IntPtr hWnd);
+        // Managed equivalents over the open forms of this process; window titles are the form texts.
+        public static IntPtr FindWindow(string lpClassName, string lpWindowName)
+        { foreach(Form f in new System.Collections.ArrayList(Application.OpenForms)) if(f.Text == lpWindowName) return f.Handle; return IntPtr.Zero; }
+        public static int SetWindowText(IntPtr hWnd, string lpString)
+        { Control c = Control.FromHandle(hWnd); c.BeginInvoke(new MethodInvoker(delegate { c.Text = lpString; })); return 1; }
+        // Only WM_SETICON (0x80) is sent: lParam is the icon handle.
+        public static int SendMessage(IntPtr hWnd, int Msg, uint wParam, uint lParam)
+        { Form f = (Form)Control.FromHandle(hWnd); f.Invoke(new MethodInvoker(delegate { f.Icon = Icon.FromHandle((IntPtr)lParam); })); return 0; }
+        public static int IsWindow(IntPtr hWnd) { return Control.FromHandle(hWnd) != null ? 1 : 0; }
+        public static int IsWindowVisible(IntPtr hWnd) { return Control.FromHandle(hWnd).Visible ? 1 : 0; }
+        public static IntPtr GetParent(IntPtr hWnd)
+        { Form f = Control.FromHandle(hWnd) as Form; return f != null && f.Owner != null ? f.Owner.Handle : IntPtr.Zero; }
 
         /// <summary>
         /// Runs on a worker thread while the modal print dialog is open. It polls every 100 ms for
@@ -137,7 +136,7 @@ namespace DRCGUI
             cnv.TexasToIndiaWithZoom(ref pt);
             if(iSSaturated==1) Plaintext(g,pt);
             
-            strFile = "c:\\DRC";
+            strFile = Path.Combine(Path.GetTempPath(), "DRC");
 
 
             // Switches between DRC0.jpg and DRC1.jpg, so a new save does not overwrite a file that

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 using Microsoft.Win32;
-using QuabetecPopUpMenu;
-using ZalleviaPropertyAccessAPI;
 using System.Drawing.Printing;
 using System.IO;
 
@@ -124,7 +122,7 @@ namespace DRCGUI
             tmpGraphics.Clear(Color.White);
             tmpGraphics.DrawImage(CnvDown.map,0,0);
 
-            strFile=@"c:\DRC";
+            strFile=Path.Combine(Path.GetTempPath(),"DRC");
             // Alternates between two file names, DRC0.jpg and DRC1.jpg. If the previous file is
             // still held open by an earlier print or preview, the next save goes to the other
             // name.

@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.IO;
-using QuabetecPopUpMenu;
 using Microsoft.Win32;
-using ZalleviaPropertyAccessAPI;
 
 namespace DRCGUI
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using System.Threading;
 using CalteZa.Jaltetro;
 
 namespace DRCGUI
@@ -23,12 +24,15 @@ namespace DRCGUI
 	    public string str ;
 		public CMainFrame frmMain;
 		public System.Windows.Forms.Form frmParent;  
-		[DllImport("kernel32.dll")]
-		static extern IntPtr CreateEvent(IntPtr lpEventAttributes,bool bManualReset, bool bInitialState , string lpName);
-		[DllImport("Kernel32.dll", SetLastError=true)]
-		static extern IntPtr OpenEvent(uint dwDesiredAccess,bool bInheritHandle,string lpName);
-		[DllImport("kernel32.dll")]
-		public static extern int CloseHandle(IntPtr hObject);
+		// Named events as managed EventWaitHandles, kept by handle so CloseHandle can close them.
+		static System.Collections.Generic.Dictionary<IntPtr, EventWaitHandle> events = new System.Collections.Generic.Dictionary<IntPtr, EventWaitHandle>();
+		static IntPtr Keep(EventWaitHandle h) { IntPtr p = h.SafeWaitHandle.DangerousGetHandle(); events[p] = h; return p; }
+		static IntPtr CreateEvent(IntPtr lpEventAttributes,bool bManualReset, bool bInitialState , string lpName)
+		{ return Keep(new EventWaitHandle(bInitialState, bManualReset ? EventResetMode.ManualReset : EventResetMode.AutoReset, lpName)); }
+		static IntPtr OpenEvent(uint dwDesiredAccess,bool bInheritHandle,string lpName)
+		{ EventWaitHandle h; return EventWaitHandle.TryOpenExisting(lpName, out h) ? Keep(h) : IntPtr.Zero; }
+		public static int CloseHandle(IntPtr hObject)
+		{ EventWaitHandle h; if(!events.TryGetValue(hObject, out h)) return 0; events.Remove(hObject); h.Close(); return 1; }
 
 		//-----------
 		// Register

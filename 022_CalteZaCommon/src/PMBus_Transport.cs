@@ -95,6 +95,8 @@ namespace CalteZa.Common
             driverError,
             deviceNotFound,
             unsupportedFeature,
+            Success_No_Error = success,
+            PMBUS_REGISTER_SUCCESS = success,
         }
 
 
@@ -833,7 +835,7 @@ namespace CalteZa.Common
                     str1 = "Segment 1, buf: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
                         // Values below 0x0F get a leading zero so each byte prints as two digits.
                         if (outputReportBuffer[i] < 0x0F)
                             str2 = "0" + str2;
@@ -844,7 +846,7 @@ namespace CalteZa.Common
                     str1 = str1 + Environment.NewLine + "rxBuffer: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
                         if (Globals.rxBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";
@@ -884,7 +886,7 @@ namespace CalteZa.Common
                     str1 = "Segment 2, buf: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
                         if (outputReportBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";
@@ -894,7 +896,7 @@ namespace CalteZa.Common
                     str1 = str1 + Environment.NewLine + "rxBuffer: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
                         if (Globals.rxBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";
@@ -935,7 +937,7 @@ namespace CalteZa.Common
                     str1 = "Segment 3, buf: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
                         if (outputReportBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";
@@ -945,7 +947,7 @@ namespace CalteZa.Common
                     str1 = str1 + Environment.NewLine + "rxBuffer: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
                         if (Globals.rxBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";
@@ -997,7 +999,7 @@ namespace CalteZa.Common
                     str1 = "Segment 4, buf: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)outputReportBuffer[i]));
                         if (outputReportBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";
@@ -1007,7 +1009,7 @@ namespace CalteZa.Common
                     str1 = str1 + Environment.NewLine + "rxBuffer: ";
                     for (i = 0; i <= 63; i++)
                     {
-                        str2 = Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
+                        str2 = Microsoft.VisualBasic.Strings.Format("{0:X}", Conversion.Hex((int)Globals.rxBuffer[i]));
                         if (Globals.rxBuffer[i] < 0x0F)
                             str2 = "0" + str2;
                         str1 = str1 + str2 + " ";

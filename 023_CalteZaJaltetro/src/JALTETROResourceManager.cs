@@ -1,11 +1,10 @@
-using IResourceManager;
 
 namespace CalteZa.Jaltetro
 {
     /// <summary>
     /// A simple handler for resource usage fields exposed by the plugins
     /// </summary>
-    public class JALTETROResourceManager : IResourceManager.IResourceManager
+    public class JALTETROResourceManager : IResourceManager
     {
         /// <summary>
         /// Keyed by resource name, so entries display in key order, and publishing the same name

@@ -73,7 +73,7 @@ namespace CalteZa.Jaltetro
                 // If the helper rejects the text, Convert.ToInt32 is tried. Bad or out-of-range
                 // text then throws FormatException or OverflowException, which the grid reports as
                 // an invalid entry.
-                if (SDS_NumUtils.TryParseIntOrHex(corVal, out iResult))
+                if (SDS_NumUtils.TryParseIntOrHex(corVal, ref iResult))
                 {
                     return iResult;
                 }

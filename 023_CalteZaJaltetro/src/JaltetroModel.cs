@@ -48,7 +48,7 @@ namespace CalteZa.Jaltetro
             this.sampleRates.Sample32 = true;
             this.sampleRates.Sample48 = true;
             this.sampleRates.Sample96 = true;
-            this.currentRate = Property.SampleRate.Fs48;
+            this.currentRate = Property.SampleRate.Rate48;
             this.supportedDevices.D5707 = false;
             this.supportedDevices.D5708 = false;
             this.currentDevice = Enums.DeviceType.TAS5713_17EVM;
@@ -213,13 +213,13 @@ namespace CalteZa.Jaltetro
                     // The current rate is moved to its counterpart in the other family: 96 kHz
                     // becomes 88.2 kHz and 48 kHz becomes 44.1 kHz. 32 kHz exists in both families
                     // and is left alone.
-                    if (this.currentRate == Property.SampleRate.Fs96)
+                    if (this.currentRate == Property.SampleRate.Rate96)
                     {
-                        this.CurrentRate = Property.SampleRate.Fs88;
+                        this.CurrentRate = Property.SampleRate.Rate88;
                     }
-                    if (this.currentRate == Property.SampleRate.Fs48)
+                    if (this.currentRate == Property.SampleRate.Rate48)
                     {
-                        this.CurrentRate = Property.SampleRate.Fs44;
+                        this.CurrentRate = Property.SampleRate.Rate44;
                     }
                 }
                 else
@@ -238,14 +238,14 @@ namespace CalteZa.Jaltetro
                     // This is the reverse mapping, 88.2 kHz to 96 kHz and 44.1 kHz to 48 kHz. It
                     // goes through the CurrentRate setter, so Modified is set and the property
                     // caches are cleared.
-                    if (this.currentRate == Property.SampleRate.Fs88)
+                    if (this.currentRate == Property.SampleRate.Rate88)
                     {
-                        this.CurrentRate = Property.SampleRate.Fs96;
+                        this.CurrentRate = Property.SampleRate.Rate96;
                     }
 
-                    if (this.CurrentRate == Property.SampleRate.Fs44)
+                    if (this.CurrentRate == Property.SampleRate.Rate44)
                     {
-                        this.CurrentRate = Property.SampleRate.Fs48;
+                        this.CurrentRate = Property.SampleRate.Rate48;
                     }
                 }
 
@@ -757,14 +757,14 @@ namespace CalteZa.Jaltetro
                 {
                     switch (this.currentRate)
                     {
-                        case Property.SampleRate.Fs8:
+                        case Property.SampleRate.Rate8:
                             {
                                 newMask = 0;
                                 rateStr = "8 Khz";
                             }
 
                             break;
-                        case Property.SampleRate.Fs12:
+                        case Property.SampleRate.Rate12:
                             {
                                 newMask = 1;
                                 rateStr = "12 Khz";
@@ -772,7 +772,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs16:
+                        case Property.SampleRate.Rate16:
                             {
                                 newMask = 2;
                                 rateStr = "16 Khz";
@@ -780,7 +780,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs24:
+                        case Property.SampleRate.Rate24:
                             {
                                 newMask = 3;
                                 rateStr = "24 Khz";
@@ -788,7 +788,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs32:
+                        case Property.SampleRate.Rate32:
                             {
                                 newMask = 4;
                                 rateStr = "32 Khz";
@@ -796,7 +796,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs44:
+                        case Property.SampleRate.Rate44:
                             {
                                 newMask = 5;
                                 rateStr = "44.1 Khz";
@@ -804,7 +804,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs48:
+                        case Property.SampleRate.Rate48:
                             {
                                 newMask = 6;
                                 rateStr = "48 Khz";
@@ -812,7 +812,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs88:
+                        case Property.SampleRate.Rate88:
                             {
                                 newMask = 7;
                                 rateStr = "88.2 Khz";
@@ -820,7 +820,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs96:
+                        case Property.SampleRate.Rate96:
                             {
                                 newMask = 8;
                                 rateStr = "96 Khz";
@@ -828,7 +828,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs176:
+                        case Property.SampleRate.Rate176:
                             {
                                 newMask = 9;
                                 rateStr = "176.4 Khz";
@@ -836,7 +836,7 @@ namespace CalteZa.Jaltetro
                             }
 
                             break;
-                        case Property.SampleRate.Fs192:
+                        case Property.SampleRate.Rate192:
                             {
                                 newMask = 10;
                                 rateStr = "192 Khz";
@@ -2305,33 +2305,33 @@ namespace CalteZa.Jaltetro
                 return;
             switch (newCurRate)
             {
-                case Property.SampleRate.Fs32:
+                case Property.SampleRate.Rate32:
                     if (this.SampleRates.Sample32)
                         return;
                     break;
-                case Property.SampleRate.Fs44:
+                case Property.SampleRate.Rate44:
                     if (this.SampleRates.Sample44)
                         return;
                     break;
 
-                case Property.SampleRate.Fs48:
+                case Property.SampleRate.Rate48:
                     if (this.SampleRates.Sample48)
                         return;
                     break;
-                case Property.SampleRate.Fs88:
+                case Property.SampleRate.Rate88:
                     if (this.SampleRates.Sample88)
                         return;
                     break;
-                case Property.SampleRate.Fs96:
+                case Property.SampleRate.Rate96:
                     if (this.SampleRates.Sample96)
                         return;
                     break;
 
-                case Property.SampleRate.Fs176:
+                case Property.SampleRate.Rate176:
                     if (this.SampleRates.Sample176)
                         return;
                     break;
-                case Property.SampleRate.Fs192:
+                case Property.SampleRate.Rate192:
                     if (this.SampleRates.Sample192)
                         return;
                     break;
@@ -2357,27 +2357,27 @@ namespace CalteZa.Jaltetro
             sampleRates.Sample192 = false;
             switch (newCurRate)
             {
-                case Property.SampleRate.Fs32:
+                case Property.SampleRate.Rate32:
                     sampleRates.Sample32 = true;
                     break;
-                case Property.SampleRate.Fs44:
+                case Property.SampleRate.Rate44:
                     sampleRates.Sample44 = true;
                     break;
 
-                case Property.SampleRate.Fs48:
+                case Property.SampleRate.Rate48:
                     sampleRates.Sample48 = true;
                     break;
-                case Property.SampleRate.Fs88:
+                case Property.SampleRate.Rate88:
                     sampleRates.Sample88 = true;
                     break;
-                case Property.SampleRate.Fs96:
+                case Property.SampleRate.Rate96:
                     sampleRates.Sample96 = true;
                     break;
 
-                case Property.SampleRate.Fs176:
+                case Property.SampleRate.Rate176:
                     sampleRates.Sample176 = true;
                     break;
-                case Property.SampleRate.Fs192:
+                case Property.SampleRate.Rate192:
                     sampleRates.Sample192 = true;
                     break;
 

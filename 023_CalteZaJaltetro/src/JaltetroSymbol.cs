@@ -293,27 +293,27 @@ namespace CalteZa.Jaltetro
             {
                 switch (this.Model.CurrentRate)
                 {
-                    case Property.SampleRate.Sample8:
+                    case Property.SampleRate.Rate8:
                         return 8000;
-                    case Property.SampleRate.Sample12:
+                    case Property.SampleRate.Rate12:
                         return 12000;
-                    case Property.SampleRate.Sample16:
+                    case Property.SampleRate.Rate16:
                         return 16000;
-                    case Property.SampleRate.Sample24:
+                    case Property.SampleRate.Rate24:
                         return 24000;
-                    case Property.SampleRate.Sample32:
+                    case Property.SampleRate.Rate32:
                         return 32000;
-                    case Property.SampleRate.Sample44:
+                    case Property.SampleRate.Rate44:
                         return 44100;
-                    case Property.SampleRate.Sample48:
+                    case Property.SampleRate.Rate48:
                         return 48000;
-                    case Property.SampleRate.Sample88:
+                    case Property.SampleRate.Rate88:
                         return 88200;
-                    case Property.SampleRate.Sample96:
+                    case Property.SampleRate.Rate96:
                         return 96000;
-                    case Property.SampleRate.Sample176:
+                    case Property.SampleRate.Rate176:
                         return 176400;
-                    case Property.SampleRate.Sample192:
+                    case Property.SampleRate.Rate192:
                         return 192000;
                     default:
                         // An unrecognized rate falls back to 44100.
@@ -1873,47 +1873,47 @@ namespace CalteZa.Jaltetro
                                     addProp = true;
                                     break;
 
-                                case Property.SampleRate.Sample8:
+                                case Property.SampleRate.Rate8:
                                     addProp = this.Model.SampleRates.Sample8;
                                     break;
 
-                                case Property.SampleRate.Sample12:
+                                case Property.SampleRate.Rate12:
                                     addProp = this.Model.SampleRates.Sample12;
                                     break;
 
-                                case Property.SampleRate.Sample16:
+                                case Property.SampleRate.Rate16:
                                     addProp = this.Model.SampleRates.Sample16;
                                     break;
 
-                                case Property.SampleRate.Sample24:
+                                case Property.SampleRate.Rate24:
                                     addProp = this.Model.SampleRates.Sample24;
                                     break;
 
-                                case Property.SampleRate.Sample32:
+                                case Property.SampleRate.Rate32:
                                     addProp = this.Model.SampleRates.Sample32;
                                     break;
 
-                                case Property.SampleRate.Sample44:
+                                case Property.SampleRate.Rate44:
                                     addProp = this.Model.SampleRates.Sample44;
                                     break;
 
-                                case Property.SampleRate.Sample48:
+                                case Property.SampleRate.Rate48:
                                     addProp = this.Model.SampleRates.Sample48;
                                     break;
 
-                                case Property.SampleRate.Sample88:
+                                case Property.SampleRate.Rate88:
                                     addProp = this.Model.SampleRates.Sample88;
                                     break;
 
-                                case Property.SampleRate.Sample96:
+                                case Property.SampleRate.Rate96:
                                     addProp = this.Model.SampleRates.Sample96;
                                     break;
 
-                                case Property.SampleRate.Sample176:
+                                case Property.SampleRate.Rate176:
                                     addProp = this.Model.SampleRates.Sample176;
                                     break;
 
-                                case Property.SampleRate.Sample192:
+                                case Property.SampleRate.Rate192:
                                     addProp = this.Model.SampleRates.Sample192;
                                     break;
                                 

@@ -9,7 +9,7 @@ namespace CalteZa.Jaltetro
     /// Diagram view with a light blue line grid, both rulers shown, and a lime green selection
     /// outline.
     /// </summary>
-    public class JaltetroView : View
+    public class JaltetroView : Syncfusion.Windows.Forms.Diagram.View
     {
         // Constructors
 
@@ -64,7 +64,7 @@ namespace CalteZa.Jaltetro
             RectangleF rectf = bounds.Bounds;
 
             // call ViewToDevice and WorldToView to get the coordinate based on the diagram
-            Rectangle rect = ViewToDevice(WorldToView(rectf));
+            System.Drawing.Rectangle rect = ViewToDevice(WorldToView(rectf));
             Pen myPen = new Pen(Color.LimeGreen, 3);
             // Draw a line around the object.
             grfx.DrawRectangle(myPen, rect);

@@ -273,9 +273,9 @@ namespace CalteZa.Common
             do
             {
                 SDS_Debug.Print("I2C Read: address 0x{0:x}{1:x}, length {2}", addrMSB, addrLSB, length);
-                // EEPROM reads go to the fixed EEPROM_DEVADDR rather than the current device
-                // address, with a two-byte location split into MSB and LSB.
-                result = this.bus.ReadIICData((byte)EEPROM_DEVADDR, addrMSB, addrLSB, length, ref data);
+                // EEPROM reads go to the current device address, as WriteEEPROM's writes do, with a
+                // two-byte location split into MSB and LSB.
+                result = this.bus.ReadIICData((byte)devAddr, addrMSB, addrLSB, length, ref data);
                 if (result != I2C_SUCCESS)
                 {
                     SDS_Debug.Print("Retry: {0}", counter);
@@ -295,7 +295,6 @@ namespace CalteZa.Common
             do
             {
                 SDS_Debug.Print("I2C Write: address 0x{0:x}{1:x}, length {2}, data {3}", addrMSB, addrLSB, length, data);
-                // Unlike ReadEEPROM, this write targets devAddr, not EEPROM_DEVADDR.
                 result = this.bus.WriteIICData((byte)devAddr, addrMSB, addrLSB, length, data);
                 if (result != I2C_SUCCESS)
                 {
@@ -505,7 +504,9 @@ namespace CalteZa.Common
             invalidResponse = 5,
             driverError = 6,
             deviceNotFound = 7,
-            unsupportedFeature = 8
+            unsupportedFeature = 8,
+            SUCCESS = success,
+            Success = success
         };
     };
 

@@ -4,9 +4,7 @@
 ///
 ///</summary>
 using System;
-using UsbHid;
-using DapInterfaceCs;
-using DapFixedPoint;
+using TargetType = CalteZa.Common.UsbHid.TargetType;
 using NUnit.Framework;
 
 

@@ -2,14 +2,11 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CalteZa.Jaltetro;
-using CalteZa.Jaltetro.Events;
-using CalteZa.Jaltetro.Resource;
 using CalteZa.Common;
 
 namespace CalteZa.Jaltetro {
     using System;
     using CalteZa.Jaltetro;
-    using CalteZa.Jaltetro.Events;
 
     /// <summary>
     /// Pushes biquad filter coefficients to the device when a component's properties change at run

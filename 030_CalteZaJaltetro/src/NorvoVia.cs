@@ -52,7 +52,7 @@ namespace CalteZa.Jaltetro
 		private void ReadPfcI2CMap(string component)
 		{
 			System.Reflection.Assembly assembly = System.Reflection.Assembly.GetAssembly(typeof(NorvoVia));
-			string xmlFolder = System.IO.Path.GetDirectoryName(System.Text.RegularExpressions.Regex.Replace(assembly.CodeBase, "file:///", string.Empty));
+			string xmlFolder = System.IO.Path.GetDirectoryName(new Uri(assembly.CodeBase).LocalPath);
 
 			XmlSerializer s = new XmlSerializer(typeof(PfcI2CMap));
 			String compCacheDir = System.IO.Path.Combine(xmlFolder,"ComponentCache");

@@ -82,7 +82,7 @@ namespace PEQ
              fltSource = "BiQuad GUI";
              try
              {
-                 BiQuadSCSMainForm_1 bqMainForm = new BiQuadSCSMainForm_1( noOfFilters );
+                 MainForm bqMainForm = new MainForm( noOfFilters );
                  bqMainForm.ComponentName = componentName;
                  if (fltSource == "")
                  {
