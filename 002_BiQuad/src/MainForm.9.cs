@@ -88,6 +88,33 @@ namespace BiQuad
 		}
 		#endregion
 
+		#region Closing under Mono
+		// Mono validates every child control on WM_CLOSE; the text-box validators call Close()
+		// when Cancel has focus, which would re-enter WM_CLOSE until the stack overflows. A close
+		// already under way ignores the nested ones.
+		private bool blnCloseInProgress;
+
+		protected override void WndProc(ref Message m)
+		{
+			if (m.Msg == 0x0010)
+			{
+				if (blnCloseInProgress)
+					return;
+				blnCloseInProgress = true;
+				try
+				{
+					base.WndProc(ref m);
+				}
+				finally
+				{
+					blnCloseInProgress = false;
+				}
+				return;
+			}
+			base.WndProc(ref m);
+		}
+		#endregion
+
 		#region Filter data printing
 		// The frequency-response menu items share these handlers with the filter-data menu; they
 		// print the chart, the filter-data items print the filter table (printDocument1_PrintPage).

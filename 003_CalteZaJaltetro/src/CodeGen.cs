@@ -578,7 +578,7 @@ namespace CalteZa.Jaltetro
         {
             Assembly assem = Assembly.GetCallingAssembly();
 
-            string executable = Path.GetDirectoryName(Regex.Replace(assem.CodeBase, "file:///", ""));
+            string executable = Path.GetDirectoryName(new Uri(assem.CodeBase).LocalPath);
 
             string defaultComponentCacheDir = Path.Combine(executable, "ComponentCache");
 
@@ -707,7 +707,7 @@ namespace CalteZa.Jaltetro
                 CodeGenerator cg = new CodeGenerator();
                 cg.CheckForCycles(ref pfs);
                 Assert.AreEqual(1, cg.NumErrors);
-                Assert.AreEqual("Error: a cycle was detected (foo -> foo)\r\n", cg.Errors);
+                Assert.AreEqual("Error: a cycle was detected (foo -> foo)" + Environment.NewLine, cg.Errors);
             }
 
             [Test]
@@ -748,7 +748,7 @@ namespace CalteZa.Jaltetro
                 CodeGenerator cg = new CodeGenerator();
                 cg.CheckForCycles(ref pfs);
                 Assert.AreEqual(1, cg.NumErrors);
-                Assert.AreEqual("Error: a cycle was detected (A -> B -> C -> A)\r\n", cg.Errors);
+                Assert.AreEqual("Error: a cycle was detected (A -> B -> C -> A)" + Environment.NewLine, cg.Errors);
             }
         }
         #endregion

@@ -60,7 +60,7 @@ namespace CalteZa.Jaltetro
         [XmlElement("name")] public string Name;
         [XmlElement("background_color")] public string BackgroundColor;
         [XmlElement("border_color")] public string BorderColor;
-        [XmlElement("border_width")] public float BorderWidth;
+        [XmlElement("border_width")] public int BorderWidth;
         [XmlElement("show_border")] public bool ShowBorder;
         [XmlElement("bounds")] public RectangleF Bounds;
         [XmlElement("text")] public string Text;

@@ -173,6 +173,13 @@ namespace DRCGUI
 			WindowState = FormWindowState.Maximized;	
 			base.OnLoad(e);
 		}
+		protected override void OnShown(EventArgs e)
+		{
+			// The coordinate form was shown before this window; raises it above its owner where no
+			// window manager keeps owned forms on top (X11 without one).
+			panelRight.frmCoordinate.BringToFront();
+			base.OnShown(e);
+		}
 
 		public IPropertyAccess PropAccess
 		{

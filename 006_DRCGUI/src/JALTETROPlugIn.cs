@@ -24,9 +24,11 @@ namespace DRCGUI
 	    public string str ;
 		public CMainFrame frmMain;
 		public System.Windows.Forms.Form frmParent;  
-		// Named events as managed EventWaitHandles, kept by handle so CloseHandle can close them.
+		// Named events as managed EventWaitHandles, kept under a number of their own so CloseHandle
+		// can close each one (two opens of one name may share the same OS handle value).
 		static System.Collections.Generic.Dictionary<IntPtr, EventWaitHandle> events = new System.Collections.Generic.Dictionary<IntPtr, EventWaitHandle>();
-		static IntPtr Keep(EventWaitHandle h) { IntPtr p = h.SafeWaitHandle.DangerousGetHandle(); events[p] = h; return p; }
+		static int lastEvent = 0;
+		static IntPtr Keep(EventWaitHandle h) { IntPtr p = (IntPtr)(++lastEvent); events[p] = h; return p; }
 		static IntPtr CreateEvent(IntPtr lpEventAttributes,bool bManualReset, bool bInitialState , string lpName)
 		{ return Keep(new EventWaitHandle(bInitialState, bManualReset ? EventResetMode.ManualReset : EventResetMode.AutoReset, lpName)); }
 		static IntPtr OpenEvent(uint dwDesiredAccess,bool bInheritHandle,string lpName)

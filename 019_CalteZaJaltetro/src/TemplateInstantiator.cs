@@ -32,6 +32,8 @@ namespace CalteZa.Jaltetro {
             result             = new StringWriter();
             errors             = new StringWriter();
             warnings           = new StringWriter();
+            // Generated code and messages keep CRLF line ends on every platform.
+            result.NewLine = errors.NewLine = warnings.NewLine = "\r\n";
             numErrors          = 0;
             numWarnings        = 0;
         }

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.IO;
-using CalteZa.JaltetroKernel;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Diagram;
 using Syncfusion.Windows.Forms.Diagram.Controls;
@@ -14,9 +13,7 @@ using Syncfusion.Windows.Forms.Tools.XPMenus;
 using Syncfusion.Windows.Forms.Grid;
 using CalteZa.Common;
 using CalteZa.Common.Enums;
-using PMBusTransport;
 using Syncfusion.Diagram;
-using Componentlib;
 
 namespace CalteZa.Jaltetro
 {
@@ -67,7 +64,7 @@ namespace CalteZa.Jaltetro
             string id = bi.ID;
             //id    ... Parentname|num|filename|DevName|devType
             string[] items = id.Split(new char[] { '|' });
-            pfwFileName = Path.Combine( this.jaltetroDir, items[2]);
+            pfwFileName = Path.Combine( jaltetroDir, items[2]);
             string deviceName = items[3];
             string deviceType = items[4];
             

@@ -26,14 +26,7 @@ using Syncfusion.Windows.Forms.Diagram.Controls;
 using Syncfusion.Windows.Forms.Tools.XPMenus;
 using Syncfusion.Runtime.Serialization;
 
-using CalteZa.CommandLineParser;
-using CalteZa.PropertyAccess;
-using CalteZa.ProcessFlowController;
-using CalteZa.ProcessFlowController2;
 
-using CalteZa.ProbePoints;
-using CalteZa.PMBusTransport;
-using CalteZa.Transport.I2C;
 
 namespace CalteZa.Jaltetro
 {

@@ -9,6 +9,8 @@ using System.Xml;
 using Syncfusion.Windows.Forms.Diagram;
 using Syncfusion.Windows.Forms.Diagram.Controls;
 using Syncfusion.Windows.Forms.Grid;
+using Syncfusion.Windows.Forms.Tools;
+using Syncfusion.Windows.Forms.Tools.XPMenus;
 using CalteZa.Common;
 
 namespace CalteZa.Jaltetro
@@ -74,7 +76,12 @@ namespace CalteZa.Jaltetro
 
         private void Jaltetro_Load(object sender, EventArgs e)
         {
+            appHeaderText = resStringMgr.GetString("AppHeaderText");
+            editModeHeaderText = resStringMgr.GetString("EditModeHeaderText");
+            runModeHeaderText = resStringMgr.GetString("RunModeHeaderText");
+            Text = appHeaderText + editModeHeaderText;
             LoadSettings();
+            LoadDevices();
             BuildPalette();
             SetComponentPaletteDisplay();
             if (pfwToOpen != null)
@@ -97,11 +104,16 @@ namespace CalteZa.Jaltetro
             symbolPaletteGroupBar.SuspendLayout();
             string[] dirs = Directory.GetDirectories(componentCacheDir);
             Array.Sort(dirs, StringComparer.OrdinalIgnoreCase);
+            // Folders without a <name>.xml (e.g. data a PFC reads) hold no component.
             foreach (string dir in dirs)
-                new JaltetroSymbolModel().CreateSymbolModel(Path.GetFileName(dir));
+                if (File.Exists(Path.Combine(dir, Path.GetFileName(dir) + ".xml")))
+                    new JaltetroSymbolModel().CreateSymbolModel(Path.GetFileName(dir));
             symbolPaletteGroupBar.ResumeLayout(true);
             if (symbolPaletteGroupBar.GroupBarItems.Count > 0)
                 symbolPaletteGroupBar.InitializeCurrentView();
+            // Resting the pointer on a palette item shows the component's description.
+            foreach (Control view in symbolPaletteGroupBar.Controls)
+                view.MouseMove += new MouseEventHandler(symbolPaletteGroupBar.cgv_MouseMove);
         }
 
         private void OpenDiagram(string fileName)
@@ -210,7 +222,7 @@ namespace CalteZa.Jaltetro
 
         private void Jaltetro_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (!e.Cancel)
+            if (!e.Cancel && !nunitTesting)
                 SaveSettings();
         }
 
@@ -241,6 +253,8 @@ namespace CalteZa.Jaltetro
             }
             if (propertyEditor.PropertyGrid.SelectedObject != selected)
                 propertyEditor.PropertyGrid.SelectedObject = selected;
+            if (overviewControl1.Diagram != ActiveDiagram)
+                overviewControl1.Diagram = ActiveDiagram;
         }
 
         #endregion

@@ -21,9 +21,7 @@ using Application = System.Windows.Forms.Application;
 using TextBox = System.Windows.Forms.TextBox;
 using Keys = System.Windows.Forms.Keys;
 using Syncfusion.Windows.Forms.Grid.Grouping;
-using SemiModalDialog;
 using CalteZa.Common;
-using CalteZa.Components.Peripherals.EEPROM;
 
 namespace CalteZa.Jaltetro
 {

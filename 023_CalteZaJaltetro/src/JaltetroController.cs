@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Syncfusion.Windows.Forms.Diagram;
-using CalteZa.Dap;
 
 namespace CalteZa.Jaltetro
 {

@@ -9,7 +9,6 @@ using System.Reflection;
 using System.IO;
 
 using CalteZa.Common.Enums;
-using CalteZa.Jaltetro.CodeGeneratorLib;
 
 using Syncfusion.Windows.Forms.Diagram;
 using Syncfusion.Windows.Forms.Diagram.Controls;
@@ -29,8 +28,6 @@ namespace CalteZa.Jaltetro
         private ContextMenu contextMenu;
 
         internal const int WM_LSCROLL = 0x115;
-        [DllImport("User32.dll")]
-        private static extern bool SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
 
         
         #endregion
@@ -154,7 +151,10 @@ namespace CalteZa.Jaltetro
                             // A scroll message that carries a control handle in LParam is sent on
                             // to that control instead of being handled here.
                             if (m.LParam != IntPtr.Zero)
-                                SendMessage(m.LParam, m.Msg, (int)m.WParam, 0);
+                            {
+                                Message forward = Message.Create(m.LParam, m.Msg, m.WParam, IntPtr.Zero);
+                                ReflectMessage(m.LParam, ref forward);
+                            }
                             else
                                 base.WndProc(ref m);
                         }

@@ -78,7 +78,7 @@ namespace CalteZa.Jaltetro
                         // mode is not Normal and development mode is on. Failing any one of these
                         // shows it read-only.
                         if (!gdeproperty.I2CAddressProp.ReadOnly
-                            && Jaltetro.mainForm.runMode != JaltetroRunMode.Normal
+                            && Jaltetro.mainForm.runMode != Jaltetro.RunEditModeType.RunMode
                             && Jaltetro.DevlopmentMode
                             )
                             properties.Add(TypeDescriptor.CreateProperty(typeof(JaltetroProperty), descriptor, readwriteattributes));
@@ -88,7 +88,7 @@ namespace CalteZa.Jaltetro
 
                     case "I2CLength":
                         if (!gdeproperty.I2CLengthProp.ReadOnly
-                            && Jaltetro.mainForm.runMode != JaltetroRunMode.Normal
+                            && Jaltetro.mainForm.runMode != Jaltetro.RunEditModeType.RunMode
                             && Jaltetro.DevlopmentMode
                             )
                             properties.Add(TypeDescriptor.CreateProperty(typeof(JaltetroProperty), descriptor, readwriteattributes));

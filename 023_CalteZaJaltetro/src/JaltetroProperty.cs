@@ -81,6 +81,9 @@ namespace CalteZa.Jaltetro
         public Property.PropType Type { get { return prop.Type; } }
 
         [Browsable(false)]
+        public bool ReadOnly { get { return prop.ReadOnly; } }
+
+        [Browsable(false)]
         public string Description { get { return prop.Description; } }
 
         public int GetEnumValue(string name)

@@ -15,13 +15,7 @@ using System.Drawing.Drawing2D;
 using Utils = Microsoft.Win32;
 
 using CalteZa.Common;
-using CalteZa.DeviceSupport;
-using CalteZa.PackageUtil;
-using CalteZa.UsbDriverUtil;
 
-using PfwPmBusTransport;
-using Tas5558;
-using I2C;
 
 
 #endregion
@@ -731,7 +725,7 @@ namespace CalteZa.Jaltetro
                             // Interfaces 1..N are allocated and N+1..256 cleared. For example,
                             // going from 4 channels to 2 keeps interfaces 1 and 2 and frees 3
                             // through 256.
-                            s.Model.I2CAllocator.AllocateAddresses(s, 1, (uint)(this.NumInputChannels));
+                            s.Model.I2CAllocator.AllocateAddresses(s, 1, (int)(this.NumInputChannels));
                             s.Model.I2CAllocator.ClearAddresses(s, NumInputChannels + 1, 256); // clear all since we do not know how many that will be added from this point forward
                             break;
                         }
@@ -780,7 +774,7 @@ namespace CalteZa.Jaltetro
                         if (s.IsChannelProperty(prop, ChannelType.Output) != -1 &&
                             (s.aliasOf == string.Empty || s.aliasOf == "None"))
                         {
-                            s.Model.I2CAllocator.AllocateAddresses(s, 1, (uint)(this.NumOutputChannels));
+                            s.Model.I2CAllocator.AllocateAddresses(s, 1, (int)(this.NumOutputChannels));
                             s.Model.I2CAllocator.ClearAddresses(s, NumOutputChannels + 1, 256); // clear all since we do not know how many that will be added from this point forward
                             break;
                         }
@@ -809,7 +803,7 @@ namespace CalteZa.Jaltetro
                             // Interfaces 1..numInstances stay allocated and the rest up to 256 are
                             // freed. This holds only for a non-aliased symbol with at least one
                             // instance-numbered interface property.
-                            s.Model.I2CAllocator.AllocateAddresses(s, 1, (uint)(numInstances));
+                            s.Model.I2CAllocator.AllocateAddresses(s, 1, (int)(numInstances));
                             s.Model.I2CAllocator.ClearAddresses(s, numInstances + 1, 256); // clear all since we do not know how many that will be added from this point forward
                             break;
                         }
@@ -892,7 +886,7 @@ namespace CalteZa.Jaltetro
                     {
                         // The last argument tells the controller whether the application is in
                         // normal run mode.
-                        pfc.OnPropertyChanged(name, propertyName, newValue, Jaltetro.mainForm.runMode == MainForm.RunMode.Normal);
+                        pfc.OnPropertyChanged(name, propertyName, newValue, Jaltetro.mainForm.runMode == Jaltetro.RunEditModeType.RunMode);
                     }
                     catch (Exception ex)
                     {

@@ -15,14 +15,17 @@ namespace CalteZa.Jaltetro
 {
     public class JaltetroSymbolModel
     {
-        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
-        public static extern int GetTextExtentPoint32(IntPtr hdc, string str, int len, ref SIZE size);
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetDC(IntPtr hWnd);
-        [DllImport("user32.dll")]
-        public static extern int ReleaseDC(IntPtr hWnd, IntPtr hdc);
-        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
-        public static extern IntPtr SelectObject(IntPtr hdc, IntPtr pFont);
+        /// <summary>
+        /// Size of the text drawn in the font (managed stand-in for the gdi32 GetTextExtentPoint32).
+        /// </summary>
+        public static SIZE TextExtent(string str, Font font)
+        {
+            Size size = TextRenderer.MeasureText(str, font, Size.Empty, TextFormatFlags.NoPadding);
+            SIZE result = new SIZE();
+            result.cx = size.Width;
+            result.cy = size.Height;
+            return result;
+        }
         public struct SIZE
         {
             public int cx;
@@ -298,17 +301,9 @@ namespace CalteZa.Jaltetro
                         Font AFont = new Font("Arial", 7, FontStyle.Bold);
                         checkBox.Text = ctrlInfo.LabelName;
 
-                        IntPtr dc = GetDC(checkBox.Handle);
-                        IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-                        SIZE strSize = new SIZE();
-                        strSize.cx = 0;
-                        strSize.cy = 0;
-
                         // The label width is measured in the same 7 pt bold Arial, so the control
                         // is sized to fit its text.
-                        GetTextExtentPoint32(dc, ctrlInfo.LabelName, ctrlInfo.LabelName.Length, ref strSize);
-                        SelectObject(dc, prevObject);
-                        ReleaseDC(checkBox.Handle, dc);
+                        SIZE strSize = TextExtent(ctrlInfo.LabelName, AFont);
 
                         // A checkbox gets 20 for the box, the text and 3 spare. For example, a 40
                         // wide text gives 63, and the row then advances by 66.
@@ -328,15 +323,7 @@ namespace CalteZa.Jaltetro
                         Font AFont = new Font("Arial", 7, FontStyle.Bold);
                         textBox.Text = ctrlInfo.LabelName;
 
-                        IntPtr dc = GetDC(textBox.Handle);
-                        IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-                        SIZE strSize = new SIZE();
-                        strSize.cx = 0;
-                        strSize.cy = 0;
-
-                        GetTextExtentPoint32(dc, ctrlInfo.LabelName, ctrlInfo.LabelName.Length, ref strSize);
-                        SelectObject(dc, prevObject);
-                        ReleaseDC(textBox.Handle, dc);
+                        SIZE strSize = TextExtent(ctrlInfo.LabelName, AFont);
 
                         // A text box gets 100 plus the label text plus 3.
                         ctrlInfo.Width = 100 + strSize.cx + 3;
@@ -354,15 +341,7 @@ namespace CalteZa.Jaltetro
                         ButtonControl button = new ButtonControl();
                         Font AFont = new Font("Arial", 7, FontStyle.Bold);
 
-                        IntPtr dc = GetDC(button.Handle);
-                        IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-                        SIZE strSize = new SIZE();
-                        strSize.cx = 0;
-                        strSize.cy = 0;
-
-                        GetTextExtentPoint32(dc, ctrlInfo.LabelName, ctrlInfo.LabelName.Length, ref strSize);
-                        SelectObject(dc, prevObject);
-                        ReleaseDC(button.Handle, dc);
+                        SIZE strSize = TextExtent(ctrlInfo.LabelName, AFont);
 
                         // A button gets 120 plus the label text plus 3.
                         ctrlInfo.Width = 120 + strSize.cx + 3;
@@ -380,15 +359,7 @@ namespace CalteZa.Jaltetro
                         LabelControl lbl = new LabelControl();
                         Font AFont = new Font("Arial", 7, FontStyle.Bold);
 
-                        IntPtr dc = GetDC(lbl.Handle);
-                        IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-                        SIZE strSize = new SIZE();
-                        strSize.cx = 0;
-                        strSize.cy = 0;
-
-                        GetTextExtentPoint32(dc, ctrlInfo.LabelName, ctrlInfo.LabelName.Length, ref strSize);
-                        SelectObject(dc, prevObject);
-                        ReleaseDC(lbl.Handle, dc);
+                        SIZE strSize = TextExtent(ctrlInfo.LabelName, AFont);
 
                         // A label gets 46 plus the text plus 3.
                         ctrlInfo.Width = 46 + strSize.cx + 3;
@@ -406,15 +377,7 @@ namespace CalteZa.Jaltetro
                         CheckBoxControlTest checkBox = new CheckBoxControlTest();
                         Font AFont = new Font("Arial", 7, FontStyle.Bold);
 
-                        IntPtr dc = GetDC(checkBox.Handle);
-                        IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-                        SIZE strSize = new SIZE();
-                        strSize.cx = 0;
-                        strSize.cy = 0;
-
-                        GetTextExtentPoint32(dc, ctrlInfo.LabelName, ctrlInfo.LabelName.Length, ref strSize);
-                        SelectObject(dc, prevObject);
-                        ReleaseDC(checkBox.Handle, dc);
+                        SIZE strSize = TextExtent(ctrlInfo.LabelName, AFont);
 
                         ctrlInfo.Width = 46 + strSize.cx + 3;
 
@@ -431,15 +394,7 @@ namespace CalteZa.Jaltetro
                         CheckBoxControlWrite checkBox = new CheckBoxControlWrite();
                         Font AFont = new Font("Arial", 7, FontStyle.Bold);
 
-                        IntPtr dc = GetDC(checkBox.Handle);
-                        IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-                        SIZE strSize = new SIZE();
-                        strSize.cx = 0;
-                        strSize.cy = 0;
-
-                        GetTextExtentPoint32(dc, ctrlInfo.LabelName, ctrlInfo.LabelName.Length, ref strSize);
-                        SelectObject(dc, prevObject);
-                        ReleaseDC(checkBox.Handle, dc);
+                        SIZE strSize = TextExtent(ctrlInfo.LabelName, AFont);
 
                         ctrlInfo.Width = 46 + strSize.cx + 3;
 
@@ -717,15 +672,7 @@ namespace CalteZa.Jaltetro
             // are added, so the node is a little larger than the text it shows.
             Font AFont = new Font("Arial", 7, FontStyle.Bold | FontStyle.Italic);
 
-            IntPtr dc = GetDC(Jaltetro.mainForm.Handle);
-            IntPtr prevObject = SelectObject(dc, AFont.ToHfont());
-            SIZE strSize = new SIZE();
-            strSize.cx = 0;
-            strSize.cy = 0;
-
-            GetTextExtentPoint32(dc, text, text.Length, ref strSize);
-            SelectObject(dc, prevObject);
-            ReleaseDC(Jaltetro.mainForm.Handle, dc);
+            SIZE strSize = TextExtent(text, AFont);
 
             TextNode labelNode = new TextNode(text);
             labelNode.FontStyle.Family = "Arial";

@@ -13,7 +13,6 @@ using System.Text.RegularExpressions;
 using Syncfusion.Windows.Forms.Diagram;
 
 using CalteZa.Common;
-using CalteZa.Controls.ComponentDesigner;
 using System.Diagnostics;
 
 namespace CalteZa.Jaltetro
@@ -248,7 +247,7 @@ namespace CalteZa.Jaltetro
                                     {
                                         throw new System.ArgumentException("Invalid .pfw file: symbol node is null.\n");
                                     }
-                                    if (symbol.PortTypes[p.Name] == Connector.ConnectorDirection.eOutput)
+                                    if ((Connector.ConnectorDirection)symbol.PortTypes[p.Name] == Connector.ConnectorDirection.eOutput)
                                     {
                                         newNode.ToSymbol = symbol.FullName;
                                         newNode.ToPort = p.FullName;
@@ -270,7 +269,7 @@ namespace CalteZa.Jaltetro
                                     {
                                         throw new System.ArgumentException("Invalid .pfw file: symbol node is null.\n");
                                     }
-                                    if (symbol.PortTypes[p.Name] == Connector.ConnectorDirection.eOutput)
+                                    if ((Connector.ConnectorDirection)symbol.PortTypes[p.Name] == Connector.ConnectorDirection.eOutput)
                                     {
                                         newNode.ToSymbol = symbol.FullName;
                                         newNode.ToPort = p.FullName;

@@ -73,7 +73,7 @@ namespace CalteZa.Jaltetro
                 // is in Edit mode, and "Edit" while it is in Run mode. Callers that compare
                 // against this string depend on that inversion, so it must not be flipped here
                 // alone.
-                return Jaltetro.mainForm.CurrentRunEditMode == RunMode.Edit ? "Run" : "Edit";
+                return Jaltetro.mainForm.CurrentRunEditMode == Jaltetro.RunEditModeType.EditMode ? "Run" : "Edit";
 			}
 
 			/*
@@ -380,7 +380,7 @@ namespace CalteZa.Jaltetro
             // The component is updated before the panel is refreshed, so the grid reads the
             // settled values. The second argument is true only while the form is in Edit mode. A
             // missing component throws here, after the flag has already been cleared.
-            UpdateComponentProperties(component, (Jaltetro.mainForm.CurrentRunEditMode == RunMode.Edit));
+            UpdateComponentProperties(component, (Jaltetro.mainForm.CurrentRunEditMode == Jaltetro.RunEditModeType.EditMode));
 		    CallRefresh();
 		}
 		/// <summary>

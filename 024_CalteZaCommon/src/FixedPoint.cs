@@ -49,9 +49,11 @@ namespace CalteZa.Common
             return unchecked((ulong)raw);
         }
 
+        /// <summary>The exact decimal value, at least one fraction digit: "-16.0", "15.99999988079071044921875".</summary>
         public override string ToString()
         {
-            return ToDouble().ToString("0.0#######", CultureInfo.InvariantCulture);
+            string s = ((decimal)raw / (1L << fraction)).ToString(CultureInfo.InvariantCulture);
+            return s.IndexOf('.') < 0 ? s + ".0" : s;
         }
 
         public static bool operator <(FixedPoint a, FixedPoint b) { return a.ToDouble() < b.ToDouble(); }

@@ -23,7 +23,7 @@ namespace DRCGUI
         public string compName;
         private IPropertyAccess propAcc;
         public string str;
-        public MDRCForm frmMain;          
+        public frmMDRCSlider frmMain;          
         public Form frmParent;
 
         public JALTETROPlugIn()
@@ -68,7 +68,7 @@ namespace DRCGUI
                     );
                     return;
                 }
-                frmMain = new MDRCForm(compName, propAcc);
+                frmMain = new frmMDRCSlider(compName, propAcc);
                 // Modal, so this call returns only after the form closes.
                 frmMain.ShowDialog(this.frmParent);               
             }

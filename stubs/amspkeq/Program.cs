@@ -3,10 +3,13 @@
 // in the folder holding registeraddress.cfg ("address=0x11,0x21,...", "output_format=20").
 // It designs, greedily, one peaking-EQ biquad per address: the correction wanted is the target
 // curve minus the speaker response (level-matched by its mean), the filter goes at the largest
-// remaining deviation with that gain (clamped) and a Q from the deviation's half-gain width, its
-// response is subtracted, and so on. Filters left once the curve is flat are pass-through.
-// Each output line is the address then 20 hex bytes: B0 B1 B2 A1 A2 as big-endian 32-bit words
-// in 3.23 fixed point, a0 normalised to 1 and A1/A2 negated (y += a1*y[n-1] + a2*y[n-2]).
+// remaining deviation with that gain (clamped to the target file's gain clamp in dB, 12 dB when
+// that is 0) and a Q from the deviation's half-gain width, its response is subtracted, and so on.
+// Filters left once the curve is flat are pass-through.
+// The speaker file, csv or asr, is read as lines holding a frequency and a gain.
+// Each output line is the address then 20 hex bytes: B0 B1 B2 A1 A2 as big-endian 32-bit two's
+// complement words with 23 fraction bits (1.0 = 00 80 00 00, as CalteZa.Common.DapShortFixed
+// reads them), a0 normalised to 1 and A1/A2 negated (y += a1*y[n-1] + a2*y[n-2]).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,6 @@
 // Stands in for Syncfusion Essential Diagram (Syncfusion.Windows.Forms.Diagram): commands with undo/redo,
 // the controller (selection, hit-testing, tools, clipboard, text formatting) and the view (painting, grid,
-// rulers, magnification, printing). Written from the project's call sites (notes/syncfusion.md).
+// rulers, magnification, page settings). Written from the project's call sites (notes/syncfusion.md).
 using System;
 using System.Collections;
 using System.Drawing;
@@ -387,7 +387,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 		public virtual bool CanCopy { get { return SelectionList.Count > 0; } }
 		public virtual bool CanCut { get { return SelectionList.Count > 0; } }
-		public virtual bool CanPaste { get { return ClipboardNodes() != null; } }
+		public virtual bool CanPaste { get { bool system; return ClipboardNodes(out system) != null; } }
 
 		public virtual void Copy() { CopySelection(); }
 
@@ -400,9 +400,18 @@ namespace Syncfusion.Windows.Forms.Diagram
 		/// <summary>Inserts a fresh copy of the clipboard nodes 12 units down and right, and selects it.</summary>
 		public virtual void Paste()
 		{
-			ClipboardNodeCollection clip = ClipboardNodes();
+			bool system;
+			ClipboardNodeCollection clip = ClipboardNodes(out system);
 			if (clip == null || clip.Count == 0) return;
 			NodeCollection copies = CopyGraph(clip);
+			if (!system)
+			{
+				// Mono's clipboard keeps text formats only, so the project never saw (and cleaned) this
+				// in-process copy: links whose two ends were not both copied are left out, as its Paste does.
+				NodeCollection kept = new NodeCollection();
+				foreach (INode n in copies) if (!(n is Link) || ((Link)n).Connections.Count == 2) kept.Add(n);
+				copies = kept;
+			}
 			InsertNodesCmd cmd = new InsertNodesCmd();
 			cmd.Nodes.Concat(copies);
 			RectangleF u = RectangleF.Empty; bool any = false;
@@ -423,8 +432,9 @@ namespace Syncfusion.Windows.Forms.Diagram
 			try { Clipboard.SetDataObject(clip, false); } catch (Exception) { }
 		}
 
-		static ClipboardNodeCollection ClipboardNodes()
+		static ClipboardNodeCollection ClipboardNodes(out bool system)
 		{
+			system = true;
 			try
 			{
 				IDataObject d = Clipboard.GetDataObject();
@@ -432,6 +442,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 					return d.GetData(typeof(ClipboardNodeCollection)) as ClipboardNodeCollection;
 			}
 			catch (Exception) { }
+			system = false;
 			return lastCopied;
 		}
 
@@ -498,8 +509,9 @@ namespace Syncfusion.Windows.Forms.Diagram
 		static RichTextBox Load(RichTextNode n)
 		{
 			RichTextBox box = new RichTextBox();
+			IntPtr handle = box.Handle;	// the selection only spans the text once the box has a handle
 			try { box.Rtf = n.RichText; } catch (Exception) { box.Text = n.Text ?? ""; }
-			box.SelectAll();
+			box.Select(0, box.TextLength);
 			return box;
 		}
 
@@ -755,7 +767,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 		internal Model model;
 		Size magnification = new Size(100, 100);
 		PageSettings pageSettings;
-		PrintDocument printDocument;
 		const int RulerSize = 20;
 
 		public View()
@@ -774,29 +785,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 		public event ViewMagnificationEventHandler MagnificationChanged;
 
 		public PageSettings PageSettings { get { return pageSettings ?? (pageSettings = new PageSettings()); } }
-
-		/// <summary>Prints the model's page scaled to the printable area of each page setting.</summary>
-		public PrintDocument PrintDocument
-		{
-			get
-			{
-				if (printDocument == null)
-				{
-					printDocument = new PrintDocument();
-					printDocument.DefaultPageSettings = PageSettings;
-					printDocument.PrintPage += (s, e) =>
-					{
-						RectangleF page = model.Bounds;
-						float k = Math.Min(e.MarginBounds.Width / page.Width, e.MarginBounds.Height / page.Height);
-						e.Graphics.TranslateTransform(e.MarginBounds.X, e.MarginBounds.Y);
-						e.Graphics.ScaleTransform(k, k);
-						printing = true;
-						try { DrawModel(e.Graphics, false); } finally { printing = false; }
-					};
-				}
-				return printDocument;
-			}
-		}
 
 		/// <summary>Zoom in percent (width and height).</summary>
 		public Size Magnification
@@ -868,9 +856,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 				grfx.DrawRectangle(p, ViewToDevice(WorldToView(n.WorldBounds)));
 			return true;
 		}
-
-		/// <summary>Set while printing: hosted controls are drawn as pictures.</summary>
-		internal static bool printing;
 
 		/// <summary>Page, grid and nodes in world units on a graphics already scaled to the world.</summary>
 		internal void DrawModel(Graphics g, bool grid)

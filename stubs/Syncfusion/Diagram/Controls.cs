@@ -192,7 +192,7 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 			editBox = new RichTextBox();
 			try { editBox.Rtf = n.RichText; } catch (Exception) { editBox.Text = n.Text ?? ""; }
 			editBox.Bounds = view.WorldToClient(n.WorldBounds);
-			editBox.Leave += (s, a) => EndEdit();
+			editBox.Leave += (s, a) => BeginInvoke((MethodInvoker)EndEdit);
 			Controls.Add(editBox);
 			editBox.Focus();
 		}
@@ -247,7 +247,7 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 	{
 		public class GroupViewPaletteItem : GroupViewItem
 		{
-			internal GroupViewPaletteItem(SymbolModel model) : base(model.Name, 0) { Tag = model; }
+			internal GroupViewPaletteItem(SymbolModel model) : base(model.Name, -1) { Tag = model; }
 		}
 
 		int downItem = -1;
@@ -325,38 +325,15 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 		}
 	}
 
-	/// <summary>A property grid showing the selection of a diagram (the model when nothing is selected).</summary>
+	/// <summary>A panel holding a property grid.</summary>
 	public class PropertyEditor : UserControl
 	{
-		Diagram diagram;
 		public PropertyEditor()
 		{
 			PropertyGrid = new PropertyGrid { Dock = DockStyle.Fill };
 			Controls.Add(PropertyGrid);
 		}
 		public PropertyGrid PropertyGrid { get; private set; }
-
-		/// <summary>The diagram whose selection is shown.</summary>
-		public Diagram Diagram
-		{
-			get { return diagram; }
-			set
-			{
-				if (diagram != null) diagram.SelectionChanged -= OnSelection;
-				diagram = value;
-				if (diagram != null) diagram.SelectionChanged += OnSelection;
-				OnSelection(this, null);
-			}
-		}
-
-		void OnSelection(object sender, NodeCollectionEventArgs e)
-		{
-			if (diagram == null) { PropertyGrid.SelectedObject = null; return; }
-			NodeCollection sel = diagram.SelectionList;
-			if (sel.Count == 0) PropertyGrid.SelectedObject = diagram.Model;
-			else if (sel.Count == 1) PropertyGrid.SelectedObject = sel[0];
-			else { object[] objs = new object[sel.Count]; for (int i = 0; i < objs.Length; i++) objs[i] = sel[i]; PropertyGrid.SelectedObjects = objs; }
-		}
 	}
 
 	/// <summary>A scaled-down picture of a diagram's page; clicking scrolls the diagram to that point.</summary>

@@ -159,7 +159,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 		internal virtual bool HitTest(PointF world) { return WorldBounds.Contains(world); }
 		internal virtual void Offset(float dx, float dy) { }
 		internal PointF ParentToWorld(PointF p) { return parent is Group ? ((Group)parent).LocalToWorld(p) : p; }
-		internal float ParentScaleX { get { return parent is Group ? ((Group)parent).WorldScaleX : 1f; } }
 	}
 
 	/// <summary>A node with a rectangle in its parent's coordinates and fill/line styles.</summary>
@@ -309,9 +308,10 @@ namespace Syncfusion.Windows.Forms.Diagram
 			{
 				using (RichTextBox box = new RichTextBox())
 				{
+					IntPtr handle = box.Handle;
 					box.Rtf = rtf;
 					if (text == null) text = box.Text;
-					box.SelectAll();
+					box.Select(0, box.TextLength);
 					font = box.SelectionFont != null ? (Font)box.SelectionFont.Clone() : null;
 				}
 			}
@@ -396,19 +396,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 		internal override void Draw(Graphics g)
 		{
-			if (!Visible || (active && !View.printing)) return;
-			if (Control != null && View.printing && rect.Width >= 1 && rect.Height >= 1)
-			{
-				using (Bitmap b = new Bitmap((int)rect.Width, (int)rect.Height))
-				{
-					Size old = Control.Size;
-					Control.Size = b.Size;
-					Control.DrawToBitmap(b, new System.Drawing.Rectangle(System.Drawing.Point.Empty, b.Size));
-					Control.Size = old;
-					g.DrawImage(b, rect);
-				}
-				return;
-			}
+			if (!Visible || active) return;
 			g.FillRectangle(SystemBrushes.Control, rect);
 			g.DrawRectangle(SystemPens.ControlDark, rect.X, rect.Y, rect.Width, rect.Height);
 		}
@@ -450,13 +438,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 			PointF q = new PointF(p.X * sx + ox, p.Y * sy + oy);
 			return ParentToWorld(q);
 		}
-		internal PointF WorldToLocal(PointF w)
-		{
-			Group g = parent as Group;
-			PointF p = g != null ? g.WorldToLocal(w) : w;
-			return new PointF((p.X - ox) / sx, (p.Y - oy) / sy);
-		}
-		internal float WorldScaleX { get { return sx * ParentScaleX; } }
 
 		public Matrix WorldTransform
 		{
@@ -686,10 +667,10 @@ namespace Syncfusion.Windows.Forms.Diagram
 		internal ILabelContainer container;
 		string text;
 		public string Name { get; set; }
-		/// <summary>The text set, or the container's name while none is set.</summary>
+		/// <summary>The text set (empty until set: JaltetroModel names a symbol after its component while its label is empty).</summary>
 		public string Text
 		{
-			get { return string.IsNullOrEmpty(text) && container is INode ? ((INode)container).Name : text; }
+			get { return text; }
 			set { text = value; }
 		}
 		internal string OwnText { get { return text; } }
@@ -971,9 +952,11 @@ namespace Syncfusion.Windows.Forms.Diagram
 		}
 
 		internal override RectangleF WorldBounds { get { RectangleF b = Bounds; b.Inflate(2, 2); return b; } }
+		/// <summary>Moves the points; ends joined to symbol ports stay on their ports.</summary>
 		internal override void Offset(float dx, float dy)
 		{
 			for (int i = 0; i < Points.Count; i++) { PointF p = Points[i]; Points[i] = new PointF(p.X + dx, p.Y + dy); }
+			foreach (Connection c in Connections) c.SymbolMoved(c.NodeEnd.Container as Symbol);
 		}
 		internal override bool HitTest(PointF w)
 		{

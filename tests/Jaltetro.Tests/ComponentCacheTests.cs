@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+using System.Xml.Serialization;
+using NUnit.Framework;
+using Syncfusion.Windows.Forms.Tools.XPMenus;
+using CalteZa.Jaltetro;
+
+namespace Jaltetro.Tests
+{
+    /// <summary>The shipped component cache and device list of the run folder.</summary>
+    [TestFixture]
+    public class ComponentCacheTests
+    {
+        private static readonly string binDir = Path.GetDirectoryName(typeof(ComponentFactory).Assembly.Location);
+        private static readonly string cacheDir = Path.Combine(binDir, "ComponentCache");
+
+        private static bool HasType(string dll, Type iface)
+        {
+            foreach (Type t in Assembly.LoadFrom(dll).GetTypes())
+                if (iface.IsAssignableFrom(t) && !t.IsInterface)
+                    return true;
+            return false;
+        }
+
+        [Test]
+        public void EveryComponentLoadsWithItsPlugIns()
+        {
+            int count = 0;
+            foreach (string dir in Directory.GetDirectories(cacheDir))
+            {
+                string id = Path.GetFileName(dir);
+                if (!File.Exists(Path.Combine(dir, id + ".xml")))
+                    continue;
+                ComponentFactory factory = new ComponentFactory(cacheDir);
+                factory.Build(id);
+                Component c = factory.Component;
+                Assert.AreEqual(id.ToLower(), c.ComponentId.ToLower(), id);
+                Assert.AreNotEqual(-1, id.LastIndexOf('_'), id + ": the palette splits the id at its last '_'");
+                if (!string.IsNullOrEmpty(c.PfcDll))
+                {
+                    // As the host loads it: PfcGeneric_TI_ controllers sit in the program folder.
+                    string pfc = Path.Combine(c.PfcDll.StartsWith("PfcGeneric_TI_") ? binDir : dir, c.PfcDll);
+                    Assert.IsTrue(HasType(pfc, typeof(IProcessFlowController)), pfc);
+                }
+                if (!string.IsNullOrEmpty(c.PopupDll))
+                    Assert.IsTrue(HasType(Path.Combine(dir, c.PopupDll), typeof(IPopUp)), id + "/" + c.PopupDll);
+                count++;
+            }
+            Assert.GreaterOrEqual(count, 20);
+        }
+
+        [Test]
+        public void DeviceMenuIdsNameAFlowAndAKnownDeviceType()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(binDir, CalteZa.Jaltetro.Jaltetro.DevicesFileName));
+            XmlNodeList devices = doc.SelectNodes("/jaltetro/devices/device");
+            int count = 0;
+            foreach (ParentBarItem group in CalteZa.Jaltetro.Jaltetro.BuildDeviceMenus(devices, null))
+            {
+                foreach (BarItem item in group.Items)
+                {
+                    // barItem_Format_Click: "Parentname|num|filename|DevName|devType".
+                    string[] items = item.ID.Split('|');
+                    Assert.AreEqual(5, items.Length, item.ID);
+                    Assert.AreEqual(group.Text, items[0]);
+                    Assert.Contains(items[4], new string[] { "TAS5717", "TAS5727", "TAS5719", "TAS5713", "TAS5715" });
+                    ProcessFlowStructure pfs;
+                    using (FileStream fs = File.OpenRead(Path.Combine(binDir, items[2])))
+                        pfs = (ProcessFlowStructure)new XmlSerializer(typeof(ProcessFlowStructure)).Deserialize(fs);
+                    Assert.Greater(pfs.SymbolNodes.Count, 1, items[2]);
+                    foreach (StructureNode node in pfs.SymbolNodes)
+                        Assert.IsTrue(File.Exists(Path.Combine(cacheDir, node.ComponentId, node.ComponentId + ".xml")), items[2] + ": " + node.ComponentId);
+                    count++;
+                }
+            }
+            Assert.AreEqual(devices.Count, count);
+        }
+    }
+}
