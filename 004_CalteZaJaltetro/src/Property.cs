@@ -34,17 +34,10 @@ namespace CalteZa.Jaltetro
             [XmlIgnore] Default = None,
         }
 
-        /// <summary>
-        /// Property types. The later names (eString, StringType, EnumerationType, FixedType,
-        /// ShortFixed...) are aliases of the types the XML names.
-        /// </summary>
+        /// <summary>Property types, as the component XML names them.</summary>
         public enum PropType
         {
             Int, String, Enum, Float, DapShort, DapLong, Other, Tdelay, Delay, DelayProp, IncorrectProp,
-            [XmlIgnore] eString = String, [XmlIgnore] StringType = String,
-            [XmlIgnore] eEnum = Enum, [XmlIgnore] EnumerationType = Enum,
-            [XmlIgnore] FixedType = DapShort, [XmlIgnore] ShortFixed = DapShort, [XmlIgnore] ShortFixedPoint = DapShort, [XmlIgnore] FixedDap1 = DapShort,
-            [XmlIgnore] LongFixed = DapLong, [XmlIgnore] Int64FixedPoint = DapLong, [XmlIgnore] FixedDap2 = DapLong,
         }
 
         /// <summary>Word width of a delay line.</summary>

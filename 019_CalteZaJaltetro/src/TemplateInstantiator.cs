@@ -114,7 +114,7 @@ namespace CalteZa.Jaltetro {
                 value = p.Value;
                 // Enumeration values are stored as their numeric value, not their label. For
                 // example, item "Ch1" added with 1 substitutes as "1".
-                if (p.Type == Property.PropType.EnumerationType)
+                if (p.Type == Property.PropType.Enum)
                 {
                     value = p.GetEnumValue(value).ToString();
                 }
@@ -134,7 +134,7 @@ namespace CalteZa.Jaltetro {
 
                 // Replace value with enum value if it is an enum
                 value = p.Value;
-                if (p.Type == Property.PropType.EnumerationType)
+                if (p.Type == Property.PropType.Enum)
                 {
                     value = p.GetEnumValue(value).ToString();
                 }
@@ -158,7 +158,7 @@ namespace CalteZa.Jaltetro {
 
                     // Replace value with enum value if it is an enum
                     value = p.GetValue(Property.SampleRate.Default);
-                    if (p.Type == Property.PropType.EnumerationType)
+                    if (p.Type == Property.PropType.Enum)
                     {
                         value = p.GetEnumValue(value).ToString();
                     }
@@ -175,7 +175,7 @@ namespace CalteZa.Jaltetro {
                     {
                         rate = (Property.SampleRate)otherRate;
                         value = p.GetValue(rate);
-                        if (p.Type == Property.PropType.EnumerationType)
+                        if (p.Type == Property.PropType.Enum)
                         {
                             value = p.GetEnumValue(value).ToString();
                         }
@@ -516,15 +516,15 @@ namespace CalteZa.Jaltetro {
             [SetUp]
             public void Init()
             {
-                Property prop1 = new Property(Property.PropType.StringType);
+                Property prop1 = new Property(Property.PropType.String);
                 prop1.Name = "Barney's friend";
                 prop1.Value = "Fred Flintstone";
 
-                Property prop2 = new Property(Property.PropType.FixedType);
+                Property prop2 = new Property(Property.PropType.DapShort);
                 prop2.Name = "The meaning of life, the universe, and everything";
                 prop2.Value = (42).ToString();
 
-                Property prop3 = new Property(Property.PropType.FixedType);
+                Property prop3 = new Property(Property.PropType.DapShort);
                 prop3.Name = "Awesomeness";
                 prop3.SetValue(Property.SampleRate.Rate96, (1).ToString());
                 prop3.SetValue(Property.SampleRate.Rate176, (50).ToString());
@@ -800,11 +800,11 @@ namespace CalteZa.Jaltetro {
             {
                 StructureNode prot = new StructureNode();
                 prot.ComponentId = "Comp ID";
-                Property prop1 = new Property(Property.PropType.StringType);
+                Property prop1 = new Property(Property.PropType.String);
                 prop1.Name = "Alpha";
                 prop1.Value = "1";
 
-                Property prop2 = new Property(Property.PropType.StringType);
+                Property prop2 = new Property(Property.PropType.String);
                 prop2.Name = "Alpha";
                 prop2.Value = "1";
 
@@ -820,11 +820,11 @@ namespace CalteZa.Jaltetro {
             {
                 StructureNode prot = new StructureNode();
                 prot.ComponentId = "Comp ID";
-                Property prop1 = new Property(Property.PropType.StringType);
+                Property prop1 = new Property(Property.PropType.String);
                 prop1.Name = "Alpha";
                 prop1.Value = "1";
 
-                Property prop2 = new Property(Property.PropType.StringType);
+                Property prop2 = new Property(Property.PropType.String);
                 prop2.Name = "Alpha";
                 prop2.Value = "1";
 
@@ -838,7 +838,7 @@ namespace CalteZa.Jaltetro {
             public void ReplacingEnum()
             {
                 // Test if the property value gets replaced with the corresponding enum integer value
-                Property prop = new Property(Property.PropType.EnumerationType);
+                Property prop = new Property(Property.PropType.Enum);
                 prop.Name = "MuxSelect";
                 prop.AddEnumItem("Ch1", 1);
                 prop.Value = "Ch1";

@@ -28,7 +28,7 @@ namespace CalteZa.Jaltetro
         /// </summary>
         public override void DownButton()
         {
-            if (prop.Type == Property.PropType.ShortFixed)
+            if (prop.Type == Property.PropType.DapShort)
             {
                 FixedPoint fp;
                 int a = (int)0;
@@ -70,7 +70,7 @@ namespace CalteZa.Jaltetro
                 Items.Clear();
                 Items.Add(ascii);
             }
-            else if (prop.Type == Property.PropType.LongFixed)
+            else if (prop.Type == Property.PropType.DapLong)
             {
                 FixedPoint fp;
                 long a = (long)0;
@@ -119,7 +119,7 @@ namespace CalteZa.Jaltetro
         {
             string ascii;
 
-            if (prop.Type == Property.PropType.ShortFixed)
+            if (prop.Type == Property.PropType.DapShort)
             {
                 FixedPoint fp;
                 int a = (int)0;
@@ -154,7 +154,7 @@ namespace CalteZa.Jaltetro
                 Items.Clear();
                 Items.Add(ascii);
             }
-            else if (prop.Type == Property.PropType.LongFixed)
+            else if (prop.Type == Property.PropType.DapLong)
             {
                 FixedPoint fp;
                 long a = (long)0;

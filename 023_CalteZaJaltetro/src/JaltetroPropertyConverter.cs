@@ -30,7 +30,7 @@ namespace CalteZa.Jaltetro
                         }
                         else
                             return jaltetroProperty.Value;
-                    case Property.PropType.FixedDap1:
+                    case Property.PropType.DapShort:
                         FixedPoint real1 = new DapShortFixed(jaltetroProperty.Value);
                         // LevelMeterAlpha is always shown in hex, even when the hex setting for
                         // fixed-point values is off.
@@ -44,7 +44,7 @@ namespace CalteZa.Jaltetro
                         }
                         else
                            return real1.ToString();
-                    case Property.PropType.FixedDap2:
+                    case Property.PropType.DapLong:
                         FixedPoint real2 = new DapLongFixed(jaltetroProperty.Value);
                         // Volume is always shown in decimal, even when the hex setting for
                         // fixed-point values is on.

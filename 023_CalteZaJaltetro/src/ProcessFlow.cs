@@ -195,7 +195,7 @@ namespace CalteZa.Jaltetro
                                 newNode.DesignProperties.Add(design.Prop);
                             }
                         }
-                        Property p2 = new Property(Property.PropType.eString);
+                        Property p2 = new Property(Property.PropType.String);
                         p2.Name = "InstanceId";
                         p2.Value = symbol.InstanceId;
                         newNode.DesignProperties.Add(p2);
@@ -1285,7 +1285,7 @@ namespace CalteZa.Jaltetro
                     Jaltetro.mainForm.PrintOutputWindowError(string.Format("{0}: InputChannels property not found. Setting InputChannels to default values. ", sym.InstanceId));
 
                     //Note borrowed stock Channels Definition
-                    InputChannels = new Property(Property.PropType.eEnum);
+                    InputChannels = new Property(Property.PropType.Enum);
                     InputChannels.Name = "InputChannels";
                     InputChannels.ReadOnly = false;
                     for (int i = 0; i <= 8; i++) InputChannels.AddEnumItem(i.ToString(), i);
@@ -1301,7 +1301,7 @@ namespace CalteZa.Jaltetro
                     Jaltetro.mainForm.PrintOutputWindowError(string.Format("{0}: OutputChannels property not found. Setting OutputChannels to default values. ", sym.InstanceId));
 
                     //Note borrowed stock Channels Definition
-                    OutputChannels = new Property(Property.PropType.eEnum);
+                    OutputChannels = new Property(Property.PropType.Enum);
                     OutputChannels.Name = "OutputChannels";
                     OutputChannels.ReadOnly = false;
                     for (int i = 0; i <= 8; i++) OutputChannels.AddEnumItem(i.ToString(), i);

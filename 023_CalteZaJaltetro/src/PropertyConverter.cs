@@ -476,7 +476,7 @@ namespace CalteZa.Jaltetro {
 						if (Jaltetro.mainForm.FixedPtHexDisplay)
 						{
 							string text = string.Empty;
-							if (prop.Type == Property.PropType.ShortFixedPoint){
+							if (prop.Type == Property.PropType.DapShort){
 								CalteZa.Common.FixedPoint fixedPt = new CalteZa.Common.DapShortFixed(prop.ToString());
 								uint bits32 = fixedPt.ToUInt();
                                 // Hex view keeps the low 28 bits as 7 hex digits; for example
@@ -484,7 +484,7 @@ namespace CalteZa.Jaltetro {
                                 bits32 &= 0x0fffffff;
                                 text = string.Format("0x{0,7:X7}", bits32);
 							}
-							else if (prop.Type == Property.PropType.Int64FixedPoint)
+							else if (prop.Type == Property.PropType.DapLong)
 							{
 								// long fixed point
 								CalteZa.Common.FixedPoint fixedPt = new CalteZa.Common.DapLongFixed(prop.ToString());

@@ -150,6 +150,7 @@ namespace Jaltetro.Tests
             Form frame = (Form)Field(popup, "frmMain");
             try
             {
+                Pump(300);
                 object right = ((SplitContainer)frame.Controls[0]).Panel2.Controls[0];
                 Assert.AreEqual(new Point(-30, -26), Field(right, "controlPoint1Location"));
                 Assert.AreEqual(new Point(20, -1), Field(right, "controlPoint2EndBoundary"));   // 20 + 4 - 0.5 * 50
