@@ -44,17 +44,17 @@ namespace BiQuad
 
 		private void CalculateEQ(int filterNum, int rateIdx)
 		{
-			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.EQ(FilterValue(arrFcText, filterNum), FilterValue(arrGainText, filterNum), FilterValue(arrQText, filterNum), arrSamplingFrequency[rateIdx]));
+			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.EQ(FilterValue(arrFcText, filterNum), FilterValue(arrGainText, filterNum), BandwidthQ(filterNum), arrSamplingFrequency[rateIdx]));
 		}
 
 		private void CalculatePhaseShift(int filterNum, int rateIdx)
 		{
-			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.PhaseShift(FilterValue(arrFcText, filterNum), FilterValue(arrQText, filterNum), arrSamplingFrequency[rateIdx]));
+			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.PhaseShift(FilterValue(arrFcText, filterNum), BandwidthQ(filterNum), arrSamplingFrequency[rateIdx]));
 		}
 
 		private void CalculateNotch(int filterNum, int rateIdx)
 		{
-			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.Notch(FilterValue(arrFcText, filterNum), FilterValue(arrQText, filterNum), arrSamplingFrequency[rateIdx]));
+			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.Notch(FilterValue(arrFcText, filterNum), BandwidthQ(filterNum), arrSamplingFrequency[rateIdx]));
 		}
 
 		private void CalculateTrebleShelf(int filterNum, int rateIdx)
@@ -70,6 +70,13 @@ namespace BiQuad
 		private void CalculateAllPass(int filterNum, int rateIdx)
 		{
 			SetCoefficients(filterNum, rateIdx, BiQuadCoefficients.AllPass());
+		}
+
+		// EQ, phase shift and notch take Q as Fc/BW: the graph editor sets only their bandwidth
+		// (ApplyChangesToFilterData clears the Q box), and on the data tab BW and Q are coupled.
+		private double BandwidthQ(int filterNum)
+		{
+			return FilterValue(arrFcText, filterNum) / FilterValue(arrBWText, filterNum);
 		}
 
 		private static double FilterValue(TextBox[] boxes, int filterNum)
@@ -89,10 +96,16 @@ namespace BiQuad
 		#endregion
 
 		#region Closing under Mono
-		// Mono validates every child control on WM_CLOSE; the text-box validators call Close()
-		// when Cancel has focus, which would re-enter WM_CLOSE until the stack overflows. A close
-		// already under way ignores the nested ones.
+		// Mono validates every child control on WM_CLOSE (.NET only the active one): the text-box
+		// validators then report every empty box, and call Close() when Cancel has focus, which
+		// re-enters WM_CLOSE until the stack overflows. During a close the children are not
+		// validated here (OnFormClosing checks the fields itself) and nested closes are ignored.
 		private bool blnCloseInProgress;
+
+		public override bool ValidateChildren()
+		{
+			return blnCloseInProgress || base.ValidateChildren();
+		}
 
 		protected override void WndProc(ref Message m)
 		{

@@ -48,7 +48,7 @@ namespace DRCGUI
 		public CLeftPanel(CMainFrame frame)
 		{
 			CFrame = frame;
-			Label lbl = AddLabel(this, "Template", 5, 5);
+			AddLabel(this, "Template", 5, 5);
 			CmbTemplate = new ComboBox();
 			CmbTemplate.DropDownStyle = ComboBoxStyle.DropDownList;
 			CmbTemplate.SetBounds(5, 22, 140, 21);
@@ -83,13 +83,12 @@ namespace DRCGUI
 			timer.Tick += new EventHandler(timer_Tick);
 		}
 
-		private static Label AddLabel(Control parent, string text, int x, int y)
+		private static void AddLabel(Control parent, string text, int x, int y)
 		{
 			Label lbl = new Label();
 			lbl.Text = text;
 			lbl.SetBounds(x, y, 75, 16);
 			parent.Controls.Add(lbl);
-			return lbl;
 		}
 
 		private static Button AddButton(Control parent, string text, int x, int y, int width, EventHandler click)
@@ -192,19 +191,20 @@ namespace DRCGUI
 				return 0;
 			try
 			{
-				double dThr = Parse(pa.GetPropertyValue(comp, "T1_input"));
-				double dOff = Parse(pa.GetPropertyValue(comp, "O1_input"));
-				double dK = Parse(pa.GetPropertyValue(comp, "k1"));
-				double ae = Parse(pa.GetPropertyValue(comp, "ae"));
-				double aa = Parse(pa.GetPropertyValue(comp, "aa"));
-				double ad = Parse(pa.GetPropertyValue(comp, "ad"));
+				// Read as the PFC reads them: decimal or "0x" raw text, in 25.23 and 5.23.
+				double dThr = new CalteZa.Common.DapLongFixed(pa.GetPropertyValue(comp, "T1_input")).ToDouble();
+				double dOff = new CalteZa.Common.DapLongFixed(pa.GetPropertyValue(comp, "O1_input")).ToDouble();
+				double dK = new CalteZa.Common.DapShortFixed(pa.GetPropertyValue(comp, "k1")).ToDouble();
+				double ae = new CalteZa.Common.DapShortFixed(pa.GetPropertyValue(comp, "ae")).ToDouble();
+				double aa = new CalteZa.Common.DapShortFixed(pa.GetPropertyValue(comp, "aa")).ToDouble();
+				double ad = new CalteZa.Common.DapShortFixed(pa.GetPropertyValue(comp, "ad")).ToDouble();
 				// A coefficient outside (0, 1) has no time constant: the setting is not usable.
 				if(ae <= 0 || ae >= 1 || aa <= 0 || aa >= 1 || ad <= 0 || ad >= 1)
 					return 0;
 				double eae = ae;
 				if(pa.HasProperty(comp, "eae"))
 				{
-					eae = Parse(pa.GetPropertyValue(comp, "eae"));
+					eae = new CalteZa.Common.DapShortFixed(pa.GetPropertyValue(comp, "eae")).ToDouble();
 					if(eae <= 0 || eae >= 1) eae = ae;
 				}
 				SetFields(dThr, dOff, dK, MsFromAlpha(ae), MsFromAlpha(aa), MsFromAlpha(ad), MsFromAlpha(eae));

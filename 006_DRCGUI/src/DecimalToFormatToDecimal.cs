@@ -413,7 +413,7 @@ namespace DRCGUI
 			}
 
 			int k = 0;
-			for(i=MAXW; i<MAXW + MAXD - 1; i++) {
+			for(i=MAXW; i<MAXW + MAXD; i++) {
 				pDecimalPart[k] = pBin[i];
 				k++;
 			}

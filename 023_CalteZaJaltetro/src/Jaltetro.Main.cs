@@ -55,7 +55,12 @@ namespace CalteZa.Jaltetro
 
             Application.EnableVisualStyles();
             mainForm = new Jaltetro();
-            if (args.Unnamed.Count > 0)
+            // The switch syntax (/x:v) also takes a Unix absolute path for a switch, so an
+            // argument naming an existing file is the process flow to open.
+            foreach (string arg in argv)
+                if (mainForm.pfwToOpen == null && File.Exists(arg))
+                    mainForm.pfwToOpen = Path.GetFullPath(arg);
+            if (mainForm.pfwToOpen == null && args.Unnamed.Count > 0)
                 mainForm.pfwToOpen = Path.GetFullPath((string)args.Unnamed[0]);
             Application.Run(mainForm);
         }

@@ -164,6 +164,12 @@ namespace CalteZa.Jaltetro
 
 					case "SamplingRate":
 						return global::Common.SDS_TypeUtils.GetEnumDescription(model.SamplingRates);
+
+					case "Int21Mode":
+						return global::Common.SDS_TypeUtils.GetEnumDescription(model.Int21Mode);
+
+					case "CurrentRate":
+						return model.CurrentRate.ToString();
 				}
 			}
 

@@ -31,7 +31,8 @@ namespace Jaltetro.Tests
             foreach (string dir in Directory.GetDirectories(cacheDir))
             {
                 string id = Path.GetFileName(dir);
-                if (!File.Exists(Path.Combine(dir, id + ".xml")))
+                // As the palette does: Singletons is no component; MidaRia holds only 030's map.
+                if (id == "Singletons" || !File.Exists(Path.Combine(dir, id + ".xml")))
                     continue;
                 ComponentFactory factory = new ComponentFactory(cacheDir);
                 factory.Build(id);

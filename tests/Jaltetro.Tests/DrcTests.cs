@@ -117,8 +117,8 @@ namespace Jaltetro.Tests
                 ((ComboBox)Field(split.Panel1.Controls[0], "CmbTemplate")).SelectedItem = "Midnight Mode";
                 Assert.AreEqual("-60", pa.Values["DRC1.T1_input"]);
                 Assert.AreEqual("12", pa.Values["DRC1.O1_input"]);
-                Assert.AreEqual("-0.774999857", pa.Values["DRC1.k1"]);   // (-30 - -48) / (20 - -60) - 1 in 5.23
-                Assert.AreEqual("0.004157782", pa.Values["DRC1.aa"]);    // 1 - exp(-1 / (48000 * 5 ms))
+                Assert.AreEqual("-0.774999976", pa.Values["DRC1.k1"]);   // (-30 - -48) / (20 - -60) - 1 in 5.23
+                Assert.AreEqual("0.004157901", pa.Values["DRC1.aa"]);    // 1 - exp(-1 / (48000 * 5 ms))
                 Assert.AreEqual("EndUpdate(DRC1)", pa.Sets.Last());
 
                 // Drag the threshold handle from (-60, -48) to (-45, -43).

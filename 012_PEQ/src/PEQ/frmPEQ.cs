@@ -48,7 +48,7 @@ namespace PEQ
             string[] head = { "Filter", "On", "Type", "Fc (Hz)", "Gain (dB)", "Q" };
             int[] x = { 12, 60, 100, 230, 330, 430 };
             for (int c = 0; c < head.Length; c++)
-                Controls.Add(new Label { Text = head[c], Location = new Point(x[c], 10), Size = new Size(90, 18) });
+                Controls.Add(new Label { Text = head[c], Location = new Point(x[c], 10), Size = new Size(c < 5 ? x[c + 1] - x[c] - 4 : 90, 18) });
             for (int i = 0; i < noOfFilters; i++)
             {
                 string inst = "Inst" + (i + 1) + "_";

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Grid
 {
-    public enum GridResizeToFitOptions { None, NoShrinkSize }
+    public enum GridResizeToFitOptions { NoShrinkSize }
 
     public class GridRangeInfo
     {

@@ -10,7 +10,6 @@ namespace Syncfusion.Windows.Forms.Tools
 {
     public class GroupBarItem
     {
-        public GroupBarItem() { }
         public GroupBarItem(string text, Control client) { Text = text; Client = client; }
         public string Text { get; set; }
         public Control Client { get; set; }
@@ -22,7 +21,6 @@ namespace Syncfusion.Windows.Forms.Tools
         internal GroupBarItemCollection(GroupBar owner) { this.owner = owner; }
         public GroupBarItem this[int index] => (GroupBarItem)List[index];
         public int Add(GroupBarItem item) => List.Add(item);
-        public void Remove(GroupBarItem item) => List.Remove(item);
         protected override void OnInsertComplete(int index, object value) => owner.ItemsChanged((GroupBarItem)value, true);
         protected override void OnRemoveComplete(int index, object value) => owner.ItemsChanged((GroupBarItem)value, false);
         protected override void OnClearComplete() { owner.Controls.Clear(); owner.ItemsChanged(null, false); }

@@ -9,7 +9,6 @@ namespace Syncfusion.Windows.Forms.Tools
 {
     public class GroupViewItem
     {
-        public GroupViewItem() { }
         public GroupViewItem(string text, int imageIndex) { Text = text; ImageIndex = imageIndex; }
         internal GroupView Owner;
         string text; int imageIndex = -1;
@@ -24,7 +23,6 @@ namespace Syncfusion.Windows.Forms.Tools
         internal GroupViewItemCollection(GroupView owner) { this.owner = owner; }
         public GroupViewItem this[int index] => (GroupViewItem)List[index];
         public int Add(GroupViewItem item) => List.Add(item);
-        public void Remove(GroupViewItem item) => List.Remove(item);
         protected override void OnInsertComplete(int index, object value) { ((GroupViewItem)value).Owner = owner; owner.Invalidate(); }
         protected override void OnRemoveComplete(int index, object value) { ((GroupViewItem)value).Owner = null; owner.Invalidate(); }
         protected override void OnClearComplete() => owner.Invalidate();

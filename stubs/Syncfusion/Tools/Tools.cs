@@ -64,7 +64,7 @@ namespace Syncfusion.Windows.Forms.Tools
         }
     }
 
-    public enum DockingStyle { Left, Right, Top, Bottom }
+    public enum DockingStyle { Left, Right, Bottom }
 
     /// <summary>Docks controls at a side of the host form, each in a captioned pane that can be shown and hidden.</summary>
     public class DockingManager : Component
@@ -75,7 +75,6 @@ namespace Syncfusion.Windows.Forms.Tools
         readonly Dictionary<Control, DockingStyle> sideOf = new Dictionary<Control, DockingStyle>();
         readonly HashSet<Control> hidden = new HashSet<Control>();
 
-        public DockingManager() { }
         public DockingManager(IContainer container) { container?.Add(this); }
 
         /// <summary>The form whose sides the panes dock to.</summary>
@@ -90,7 +89,7 @@ namespace Syncfusion.Windows.Forms.Tools
             if (HostControl == null) HostControl = host;
             if (!sides.TryGetValue(style, out var side))
             {
-                var dock = style == DockingStyle.Left ? DockStyle.Left : style == DockingStyle.Right ? DockStyle.Right : style == DockingStyle.Top ? DockStyle.Top : DockStyle.Bottom;
+                var dock = style == DockingStyle.Left ? DockStyle.Left : style == DockingStyle.Right ? DockStyle.Right : DockStyle.Bottom;
                 side = new Side { Host = new Panel { Dock = dock }, Splitter = new Splitter { Dock = dock } };
                 if (dock == DockStyle.Left || dock == DockStyle.Right) side.Host.Width = size; else side.Host.Height = size;
                 var s = style;
@@ -129,8 +128,6 @@ namespace Syncfusion.Windows.Forms.Tools
             if (!sideOf.TryGetValue(ctrl, out var style)) { ctrl.Visible = visible; return; }
             UpdateSide(style);
         }
-
-        public bool GetDockVisibility(Control ctrl) => !hidden.Contains(ctrl);
 
         /// <summary>Shows a docked control's pane and gives the control the focus.</summary>
         public void ActivateControl(Control ctrl)

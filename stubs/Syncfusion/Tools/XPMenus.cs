@@ -16,11 +16,11 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 {
     /// <summary>Bar style flags. IsMainMenu shows the bar as the form's menu strip; other values only pass through.</summary>
     [Flags]
-    public enum BarStyle { None = 0, IsMainMenu = 0x100 }
+    public enum BarStyle { IsMainMenu = 0x100 }
 
     public class ListBarItemClickedEventArgs : EventArgs
     {
-        public ListBarItemClickedEventArgs(int indexClicked) { IndexClicked = indexClicked; }
+        internal ListBarItemClickedEventArgs(int indexClicked) { IndexClicked = indexClicked; }
         public int IndexClicked { get; }
     }
 
@@ -31,10 +31,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
         public BarItem this[int index] => (BarItem)List[index];
         public int Add(BarItem item) => List.Add(item);
         public void AddRange(BarItem[] items) { foreach (var i in items) List.Add(i); }
-        public void Insert(int index, BarItem item) => List.Insert(index, item);
-        public void Remove(BarItem item) => List.Remove(item);
-        public bool Contains(BarItem item) => List.Contains(item);
-        public int IndexOf(BarItem item) => List.IndexOf(item);
         protected override void OnInsertComplete(int index, object value) => changed?.Invoke();
         protected override void OnRemoveComplete(int index, object value) => changed?.Invoke();
         protected override void OnClearComplete() => changed?.Invoke();
@@ -43,7 +39,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
     /// <summary>A command shown as a tool button (on a bar) or a menu item (in a drop-down).</summary>
     public class BarItem : Component
     {
-        string text, tooltip; ImageList imageList; int imageIndex = -1; bool isChecked, enabled = true, visible = true; Shortcut shortcut;
+        string text, tooltip; ImageList imageList; int imageIndex = -1; bool isChecked, enabled = true; Shortcut shortcut;
         internal readonly List<ToolStripItem> Views = new List<ToolStripItem>();
 
         public BarItem() { }
@@ -55,7 +51,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
         public int ImageIndex { get => imageIndex; set { if (imageIndex != value) { imageIndex = value; Sync(); } } }
         public bool Checked { get => isChecked; set { if (isChecked != value) { isChecked = value; Sync(); } } }
         public bool Enabled { get => enabled; set { if (enabled != value) { enabled = value; Sync(); } } }
-        public bool Visible { get => visible; set { if (visible != value) { visible = value; Sync(); } } }
         public Shortcut Shortcut { get => shortcut; set { if (shortcut != value) { shortcut = value; Sync(); } } }
         public object Tag { get; set; }
         public string ID { get; set; }
@@ -93,7 +88,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             v.Text = text;
             v.ToolTipText = tooltip ?? text;
             v.Enabled = enabled;
-            v.Visible = visible;
             v.Image = Image;
             if (v is ToolStripButton b) { b.Checked = isChecked; b.DisplayStyle = b.Image != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text; }
             if (v is ToolStripMenuItem m) { m.Checked = isChecked; if (shortcut != Shortcut.None) m.ShortcutKeys = (Keys)shortcut; }
@@ -151,7 +145,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             for (int i = 0; i < ChildCaptions.Count; i++)
             {
                 int index = i;
-                var v = new ToolStripMenuItem("&" + (i + 1) + " " + ChildCaptions[i]) { Enabled = Enabled, Visible = Visible };
+                var v = new ToolStripMenuItem("&" + (i + 1) + " " + ChildCaptions[i]) { Enabled = Enabled };
                 v.Click += (s, e) => OnClick(new ListBarItemClickedEventArgs(index));
                 target.Add(v);
             }
@@ -209,7 +203,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             {
                 c.ToolTipText = Tooltip ?? Text;
                 c.Enabled = Enabled;
-                c.Visible = Visible;
                 c.DropDownStyle = editable ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
                 c.Width = Math.Max(minWidth, 60);
                 var entries = Entries;
@@ -226,11 +219,10 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
         }
     }
 
-    public class BarCollection : CollectionBase
+    internal class BarCollection : CollectionBase
     {
         readonly BarManager owner;
         internal BarCollection(BarManager owner) { this.owner = owner; }
-        public Bar this[int index] => (Bar)List[index];
         /// <summary>Adds the bar once; a bar already held is not added again.</summary>
         public int Add(Bar bar) => List.Contains(bar) ? List.IndexOf(bar) : List.Add(bar);
         public void Remove(Bar bar) => List.Remove(bar);
@@ -301,7 +293,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
         }
         public BarItemCollection Items { get; }
         public StringCollection Categories { get; } = new StringCollection();
-        public BarCollection Bars { get; }
+        internal BarCollection Bars { get; }
         public MemoryStream BarPositionInfo { get; set; }
         public string CurrentBaseFormType { get; set; }
         public bool EnableCustomizing { get; set; }
