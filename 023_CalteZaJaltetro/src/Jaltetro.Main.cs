@@ -237,6 +237,11 @@ namespace CalteZa.Jaltetro
         /// </summary>
         private void OnIdle(object sender, EventArgs e)
         {
+            if (IsDisposed)
+            {
+                Application.Idle -= new EventHandler(this.OnIdle);
+                return;
+            }
             bool hasDiagram = ActiveDiagramForm != null;
             biFileClose.Enabled = hasDiagram;
             biFileSave.Enabled = hasDiagram;
