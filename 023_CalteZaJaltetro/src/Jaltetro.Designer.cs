@@ -256,6 +256,7 @@ namespace CalteZa.Jaltetro
             this.barItemDownloadCode.Text = "&Download";
             this.barItemRun.Text = "&Run";
             this.barItemDapSourceCode.Text = "DAP &Source Code";
+            this.barItemDapSourceCode.Click += new EventHandler(this.barItemDapSourceCode_Click);
             //
             // Devices, Help
             //
@@ -263,6 +264,7 @@ namespace CalteZa.Jaltetro
             this.parentBarItemHelp.Text = "&Help";
             this.parentBarItemHelp.Items.Add(this.barItemAbout);
             this.barItemAbout.Text = "&About Jaltetro...";
+            this.barItemAbout.Click += new EventHandler(this.barItemAbout_Click);
             //
             // symbolPaletteGroupBar
             //

@@ -39,7 +39,6 @@ namespace CalteZa.Jaltetro
         #endregion
 
         private string pfwToOpen = null;
-        private bool showRuler = true;
 
         #region Main
 
@@ -100,7 +99,6 @@ namespace CalteZa.Jaltetro
         /// </summary>
         internal void BuildPalette()
         {
-            symbolModelTable.Clear();
             if (componentCacheDir == null || !Directory.Exists(componentCacheDir))
             {
                 PrintOutputWindowError(string.Format("Component cache {0} not found.\n", componentCacheDir));
@@ -153,7 +151,7 @@ namespace CalteZa.Jaltetro
         /// Every other component needs a Framework singleton in the diagram (JaltetroModel.
         /// CanInsertSymbol), so a new diagram starts with the first framework of the palette.
         /// </summary>
-        internal JaltetroSymbol InsertFramework(JaltetroDiagram diagram)
+        private void InsertFramework(JaltetroDiagram diagram)
         {
             List<string> ids = new List<string>(symbolModelTable.Keys);
             ids.Sort(StringComparer.OrdinalIgnoreCase);
@@ -169,11 +167,10 @@ namespace CalteZa.Jaltetro
                 command.Nodes.Add(symbol);
                 command.Location = new PointF(gridSize * 2, gridSize * 2);
                 diagram.Controller.ExecuteCommand(command);
-                return symbol;
+                return;
             }
             ShowOutputWindow(true);
             PrintOutputWindowError("No Framework component found in the component cache.\n");
-            return null;
         }
 
         private void DiagramForm_Closing(object sender, CancelEventArgs e)
@@ -438,6 +435,32 @@ namespace CalteZa.Jaltetro
                 if (view != null)
                     view.SmallImageView = multiColumnPalette;
             }
+        }
+
+        private void barItemAbout_Click(object sender, EventArgs e)
+        {
+            using (About about = new About())
+                about.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// Shows the DAP source code the build generated next to the active process flow.
+        /// </summary>
+        private void barItemDapSourceCode_Click(object sender, EventArgs e)
+        {
+            DiagramForm form = ActiveDiagramForm;
+            string source = form == null || !form.HasFileName ? null
+                : Path.Combine(Path.GetDirectoryName(Path.GetFullPath(form.FileName)), "DSP_main.asm");
+            if (source == null || !File.Exists(source))
+            {
+                ShowOutputWindow(true);
+                PrintOutputWindowError("There is no generated DAP source code for this process flow; generate code first.\n");
+                return;
+            }
+            if (codeWindow != null)
+                codeWindow.Dispose();
+            codeWindow = new CodeView(source);
+            codeWindow.Show(this);
         }
 
         public void ProbePoints_Click(object sender, EventArgs e)
@@ -763,7 +786,7 @@ namespace CalteZa.Jaltetro
             verifyEPROM = GetSetting(s, verifyEPROMTag, verifyEPROM);
             verifyI2C = GetSetting(s, verifyI2CTag, verifyI2C);
             epromSize = GetSetting(s, epromSizeTag, epromSize);
-            showRuler = GetSetting(s, showRulerTag, showRuler);
+            barItemViewRuler.Checked = GetSetting(s, showRulerTag, barItemViewRuler.Checked);
             evmMaster = GetSetting(s, evmMasterTag, evmMaster);
             if (s.ContainsKey(activeCommandFileTag)) activeCommandFile = s[activeCommandFileTag];
             executeCommandOnReset = GetSetting(s, executeCommandTag, executeCommandOnReset);
@@ -777,7 +800,6 @@ namespace CalteZa.Jaltetro
             optionsOptimizeDSPAssembler = GetSetting(s, optimizeDSPAssembler, optionsOptimizeDSPAssembler);
             optionsShowDSPAssemblerWarnings = GetSetting(s, showDSPAssemblerWarnings, optionsShowDSPAssemblerWarnings);
             if (s.ContainsKey(ProcessFlowDirTag)) processFlowsRootDir = s[ProcessFlowDirTag];
-            barItemViewRuler.Checked = showRuler;
 
             XmlNodeList mru = doc.DocumentElement.SelectNodes("MRU/File");
             for (int i = mru.Count - 1; i >= 0; i--)
@@ -815,9 +837,9 @@ namespace CalteZa.Jaltetro
                 ProcessFlowDirTag, processFlowsRootDir };
             for (int i = 0; i < values.Length; i += 2)
             {
-                XmlElement e = doc.CreateElement((string)values[i]);
-                e.InnerText = Convert.ToString(values[i + 1]);
-                root.AppendChild(e);
+                string value = Convert.ToString(values[i + 1]);
+                if (value.Length > 0)
+                    root.AppendChild(doc.CreateElement((string)values[i])).InnerText = value;
             }
             XmlElement mru = doc.CreateElement("MRU");
             root.AppendChild(mru);

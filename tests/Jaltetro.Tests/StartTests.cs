@@ -20,10 +20,10 @@ namespace Jaltetro.Tests
         private readonly string dir = Path.Combine(Path.GetTempPath(), "StartTests");
 
         /// <summary>Starts the main window as Main does, with pfw as the file named on the command line.</summary>
-        private void Start(string pfw)
+        private void Start(string pfw, string cache = null)
         {
             MainForm.jaltetroDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            MainForm.componentCacheDir = Path.Combine(MainForm.jaltetroDir, "ComponentCache");
+            MainForm.componentCacheDir = cache ?? Path.Combine(MainForm.jaltetroDir, "ComponentCache");
             form = MainForm.mainForm = new MainForm();
             form.NunitTesting = true;
             typeof(MainForm).GetField("pfwToOpen", Any).SetValue(form, pfw);
@@ -64,6 +64,52 @@ namespace Jaltetro.Tests
             Start(pfw);
             Assert.AreEqual(pfw, form.ActiveDiagramForm.FileName);
             Assert.AreEqual("Framework", OnlySymbol(form.ActiveDiagramForm).Component.Singleton);
+        }
+
+        /// <summary>A component whose Gain has a slider (steps of GainStep) and whose Taps has an up-down box.</summary>
+        private const string GainXml = @"<component><component_id>Gain_TI_v1</component_id><component_name>Gain</component_name>
+  <target_types><target_type>TAS3108</target_type></target_types><custom>true</custom>
+  <design_properties><design_property><name>GainStep</name><type>Float</type><hidden>true</hidden><values><value rate='None'>0.5</value></values></design_property></design_properties>
+  <runtime_properties>
+    <runtime_property><name>Gain</name><type>Float</type><low_float_val>-20</low_float_val><high_float_val>10</high_float_val><values><value rate='None'>-5</value></values></runtime_property>
+    <runtime_property><name>Taps</name><type>Int</type><low_int_val>1</low_int_val><high_int_val>64</high_int_val><values><value rate='None'>8</value></values></runtime_property>
+  </runtime_properties>
+  <controls><control_item><type>VSlider</type><property>Gain</property><label>Gain</label></control_item>
+    <control_item><type>NumericUpDown</type><property>Taps</property><label>Taps</label></control_item></controls></component>";
+
+        [Test]
+        public void SliderAndSpinControlsShowAndWriteTheirProperty()
+        {
+            string cache = Path.Combine(dir, "cache");
+            foreach (string id in new[] { "Singletons", "AudioApp3108_TI_v1" })
+            {
+                Directory.CreateDirectory(Path.Combine(cache, id));
+                foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "ComponentCache", id)))
+                    File.Copy(file, Path.Combine(cache, id, Path.GetFileName(file)));
+            }
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(cache, "Gain_TI_v1")).FullName, "Gain_TI_v1.xml"), GainXml);
+            Start(null, cache);
+            typeof(MainForm).GetMethod("biFileNew_Click", Any).Invoke(form, new object[] { form, EventArgs.Empty });
+            JaltetroDiagram diagram = form.ActiveDiagram;
+            InsertNodesCmd insert = new InsertNodesCmd();
+            insert.Nodes.Add(form.SymbolModelTable["Gain_TI_v1"].CreateSymbol());
+            insert.Location = new System.Drawing.PointF(150, 60);
+            Assert.IsTrue(diagram.Controller.ExecuteCommand(insert));
+
+            SliderControl slider = null;
+            SpinControl spin = null;
+            foreach (Control c in diagram.Controls)
+            {
+                slider = c as SliderControl ?? slider;
+                spin = c as SpinControl ?? spin;
+            }
+            Assert.AreEqual(30, slider.Value, "(20 + -5) / 0.5 steps above the minimum");
+            Assert.AreEqual(8, spin.Value);
+            slider.Value = 34;
+            spin.Value = 12;
+            PropertyAccess pa = diagram.Model.PropertyAccess;
+            Assert.AreEqual(-3.0, double.Parse(pa.GetPropertyValue("Gain_1", "Gain"), System.Globalization.CultureInfo.InvariantCulture));
+            Assert.AreEqual("12", pa.GetPropertyValue("Gain_1", "Taps"));
         }
 
         [Test]
