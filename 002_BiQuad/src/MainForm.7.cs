@@ -937,9 +937,9 @@ namespace BiQuad
             // Charts are redrawn only when a tab past the first is showing.
             if (tabControl1.SelectedIndex >= 1)
             {
-                // This refreshes the whole form from inside its own paint handler, so each paint
-                // asks for a full repaint.
-                this.Refresh();
+                // Refreshes the tab control (the form's only child), not the form itself, so the
+                // paint does not ask for another paint of the form.
+                this.tabControl1.Refresh();
                 this.chartControl1.Redraw(false);
                 this.chartControl2.Redraw(false);
                 this.chartControl3.Redraw(false);

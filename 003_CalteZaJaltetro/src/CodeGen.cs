@@ -146,7 +146,8 @@ namespace CalteZa.Jaltetro
                     {
                         // Assumption: The only error the method will throw when reading the license file is
                         // due to the license file not being found, so abort processing
-                        errors.AppendLine(e.ToString());
+                        errors.AppendLine(String.Format("Error: {0}", e.Message));
+                        ++numErrors;
                         return;
                     }
 

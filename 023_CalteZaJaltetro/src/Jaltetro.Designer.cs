@@ -66,6 +66,7 @@ namespace CalteZa.Jaltetro
             this.i2CCommandbarItem = new BarItem();
             this.probePointsBarItem = new BarItem();
             this.barItemWriteSSFormat = new BarItem();
+            this.barItemChangeDeviceAddress = new BarItem();
             this.parentBarItemBuild = new ParentBarItem();
             this.barItemGenerateCode = new BarItem();
             this.barItemDownloadCode = new BarItem();
@@ -115,7 +116,7 @@ namespace CalteZa.Jaltetro
             this.barItemViewSymbolPalette, this.barItemViewProperties, this.barItemPanZoom, this.barItemOutput,
             this.barItemResources, this.barItemViewDelay, this.barItemViewRuler,
             this.barItemToolOptions, this.barItemDevelopmentMode, this.i2COverviewBarItem, this.i2CLoggingBarItem,
-            this.i2CCommandbarItem, this.probePointsBarItem, this.barItemWriteSSFormat,
+            this.i2CCommandbarItem, this.probePointsBarItem, this.barItemWriteSSFormat, this.barItemChangeDeviceAddress,
             this.barItemGenerateCode, this.barItemDownloadCode, this.barItemRun, this.barItemDapSourceCode,
             this.barItemAbout});
             //
@@ -226,22 +227,29 @@ namespace CalteZa.Jaltetro
             this.barItemViewDelay.Click += new EventHandler(this.barItemViewPane_Click);
             this.barItemViewRuler.Text = "R&uler";
             this.barItemViewRuler.Checked = true;
+            this.barItemViewRuler.Click += new EventHandler(this.barItemViewRuler_Click);
             //
             // Tools
             //
             this.toolsParentBarItemOptions.Text = "&Tools";
             this.toolsParentBarItemOptions.Items.AddRange(new BarItem[] {
             this.barItemToolOptions, this.barItemDevelopmentMode, this.i2COverviewBarItem, this.i2CLoggingBarItem,
-            this.i2CCommandbarItem, this.probePointsBarItem, this.barItemWriteSSFormat});
+            this.i2CCommandbarItem, this.probePointsBarItem, this.barItemWriteSSFormat, this.barItemChangeDeviceAddress});
             this.barItemToolOptions.Text = "&Options...";
+            this.barItemToolOptions.Click += new EventHandler(this.barItemToolOptions_Click);
             this.barItemDevelopmentMode.Text = "&Development Mode";
+            this.barItemDevelopmentMode.Click += new EventHandler(this.barItemDevelopmentMode_Click);
             this.i2COverviewBarItem.Text = "I²C O&verview...";
             this.i2CLoggingBarItem.Text = "I²C &Logging";
+            this.i2CLoggingBarItem.Click += new EventHandler(this.i2CLoggingBarItem_Click);
             this.i2CCommandbarItem.Text = "I²C &Command...";
+            this.i2CCommandbarItem.Click += new EventHandler(this.i2CCommandbarItem_Click);
             this.probePointsBarItem.Text = "&Probe Points...";
             this.probePointsBarItem.Click += new EventHandler(this.ProbePoints_Click);
             this.barItemWriteSSFormat.Text = "&Write SS Format...";
             this.barItemWriteSSFormat.Click += new EventHandler(this.barItemWriteSSFormat_Click);
+            this.barItemChangeDeviceAddress.Text = "Change Device &Address...";
+            this.barItemChangeDeviceAddress.Click += new EventHandler(this.barItemChangeDeviceAddress_Click);
             //
             // Build
             //
@@ -254,7 +262,9 @@ namespace CalteZa.Jaltetro
             this.barItemGenerateCode.Shortcut = Shortcut.F7;
             this.barItemGenerateCode.Click += new EventHandler(this.GenerateCode_Click);
             this.barItemDownloadCode.Text = "&Download";
+            this.barItemDownloadCode.Click += new EventHandler(this.barItemDownloadCode_Click);
             this.barItemRun.Text = "&Run";
+            this.barItemRun.Click += new EventHandler(this.barItemRun_Click);
             this.barItemDapSourceCode.Text = "DAP &Source Code";
             this.barItemDapSourceCode.Click += new EventHandler(this.barItemDapSourceCode_Click);
             //
@@ -273,6 +283,9 @@ namespace CalteZa.Jaltetro
             // propertyEditor
             //
             this.propertyEditor.Name = "propertyEditor";
+            // Mono's PropertyGrid brings its own ContextMenu (Reset/Description), which would win
+            // over the ContextMenuStrip.
+            this.propertyEditor.PropertyGrid.ContextMenu = null;
             this.propertyEditor.PropertyGrid.ContextMenuStrip = this.contextPropertyMenu;
             //
             // overviewControl1

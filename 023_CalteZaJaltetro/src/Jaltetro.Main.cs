@@ -262,6 +262,8 @@ namespace CalteZa.Jaltetro
                 propertyEditor.PropertyGrid.SelectedObject = selected;
             if (overviewControl1.Diagram != ActiveDiagram)
                 overviewControl1.Diagram = ActiveDiagram;
+            ShowRulers(ActiveDiagram);
+            ShowLocation(selected);
         }
 
         #endregion
@@ -498,7 +500,7 @@ namespace CalteZa.Jaltetro
             JaltetroDiagram diagram = ActiveDiagram;
             if (diagram != null)
             {
-                diagram.View.BackgroundColor = mode == RunEditModeType.RunMode
+                diagram.Model.BackgroundStyle.Color = mode == RunEditModeType.RunMode
                     ? diagram.Model.BackgroundColors.RunMode : diagram.Model.BackgroundColors.EditMode;
                 diagram.Refresh();
             }
@@ -630,6 +632,7 @@ namespace CalteZa.Jaltetro
                         form.Diagram.View.Grid.HorizontalSpacing = gridSize;
                         form.Diagram.View.Grid.VerticalSpacing = gridSize;
                         form.Diagram.NudgeIncrement = gridSize;
+                        form.Diagram.Refresh();
                     }
                 }
             }

@@ -1,0 +1,137 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using NUnit.Framework;
+using Syncfusion.Windows.Forms.Tools.XPMenus;
+using CalteZa.Jaltetro;
+using MainForm = CalteZa.Jaltetro.Jaltetro;
+
+namespace Jaltetro.Tests
+{
+    /// <summary>The Build menu's board jobs from the main window, read on the board stand-in's EVM_LOG.</summary>
+    [TestFixture, Apartment(ApartmentState.STA)]
+    public class BoardTests
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "BoardTests");
+        private string log;
+        private MainForm form;
+
+        [SetUp]
+        public void Start()
+        {
+            Directory.CreateDirectory(dir);
+            log = Path.Combine(dir, "evm.log");
+            Environment.SetEnvironmentVariable("EVM_LOG", log);
+            MainForm.jaltetroDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+            MainForm.componentCacheDir = Path.Combine(MainForm.jaltetroDir, "ComponentCache");
+            form = MainForm.mainForm = new MainForm();
+            form.NunitTesting = true;
+            form.Show();
+            Application.DoEvents();
+        }
+
+        [TearDown]
+        public void Stop()
+        {
+            Environment.SetEnvironmentVariable("EVM_LOG", null);
+            if (form.CurrentRunEditMode == MainForm.RunEditModeType.RunMode)
+                form.SetEditMode();
+            foreach (Form child in form.MdiChildren)
+                ((DiagramForm)child).Diagram.Model.Modified = false;
+            form.Dispose();
+            JaltetroConstants.allLoadedDeviceGUIs.Clear();
+            Directory.Delete(dir, true);
+        }
+
+        private void Click(string handler, object sender = null)
+        {
+            typeof(MainForm).GetMethod(handler, Any).Invoke(form, new object[] { sender ?? form, EventArgs.Empty });
+        }
+
+        private string[] Log()
+        {
+            return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+        }
+
+        /// <summary>An empty process flow saved in the test folder.</summary>
+        private string NewSavedFlow()
+        {
+            Click("biFileNew_Click");
+            string pfw = Path.Combine(dir, "flow.pfw");
+            form.ActiveDiagramForm.SaveAsFile(pfw);
+            return pfw;
+        }
+
+        [Test]
+        public void RunFiresEveryPfcThenEachGridEditReachesTheBoardUntilEditMode()
+        {
+            BarItem device = new BarItem();
+            device.ID = "TAS571x EVM|1|TAS5715.pfw|TAS5715 EVM|TAS5715";
+            Click("barItem_Format_Click", device);
+            Click("barItemRun_Click");
+            Assert.AreEqual(MainForm.RunEditModeType.RunMode, form.CurrentRunEditMode);
+            StringAssert.Contains("reg=0x25 len=4 data=00 01 23 00", string.Join("\n", Log()), "OutMux fired on entering run mode");
+
+            JaltetroSymbol master = null;
+            foreach (object node in form.ActiveDiagram.Model.Nodes)
+                if (node is JaltetroSymbol && ((JaltetroSymbol)node).InstanceId == "Master")
+                    master = (JaltetroSymbol)node;
+            PropertyDescriptor volume = TypeDescriptor.GetProperties(master)["Volume"];
+            volume.SetValue(master, "-10");
+            StringAssert.EndsWith("reg=0x0C len=1 data=44", Log()[Log().Length - 1], "-10 dB on the TAS5715");
+
+            Click("barItemRun_Click");
+            Assert.AreEqual(MainForm.RunEditModeType.EditMode, form.CurrentRunEditMode);
+            int lines = Log().Length;
+            volume.SetValue(master, "-20");
+            Assert.AreEqual(lines, Log().Length, "edit mode writes nothing");
+        }
+
+        [Test]
+        public void DownloadWritesTheImageRecordsToTheEepromAndVerifies()
+        {
+            string pfw = NewSavedFlow();
+            File.WriteAllText(Path.ChangeExtension(pfw, ".image"),
+                ":020000040000FA\n:0401000012345678E7\n:10002000000102030405060708090A0B0C0D0E0F58\n:00000001FF\n");
+            form.VerifyEPROM = true;
+            Click("barItemDownloadCode_Click");
+            string[] lines = Log();
+            StringAssert.EndsWith("addr=0x0100 len=4 data=12 34 56 78", lines[lines.Length - 2]);
+            StringAssert.EndsWith("addr=0x0020 len=16 data=00 01 02 03 04 05 06 07 08 09 0A 0B 0C 0D 0E 0F", lines[lines.Length - 1]);
+            StringAssert.Contains("20 bytes written and verified", form.OutputWindow.Text);
+
+            File.WriteAllText(Path.ChangeExtension(pfw, ".image"), ":0401000012345678E8\n");
+            Click("barItemDownloadCode_Click");
+            StringAssert.Contains("Download failed: line 1: bad record length or checksum", form.OutputWindow.Text);
+
+            File.Delete(Path.ChangeExtension(pfw, ".image"));
+            Click("barItemDownloadCode_Click");
+            StringAssert.Contains("Download: no image file " + Path.ChangeExtension(pfw, ".image"), form.OutputWindow.Text);
+            Assert.AreEqual(lines.Length, Log().Length);
+        }
+
+        [Test]
+        public void WriteSSFormatGroupsEachWriteInFourByteWordsAfterItsRegister()
+        {
+            // What Write SS Format hands PostProcess: the PFC writes captured as "X" lines.
+            string cfg = Path.Combine(dir, "ss.cfg");
+            typeof(MainForm).Assembly.GetType("CalteZa.Jaltetro.PostProcess").GetMethod("ProcessFileSSFormat").Invoke(null,
+                new object[] { "TAS5713", new StringReader("X07 03  FF \nX29 00  40  00  00  00  80  00  00 \nX0C 44 \n"), cfg, false, false });
+            CollectionAssert.AreEqual(new[] { "! I2C Configuration file for TAS5713x", "Addr 0x07 Data 0x03FF",
+                "Addr 0x29 Data 0x00400000", "Addr 0xFE Data 0x00800000", "Addr 0x0C Data 0x44" }, File.ReadAllLines(cfg));
+        }
+
+        [Test]
+        public void GenerateCodeEndsAtTheLicenceGate()
+        {
+            NewSavedFlow();
+            Click("GenerateCode_Click");
+            StringAssert.Contains("Error: No licence file", form.OutputWindow.Text);
+            StringAssert.Contains("Code generation was terminated.", form.OutputWindow.Text);
+        }
+    }
+}
