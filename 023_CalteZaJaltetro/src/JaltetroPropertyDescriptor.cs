@@ -83,7 +83,13 @@ namespace CalteZa.Jaltetro
         public override void SetValue(object component, object value)
         {
             JaltetroProperty other = value as JaltetroProperty;
-            jaltetroProp.Value = other != null ? other.Value : Convert.ToString(value);
+            string text = other != null ? other.Value : Convert.ToString(value);
+            // Int values are kept in decimal, as the grid and the popups read them back; hex text
+            // ("0x0F520000", as the MDRC sliders write it) is stored as its number.
+            int number = 0;
+            if (jaltetroProp.Type == Property.PropType.Int && CalteZa.Common.SDS_NumUtils.TryParseIntOrHex(text, ref number))
+                text = number.ToString();
+            jaltetroProp.Value = text;
             OnValueChanged(component, new PropertyChangedEventArgs(Name));
         }
 
