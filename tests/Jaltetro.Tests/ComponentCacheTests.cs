@@ -47,6 +47,11 @@ namespace Jaltetro.Tests
                 }
                 if (!string.IsNullOrEmpty(c.PopupDll))
                     Assert.IsTrue(HasType(Path.Combine(dir, c.PopupDll), typeof(IPopUp)), id + "/" + c.PopupDll);
+                // The symbol groups each I2CAddress<n> with these into "I²C Interface <n>"; the grid reads them all.
+                foreach (Property p in c.I2CProperties)
+                    if (p.Name.StartsWith("I2CAddress"))
+                        foreach (string s in new string[] { "I2CLength", "DSPCoefBlockStart", "DSPCoefBlockLength", "DSPDataBlockStart", "DSPDataBlockLength", "HandlerFunction" })
+                            Assert.IsTrue(c.I2CProperties.Exists(q => q.Name == s + p.Name.Substring(10)), id + ": " + s + p.Name.Substring(10));
                 count++;
             }
             Assert.GreaterOrEqual(count, 20);
