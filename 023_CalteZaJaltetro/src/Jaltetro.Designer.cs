@@ -61,7 +61,6 @@ namespace CalteZa.Jaltetro
             this.toolsParentBarItemOptions = new ParentBarItem();
             this.barItemToolOptions = new BarItem();
             this.barItemDevelopmentMode = new BarItem();
-            this.i2COverviewBarItem = new BarItem();
             this.i2CLoggingBarItem = new BarItem();
             this.i2CCommandbarItem = new BarItem();
             this.probePointsBarItem = new BarItem();
@@ -115,7 +114,7 @@ namespace CalteZa.Jaltetro
             this.barItemEditPaste, this.barItemDelete, this.barItemEditSelectAll,
             this.barItemViewSymbolPalette, this.barItemViewProperties, this.barItemPanZoom, this.barItemOutput,
             this.barItemResources, this.barItemViewDelay, this.barItemViewRuler,
-            this.barItemToolOptions, this.barItemDevelopmentMode, this.i2COverviewBarItem, this.i2CLoggingBarItem,
+            this.barItemToolOptions, this.barItemDevelopmentMode, this.i2CLoggingBarItem,
             this.i2CCommandbarItem, this.probePointsBarItem, this.barItemWriteSSFormat, this.barItemChangeDeviceAddress,
             this.barItemGenerateCode, this.barItemDownloadCode, this.barItemRun, this.barItemDapSourceCode,
             this.barItemAbout});
@@ -233,13 +232,12 @@ namespace CalteZa.Jaltetro
             //
             this.toolsParentBarItemOptions.Text = "&Tools";
             this.toolsParentBarItemOptions.Items.AddRange(new BarItem[] {
-            this.barItemToolOptions, this.barItemDevelopmentMode, this.i2COverviewBarItem, this.i2CLoggingBarItem,
+            this.barItemToolOptions, this.barItemDevelopmentMode, this.i2CLoggingBarItem,
             this.i2CCommandbarItem, this.probePointsBarItem, this.barItemWriteSSFormat, this.barItemChangeDeviceAddress});
             this.barItemToolOptions.Text = "&Options...";
             this.barItemToolOptions.Click += new EventHandler(this.barItemToolOptions_Click);
             this.barItemDevelopmentMode.Text = "&Development Mode";
             this.barItemDevelopmentMode.Click += new EventHandler(this.barItemDevelopmentMode_Click);
-            this.i2COverviewBarItem.Text = "I²C O&verview...";
             this.i2CLoggingBarItem.Text = "I²C &Logging";
             this.i2CLoggingBarItem.Click += new EventHandler(this.i2CLoggingBarItem_Click);
             this.i2CCommandbarItem.Text = "I²C &Command...";

@@ -55,12 +55,12 @@ namespace CalteZa.Jaltetro
             Application.EnableVisualStyles();
             mainForm = new Jaltetro();
             // The switch syntax (/x:v) also takes a Unix absolute path for a switch, so an
-            // argument naming an existing file is the process flow to open.
+            // argument naming an existing file is the process flow to open, else the first one.
             foreach (string arg in argv)
                 if (mainForm.pfwToOpen == null && File.Exists(arg))
                     mainForm.pfwToOpen = Path.GetFullPath(arg);
-            if (mainForm.pfwToOpen == null && args.Unnamed.Count > 0)
-                mainForm.pfwToOpen = Path.GetFullPath((string)args.Unnamed[0]);
+            if (mainForm.pfwToOpen == null && argv.Length > 0)
+                mainForm.pfwToOpen = Path.GetFullPath(argv[0]);
             Application.Run(mainForm);
         }
 
@@ -127,7 +127,14 @@ namespace CalteZa.Jaltetro
             child.Show();
             try
             {
+                // OpenFile shows its own message and returns without a file name when it cannot
+                // open the file.
                 child.OpenFile(fileName);
+                if (!child.HasFileName)
+                {
+                    child.Close();
+                    return;
+                }
                 AddMRUEntry(fileName);
             }
             catch (Exception ex)
@@ -522,17 +529,16 @@ namespace CalteZa.Jaltetro
 
         #region Printing
 
-        private PrintDocument printDocument;
-
+        /// <summary>
+        /// A new document for each preview and print: Mono's preview leaves its own print
+        /// controller on the document it shows.
+        /// </summary>
         private PrintDocument PrintDocument
         {
             get
             {
-                if (printDocument == null)
-                {
-                    printDocument = new PrintDocument();
-                    printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage);
-                }
+                PrintDocument printDocument = new PrintDocument();
+                printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage);
                 if (ActiveDiagram != null)
                 {
                     printDocument.DefaultPageSettings = ActiveDiagram.View.PageSettings;
@@ -589,7 +595,7 @@ namespace CalteZa.Jaltetro
             {
                 dlg.Document = PrintDocument;
                 if (dlg.ShowDialog(this) == DialogResult.OK)
-                    PrintDocument.Print();
+                    dlg.Document.Print();
             }
         }
 

@@ -113,6 +113,29 @@ namespace Jaltetro.Tests
         }
 
         [Test]
+        public void AMissingFileAtStartIsNamedAndLeavesNoWindowNorRecentFile()
+        {
+            string missing = Path.Combine(dir, "missing.pfw"), shown = null;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Text == "File Open Error")
+                    {
+                        shown = (string)f.GetType().GetField("msgbox_text", Any).GetValue(f);
+                        f.Close();
+                        break;
+                    }
+            };
+            answer.Start();
+            Start(missing);
+            answer.Dispose();
+            StringAssert.Contains(missing, shown);
+            Assert.AreEqual(0, form.MdiChildren.Length);
+            CollectionAssert.DoesNotContain(((ListBarItem)typeof(MainForm).GetField("biFileMRU", Any).GetValue(form)).ChildCaptions, missing);
+        }
+
+        [Test]
         public void RecentFilesKeepTheLatestFourOnceEach()
         {
             Start(null);
