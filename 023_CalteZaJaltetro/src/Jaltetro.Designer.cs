@@ -207,6 +207,7 @@ namespace CalteZa.Jaltetro
             this.parentBarItemView.Items.AddRange(new BarItem[] {
             this.barItemViewSymbolPalette, this.barItemViewProperties, this.barItemPanZoom, this.barItemOutput,
             this.barItemResources, this.barItemViewDelay, this.barItemViewRuler});
+            this.parentBarItemView.Popup += new EventHandler(this.parentBarItemView_Popup);
             this.barItemViewSymbolPalette.Text = "&Symbol Palette";
             this.barItemViewSymbolPalette.Checked = true;
             this.barItemViewSymbolPalette.Click += new EventHandler(this.barItemViewPane_Click);
@@ -371,6 +372,20 @@ namespace CalteZa.Jaltetro
         }
 
         #endregion
+
+        /// <summary>
+        /// View menu: each pane's item is checked while the pane is shown, as a pane's close box
+        /// hides it without the menu.
+        /// </summary>
+        private void parentBarItemView_Popup(object sender, EventArgs e)
+        {
+            barItemViewSymbolPalette.Checked = symbolPaletteGroupBar.Visible;
+            barItemViewProperties.Checked = propertyEditor.Visible;
+            barItemPanZoom.Checked = overviewControl1.Visible;
+            barItemOutput.Checked = outputWindow.Visible;
+            barItemResources.Checked = resourceWindow.Visible;
+            barItemViewDelay.Checked = delayWindow.Visible;
+        }
 
         /// <summary>
         /// View menu: shows or hides the pane of the clicked item.

@@ -9,7 +9,7 @@ using MainForm = CalteZa.Jaltetro.Jaltetro;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>Tools > Options and Tools > Development Mode of the main window, under Xvfb.</summary>
+    /// <summary>Tools > Options, Tools > Development Mode and Tools > Probe Points of the main window, under Xvfb.</summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class MainWindowTests
     {
@@ -80,6 +80,24 @@ namespace Jaltetro.Tests
             Call(form, "barItemDevelopmentMode_Click");
             Assert.IsTrue(MainForm.DevlopmentMode);
             Assert.IsTrue(framework.EditStyle.AllowMove);
+        }
+
+        [Test]
+        public void ProbePointTypedIntoTheNewRowIsKeptWhenTheDialogIsReopened()
+        {
+            Call(form, "ProbePoints_Click");
+            ProbePointsDialog dlg = (ProbePointsDialog)typeof(MainForm).GetField("probePointsDlg", Any).GetValue(form);
+            DataGridView grid = (DataGridView)typeof(ProbePointsDialog).GetField("grid", Any).GetValue(dlg);
+            grid.CurrentCell = grid.Rows[0].Cells["Name"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = "in1";
+            typeof(DataGridView).GetMethod("ProcessDialogKey", Any).Invoke(grid, new object[] { Keys.Return });
+            Call(dlg, "close_Click");
+            Call(form, "ProbePoints_Click");
+            ProbePointList points = (ProbePointList)typeof(ProbePointsDialog).GetField("probePoints", Any).GetValue(dlg);
+            Assert.AreEqual(1, points.Count);
+            Assert.AreEqual("in1", points[0].Name);
+            Assert.AreEqual("in1", grid.Rows[0].Cells["Name"].Value);
         }
     }
 }
