@@ -201,7 +201,8 @@ namespace CalteZa.Jaltetro
             set { InputChannelNumber = value; }
         }
 
-        private FixedPoint Fix(string text)
+        /// <summary>The text read in the property's fixed-point format (DapLong, else DapShort).</summary>
+        internal FixedPoint Fix(string text)
         {
             if (text == null)
                 return null;

@@ -81,9 +81,12 @@ namespace CalteZa.Jaltetro
                 // A plain descriptor has no source property to copy Prop, Rate and Sym from, so it
                 // is rejected here.
                 if (desc == null) throw new NullReferenceException("Invalid property descriptor.");
-                // A fresh JaltetroProperty is returned rather than editing the one behind the
-                // descriptor, and the raw text becomes its Value.
-                JaltetroProperty prop = new JaltetroProperty(desc.JaltetroProp.Prop, desc.JaltetroProp.Rate, desc.JaltetroProp.Sym);
+                // A fresh JaltetroProperty on a copy of the component property is returned rather
+                // than editing the one behind the descriptor, and the raw text becomes its Value;
+                // the descriptor's SetValue then checks it.
+                Property copy = new Property();
+                copy.CopyValues(desc.JaltetroProp.Prop);
+                JaltetroProperty prop = new JaltetroProperty(copy, desc.JaltetroProp.Rate, desc.JaltetroProp.Sym);
                 prop.Value = convValue;
                 return prop;
             }

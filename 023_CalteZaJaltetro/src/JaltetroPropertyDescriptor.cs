@@ -1,13 +1,14 @@
 using System;
 using System.ComponentModel;
 using System.Drawing.Design;
+using System.Globalization;
 
 namespace CalteZa.Jaltetro
 {
     /// <summary>
     /// Grid and PropertyAccess view of one JaltetroProperty of a symbol. Named like the property
-    /// ("Gain" or "Gain:Rate48"), in the category of its list; setting it stores the text value
-    /// and raises ValueChanged with PropertyChangedEventArgs naming the property.
+    /// ("Gain" or "Gain:Rate48"), in the category of its list; setting it checks and stores the text
+    /// value and raises ValueChanged with PropertyChangedEventArgs naming the property.
     /// </summary>
     public class JaltetroPropertyDescriptor : PropertyDescriptor
     {
@@ -79,16 +80,40 @@ namespace CalteZa.Jaltetro
             return jaltetroProp;
         }
 
-        /// <summary>Takes the text, or the value of a JaltetroProperty the converter made from it.</summary>
+        /// <summary>
+        /// Takes the text, or the value of a JaltetroProperty the converter made from it. An Int,
+        /// Float, DapShort or DapLong value that does not parse, or lies outside the limits of the
+        /// component XML (a property without them has none), is refused with an exception and not stored.
+        /// </summary>
         public override void SetValue(object component, object value)
         {
             JaltetroProperty other = value as JaltetroProperty;
             string text = other != null ? other.Value : Convert.ToString(value);
-            // Int values are kept in decimal, as the grid and the popups read them back; hex text
-            // ("0x0F520000", as the MDRC sliders write it) is stored as its number.
-            int number = 0;
-            if (jaltetroProp.Type == Property.PropType.Int && CalteZa.Common.SDS_NumUtils.TryParseIntOrHex(text, ref number))
-                text = number.ToString();
+            decimal number = 0, min, max;
+            switch (jaltetroProp.Type)
+            {
+                case Property.PropType.Int:
+                    // Int values are kept in decimal, as the grid and the popups read them back; hex text
+                    // ("0x0F520000", as the MDRC sliders write it) is stored as its number.
+                    int n = 0;
+                    if (!CalteZa.Common.SDS_NumUtils.TryParseIntOrHex(text, ref n))
+                        throw new FormatException(String.Format("{0}: \"{1}\" is not a whole number.", Name, text));
+                    text = n.ToString();
+                    number = n;
+                    break;
+                case Property.PropType.Float:
+                case Property.PropType.DapShort:
+                case Property.PropType.DapLong:
+                    // Fixed-point hex text is the raw bits, read as the format reads them.
+                    string digits = jaltetroProp.Type != Property.PropType.Float && text.Trim().StartsWith("0x", StringComparison.OrdinalIgnoreCase)
+                        ? jaltetroProp.Prop.Fix(text).ToString() : text;
+                    if (!decimal.TryParse(digits, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                        throw new FormatException(String.Format("{0}: \"{1}\" is not a number.", Name, text));
+                    break;
+            }
+            SliderControl.GetRange(jaltetroProp, out min, out max);
+            if (min < max && (number < min || number > max))
+                throw new ArgumentException(String.Format("{0}: {1} is outside its limits {2} to {3}.", Name, text, min, max));
             jaltetroProp.Value = text;
             OnValueChanged(component, new PropertyChangedEventArgs(Name));
         }

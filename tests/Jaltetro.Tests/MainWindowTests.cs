@@ -1,15 +1,17 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
+using Syncfusion.Windows.Forms.Diagram;
 using CalteZa.Jaltetro;
 using MainForm = CalteZa.Jaltetro.Jaltetro;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>Tools > Options and Tools > Development Mode of the main window, under Xvfb.</summary>
+    /// <summary>Tools > Options, Tools > Development Mode and the Edit menu of the main window, under Xvfb.</summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class MainWindowTests
     {
@@ -80,6 +82,37 @@ namespace Jaltetro.Tests
             Call(form, "barItemDevelopmentMode_Click");
             Assert.IsTrue(MainForm.DevlopmentMode);
             Assert.IsTrue(framework.EditStyle.AllowMove);
+        }
+
+        [Test]
+        public void UndoOfSelectAllDeleteGivesBackTheWholeFlowAndRedoRemovesIt()
+        {
+            form.GetType().GetMethod("OpenDiagram", Any).Invoke(form, new object[] { Path.Combine(MainForm.jaltetroDir, "TAS5715.pfw") });
+            NodeCollection nodes = form.ActiveDiagram.Model.Nodes;
+            ArrayList flow = new ArrayList(nodes), links = Links(nodes);
+            Assert.AreEqual(10, links.Count, "five links, both ends joined");
+            Call(form, "barItemEditSelectAll_Click");
+            Call(form, "barItemDelete_Click");
+            Assert.AreEqual(0, nodes.Count);
+            Call(form, "barItemEditUndo_Click");
+            CollectionAssert.AreEquivalent(flow, nodes);
+            CollectionAssert.AreEquivalent(links, Links(nodes));
+            Call(form, "barItemEditRedo_Click");
+            Assert.AreEqual(0, nodes.Count);
+        }
+
+        /// <summary>The symbol ports the links are joined to, as "link symbol.port".</summary>
+        private static ArrayList Links(NodeCollection nodes)
+        {
+            ArrayList ends = new ArrayList();
+            foreach (INode node in nodes)
+                if (node is Link)
+                    foreach (Connection c in ((Link)node).Connections)
+                    {
+                        Port port = c.GetForeignPort((Link)node);
+                        ends.Add(node.Name + " " + port.Container.Name + "." + port.Name);
+                    }
+            return ends;
         }
     }
 }

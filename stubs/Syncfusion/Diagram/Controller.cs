@@ -30,12 +30,13 @@ namespace Syncfusion.Windows.Forms.Diagram
 			return c != null ? c.Model : target as Model;
 		}
 
-		/// <summary>Raises ConnectionsChanging, joins the connections, inserts the nodes, raises ConnectionsChangeComplete.</summary>
-		internal static bool Connect(Model m, NodeCollection insert, ConnectionCollection conns)
+		/// <summary>Raises ConnectionsChanging, joins the connections, inserts the nodes (when reversed, one at a
+		/// time, last first, keeping their names), raises ConnectionsChangeComplete.</summary>
+		internal static bool Connect(Model m, NodeCollection insert, ConnectionCollection conns, bool reversed = false)
 		{
 			if (conns.Count > 0) m.RaiseConnections(true, new ConnectionCollectionEventArgs(CollectionExChangeType.ItemInserted, conns));
 			foreach (Connection c in conns) c.Attach();
-			if (insert.Count > 0 && !m.InsertNodes(insert))
+			if (insert.Count > 0 && !(reversed ? InsertReversed(m, insert) : m.InsertNodes(insert)))
 			{
 				foreach (Connection c in conns) c.Detach();
 				return false;
@@ -51,6 +52,17 @@ namespace Syncfusion.Windows.Forms.Diagram
 			if (m != null && remove.Count > 0 && !m.RemoveNodes(remove)) return false;
 			foreach (Connection c in conns) c.Detach();
 			if (m != null && conns.Count > 0) m.RaiseConnections(false, new ConnectionCollectionEventArgs(CollectionExChangeType.ItemRemoved, conns));
+			return true;
+		}
+
+		static bool InsertReversed(Model m, NodeCollection nodes)
+		{
+			for (int i = nodes.Count - 1; i >= 0; i--)
+			{
+				NodeCollection one = new NodeCollection();
+				one.Add(nodes[i]);
+				if (!m.InsertNodes(one, true)) return false;
+			}
 			return true;
 		}
 
@@ -107,7 +119,8 @@ namespace Syncfusion.Windows.Forms.Diagram
 		}
 	}
 
-	/// <summary>Removes Nodes; links to removed symbols stay, parted from them.</summary>
+	/// <summary>Removes Nodes; links to removed symbols stay, parted from them. Undo puts the nodes back
+	/// in the reverse order of their removal, so a node the model wants first (removed last) goes in first.</summary>
 	public class RemoveNodesCmd : Command
 	{
 		ConnectionCollection saved;
@@ -119,7 +132,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 		}
 		public override bool Undo()
 		{
-			return Connect(model, Nodes, Restorable(model, Nodes, saved));
+			return Connect(model, Nodes, Restorable(model, Nodes, saved), true);
 		}
 	}
 

@@ -1077,7 +1077,8 @@ namespace Syncfusion.Windows.Forms.Diagram
 			if (newName != null) nameTable[newName] = n;
 		}
 
-		internal bool InsertNodes(NodeCollection nodes)
+		/// <summary>Inserts the nodes; with keepNames (an undo putting them back) each keeps its name while it is free.</summary>
+		internal bool InsertNodes(NodeCollection nodes, bool keepNames = false)
 		{
 			NodeCollectionEventArgs args = new NodeCollectionEventArgs(CollectionExChangeType.Insert, nodes);
 			OnChildrenChanging(args);
@@ -1086,7 +1087,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 			{
 				string name;
 				if (n.parent == this) continue;
-				if (GenerateUniqueNodeName(n, out name)) n.Name = name;
+				if (!(keepNames && n.Name != null && !nameTable.Contains(n.Name)) && GenerateUniqueNodeName(n, out name)) n.Name = name;
 				AddChild(n);
 				nameTable[n.Name] = n;
 			}
