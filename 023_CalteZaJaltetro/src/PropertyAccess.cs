@@ -384,9 +384,9 @@ namespace CalteZa.Jaltetro
         {
             Jaltetro.propertyUpdatesInProgress = false;
             // The component is updated before the panel is refreshed, so the grid reads the
-            // settled values. The second argument is true only while the form is in Edit mode. A
+            // settled values. The second argument is true only while the form is in Run mode. A
             // missing component throws here, after the flag has already been cleared.
-            UpdateComponentProperties(component, (Jaltetro.mainForm.CurrentRunEditMode == Jaltetro.RunEditModeType.EditMode));
+            UpdateComponentProperties(component, (Jaltetro.mainForm.CurrentRunEditMode == Jaltetro.RunEditModeType.RunMode));
 		    CallRefresh();
 		}
 		/// <summary>

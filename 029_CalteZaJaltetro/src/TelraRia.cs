@@ -1506,6 +1506,12 @@ namespace CalteZa.Jaltetro
         // Rewrites the component's current values to the device.
         public void UpdateComponent(string component, bool runMode)
         {
+            // Outside run mode only the store is kept in step; the board is not touched.
+            if (runMode == false)
+            {
+                OnPropertyChanged(component, "ComponentName", component, runMode);
+                return;
+            }
             if (i2c == null)
             {
                 i2c = new CalteZa.Common.I2C();

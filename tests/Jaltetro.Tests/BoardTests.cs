@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -89,6 +91,75 @@ namespace Jaltetro.Tests
             int lines = Log().Length;
             volume.SetValue(master, "-20");
             Assert.AreEqual(lines, Log().Length, "edit mode writes nothing");
+        }
+
+        /// <summary>Devices menu item (ID as the menu builds it), then Build > Run.</summary>
+        private void OpenDeviceAndRun(string id)
+        {
+            BarItem device = new BarItem();
+            device.ID = id;
+            Click("barItem_Format_Click", device);
+            Click("barItemRun_Click");
+        }
+
+        /// <summary>Opens the symbol's popup as a double-click does, and runs act on its dialog, then closes it.</summary>
+        private void Popup(string symbol, Action<Form> act)
+        {
+            List<Form> before = new List<Form>(Application.OpenForms.Cast<Form>());
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+            t.Interval = 300;
+            t.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => !before.Contains(x) && x.Modal);
+                if (f == null) return;
+                t.Stop();
+                act(f);
+                f.Close();
+            };
+            t.Start();
+            JaltetroSymbol sym = (JaltetroSymbol)form.ActiveDiagram.Model.Nodes.Cast<object>().First(n => n is JaltetroSymbol && ((JaltetroSymbol)n).InstanceId == symbol);
+            typeof(JaltetroDiagram).GetMethod("OpenPopUpGui", Any).Invoke(form.ActiveDiagram, new object[] { sym });
+        }
+
+        private static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, Any).GetValue(o);
+        }
+
+        [Test]
+        public void PopupAppliesReachTheBoardInRunMode()
+        {
+            // EQ 1 kHz +6 dB Q 1 at 48 kHz in 5.23: b0, b1, b2, a1, a2 (audio-EQ cookbook, worked out by hand).
+            const string eq = "data=00 85 A0 41 FF 0D 66 21 00 6F 11 86 00 F2 99 DF FF 8B 4E 39";
+            OpenDeviceAndRun("TAS571x EVM|1|TAS5713.pfw|TAS5713 EVM|TAS5713");
+            Popup("BQ1", f =>
+            {
+                // Filter 2: the TAS5713 holds filter 1 (0x29) at pass-through while BassBoost is off.
+                Field<CheckBox[]>(f, "chkFilterStatus")[1].Checked = true;
+                Field<ComboBox[]>(f, "cboFilterType")[1].SelectedItem = "EQ";
+                Field<TextBox[]>(f, "arrFcText")[1].Text = "1000";
+                Field<TextBox[]>(f, "arrGainText")[1].Text = "6";
+                Field<TextBox[]>(f, "arrQText")[1].Text = "1";
+                Field<Button>(f, "btnBiQuadApply").PerformClick();
+            });
+            StringAssert.Contains("reg=0x2A len=20 " + eq, string.Join("\n", Log()), "BiQuad designer Apply");
+
+            Click("barItemRun_Click");   // back to Edit mode; the TAS5713 flow closes unsaved
+            form.ActiveDiagram.Model.Modified = false;
+            OpenDeviceAndRun("TAS571x EVM|1|TAS5715.pfw|TAS5715 EVM|TAS5715");
+            Popup("PEQ", f =>
+            {
+                Field<CheckBox[]>(f, "chkOn")[0].Checked = true;
+                Field<TextBox[]>(f, "txtFc")[0].Text = "1000";
+                Field<TextBox[]>(f, "txtGain")[0].Text = "6";
+                Field<TextBox[]>(f, "txtQ")[0].Text = "1";
+                Field<Button>(f, "btnApply").PerformClick();
+            });
+            StringAssert.Contains("reg=0x29 len=20 " + eq, string.Join("\n", Log()), "PEQ Apply");
+            // The other enabled rates get their own coefficients (b0 at 32 and 96 kHz).
+            PropertyAccess pa = form.ActiveDiagram.Model.PropertyAccess;
+            Assert.AreEqual("1.0642898713", pa.GetPropertyValue("PEQ", "Inst1_B0:Rate32"));
+            Assert.AreEqual("1.0225198963", pa.GetPropertyValue("PEQ", "Inst1_B0:Rate96"));
         }
 
         [Test]

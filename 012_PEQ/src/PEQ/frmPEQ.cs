@@ -11,22 +11,32 @@ namespace PEQ
     /// <summary>
     /// PEQ dialog (BiQuadSrc "PEQ GUI"): one row per filter of the component (NoOfBQFilter) with
     /// on/off, type, Fc, gain and Q. Apply designs each filter with the BiQuad designer's routines
-    /// (BiQuadCoefficients) at the component's current rate and writes the parameters and
-    /// coefficients under the designer's names (InstN_On .. InstN_Q, InstN_B0 .. InstN_A2, the
-    /// names the graph-tab apply and the PEQ process-flow controller use). Export writes the
-    /// coefficients to a text file with FilterWriter.
+    /// (BiQuadCoefficients) and writes, as the designer's WriteToJALTETRO does, the parameters once
+    /// (InstN_On .. InstN_Q) and the coefficients for every enabled rate (InstN_B0:RateX ..
+    /// InstN_A2:RateX), the names the graph-tab apply and the PEQ process-flow controller use.
+    /// Export writes the coefficients of the current rate to a text file with FilterWriter.
     /// </summary>
-    public class frmPEQ : Form
+    public class frmPEQ : System.Windows.Forms.Form
     {
-        public static readonly string[] FilterTypes = { "EQ", "Bass Shelf", "Treble Shelf", "Notch", "AllPass" };
+        private static readonly string[] FilterTypes = { "EQ", "Bass Shelf", "Treble Shelf", "Notch", "AllPass" };
+        // The designer's rate slots: property names and sampling frequencies (MainForm.2.cs).
+        private static readonly string[] RateNames = { "Rate8", "Rate12", "Rate16", "Rate24", "Rate32", "Rate44", "Rate48", "Rate88", "Rate96", "Rate176", "Rate192" };
+        private static readonly double[] RateFrequencies = { 8000, 12000, 16000, 24000, 32000, 44100, 48000, 88200, 96000, 176400, 192000 };
+        private static readonly string[] CoefficientNames = { "B0", "B1", "B2", "A1", "A2" };
 
         private string componentName;
         private IPropertyAccess propAccess;
         private int noOfFilters = 7;
         private double sampleRate = 48000;
+        private bool[] rateEnabled = new bool[11];
         private CheckBox[] chkOn;
         private ComboBox[] cboType;
-        private TextBox[] txtFc, txtGain, txtQ;
+        private TextBox[] txtFc;
+        private TextBox[] txtGain;
+        private TextBox[] txtQ;
+        private Button btnApply;
+        private Button btnExport;
+        private Button btnClose;
 
         public frmPEQ(string componentName, IPropertyAccess propAccess)
         {
@@ -35,64 +45,124 @@ namespace PEQ
             try
             {
                 noOfFilters = Convert.ToInt32(propAccess.GetPropertyValue(componentName, "NoOfBQFilter"));
-                sampleRate = RateToHz(propAccess.GetPropertyValue(componentName, "CurrentRate"));
+                sampleRate = RateFrequencies[Array.IndexOf(RateNames, propAccess.GetPropertyValue(componentName, "CurrentRate"))];
+                for (int k = 0; k < RateNames.Length; k++)
+                    rateEnabled[k] = Convert.ToBoolean(propAccess.GetPropertyValue(componentName, RateNames[k]));
             }
             catch (Exception)
             {
             }
-            chkOn = new CheckBox[noOfFilters];
-            cboType = new ComboBox[noOfFilters];
-            txtFc = new TextBox[noOfFilters];
-            txtGain = new TextBox[noOfFilters];
-            txtQ = new TextBox[noOfFilters];
-            string[] head = { "Filter", "On", "Type", "Fc (Hz)", "Gain (dB)", "Q" };
-            int[] x = { 12, 60, 100, 230, 330, 430 };
-            for (int c = 0; c < head.Length; c++)
-                Controls.Add(new Label { Text = head[c], Location = new Point(x[c], 10), Size = new Size(c < 5 ? x[c + 1] - x[c] - 4 : 90, 18) });
+            InitializeComponent();
             for (int i = 0; i < noOfFilters; i++)
             {
                 string inst = "Inst" + (i + 1) + "_";
-                int y = 32 + 28 * i;
-                Controls.Add(new Label { Text = (i + 1).ToString(), Location = new Point(x[0], y + 3), Size = new Size(40, 18) });
-                chkOn[i] = new CheckBox { Location = new Point(x[1], y), Size = new Size(30, 20), Checked = Read(inst + "On") == "1" };
-                cboType[i] = new ComboBox { Location = new Point(x[2], y), Size = new Size(120, 21), DropDownStyle = ComboBoxStyle.DropDownList };
-                cboType[i].Items.AddRange(FilterTypes);
-                cboType[i].SelectedIndex = Math.Max(0, Array.IndexOf(FilterTypes, Read(inst + "FilterType")));
-                txtFc[i] = new TextBox { Location = new Point(x[3], y), Size = new Size(90, 20), Text = Read(inst + "CornerFrequency", "1000") };
-                txtGain[i] = new TextBox { Location = new Point(x[4], y), Size = new Size(90, 20), Text = Read(inst + "Gain", "0") };
-                txtQ[i] = new TextBox { Location = new Point(x[5], y), Size = new Size(90, 20), Text = Read(inst + "Q", "1") };
-                Controls.AddRange(new Control[] { chkOn[i], cboType[i], txtFc[i], txtGain[i], txtQ[i] });
+                chkOn[i].Checked = Read(inst + "On", "0") == "1";
+                cboType[i].SelectedIndex = Math.Max(0, Array.IndexOf(FilterTypes, Read(inst + "FilterType", "")));
+                txtFc[i].Text = Read(inst + "CornerFrequency", "1000");
+                txtGain[i].Text = Read(inst + "Gain", "0");
+                txtQ[i].Text = Read(inst + "Q", "1");
             }
-            int by = 40 + 28 * noOfFilters;
-            Button btnApply = new Button { Text = "Apply", Location = new Point(12, by), Size = new Size(80, 26) };
-            btnApply.Click += delegate { ApplyFilters(); };
-            Button btnExport = new Button { Text = "Export...", Location = new Point(100, by), Size = new Size(80, 26) };
-            btnExport.Click += new EventHandler(OnExport);
-            Button btnClose = new Button { Text = "Close", Location = new Point(440, by), Size = new Size(80, 26) };
-            btnClose.Click += delegate { Close(); };
-            Controls.AddRange(new Control[] { btnApply, btnExport, btnClose });
-            CancelButton = btnClose;
-            Text = "PEQ - " + componentName + " (" + sampleRate / 1000 + " kHz)";
-            ClientSize = new Size(536, by + 38);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
+            this.Text = "PEQ - " + componentName + " (" + sampleRate / 1000 + " kHz)";
         }
 
-        /// <summary>"Rate44" -> 44100 Hz etc., the rate names of the BiQuad designer.</summary>
-        public static double RateToHz(string rate)
+        /// <summary>
+        /// Builds the header, one row of controls per filter and the buttons.
+        /// </summary>
+        private void InitializeComponent()
         {
-            switch (rate)
+            string[] head = { "Filter", "On", "Type", "Fc (Hz)", "Gain (dB)", "Q" };
+            int[] x = { 12, 60, 100, 230, 330, 430 };
+            this.chkOn = new CheckBox[noOfFilters];
+            this.cboType = new ComboBox[noOfFilters];
+            this.txtFc = new TextBox[noOfFilters];
+            this.txtGain = new TextBox[noOfFilters];
+            this.txtQ = new TextBox[noOfFilters];
+            this.btnApply = new System.Windows.Forms.Button();
+            this.btnExport = new System.Windows.Forms.Button();
+            this.btnClose = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            for (int c = 0; c < head.Length; c++)
+                this.Controls.Add(NewLabel(head[c], x[c], 10, c < 5 ? x[c + 1] - x[c] - 4 : 90));
+            for (int i = 0; i < noOfFilters; i++)
             {
-                case "Rate44": return 44100;
-                case "Rate88": return 88200;
-                case "Rate176": return 176400;
-                default: return Convert.ToDouble(rate.Substring(4)) * 1000;
+                int y = 32 + 28 * i;
+                this.Controls.Add(NewLabel((i + 1).ToString(), x[0], y + 3, 40));
+                this.chkOn[i] = new System.Windows.Forms.CheckBox();
+                this.chkOn[i].Location = new System.Drawing.Point(x[1], y);
+                this.chkOn[i].Size = new System.Drawing.Size(30, 20);
+                this.cboType[i] = new System.Windows.Forms.ComboBox();
+                this.cboType[i].Location = new System.Drawing.Point(x[2], y);
+                this.cboType[i].Size = new System.Drawing.Size(120, 21);
+                this.cboType[i].DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+                this.cboType[i].Items.AddRange(FilterTypes);
+                this.txtFc[i] = NewTextBox(x[3], y);
+                this.txtGain[i] = NewTextBox(x[4], y);
+                this.txtQ[i] = NewTextBox(x[5], y);
+                this.Controls.Add(this.chkOn[i]);
+                this.Controls.Add(this.cboType[i]);
+                this.Controls.Add(this.txtFc[i]);
+                this.Controls.Add(this.txtGain[i]);
+                this.Controls.Add(this.txtQ[i]);
             }
+            int by = 40 + 28 * noOfFilters;
+            // 
+            // btnApply
+            // 
+            this.btnApply.Location = new System.Drawing.Point(12, by);
+            this.btnApply.Name = "btnApply";
+            this.btnApply.Size = new System.Drawing.Size(80, 26);
+            this.btnApply.Text = "Apply";
+            this.btnApply.Click += new System.EventHandler(this.btnApply_Click);
+            // 
+            // btnExport
+            // 
+            this.btnExport.Location = new System.Drawing.Point(100, by);
+            this.btnExport.Name = "btnExport";
+            this.btnExport.Size = new System.Drawing.Size(80, 26);
+            this.btnExport.Text = "Export...";
+            this.btnExport.Click += new System.EventHandler(this.btnExport_Click);
+            // 
+            // btnClose
+            // 
+            this.btnClose.Location = new System.Drawing.Point(440, by);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new System.Drawing.Size(80, 26);
+            this.btnClose.Text = "Close";
+            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
+            // 
+            // frmPEQ
+            // 
+            this.Controls.Add(this.btnApply);
+            this.Controls.Add(this.btnExport);
+            this.Controls.Add(this.btnClose);
+            this.CancelButton = this.btnClose;
+            this.ClientSize = new System.Drawing.Size(536, by + 38);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.Name = "frmPEQ";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.ResumeLayout(false);
+        }
+
+        private static Label NewLabel(string text, int x, int y, int width)
+        {
+            Label lbl = new Label();
+            lbl.Text = text;
+            lbl.Location = new Point(x, y);
+            lbl.Size = new Size(width, 18);
+            return lbl;
+        }
+
+        private static TextBox NewTextBox(int x, int y)
+        {
+            TextBox txt = new TextBox();
+            txt.Location = new Point(x, y);
+            txt.Size = new Size(90, 20);
+            return txt;
         }
 
         /// <summary>Coefficients {b0, b1, b2, a1, a2} of one row; a row that is off passes through.</summary>
-        public static double[] Design(bool on, string type, double fc, double gainDb, double q, double fs)
+        private static double[] Design(bool on, string type, double fc, double gainDb, double q, double fs)
         {
             if (!on)
                 return BiQuadCoefficients.AllPass();
@@ -106,34 +176,8 @@ namespace PEQ
             }
         }
 
-        /// <summary>Writes filter n (1-based): its parameters and its coefficients (F10, as the BiQuad form).</summary>
-        public static void WriteFilter(IPropertyAccess propAccess, string comp, int n, bool on, string type, double fc, double gainDb, double q, double[] c)
-        {
-            string inst = "Inst" + n + "_";
-            propAccess.SetPropertyValue(comp, inst + "On", on ? "1" : "0");
-            propAccess.SetPropertyValue(comp, inst + "FilterType", type);
-            propAccess.SetPropertyValue(comp, inst + "CornerFrequency", fc.ToString());
-            propAccess.SetPropertyValue(comp, inst + "Gain", gainDb.ToString());
-            propAccess.SetPropertyValue(comp, inst + "Q", q.ToString());
-            string[] names = { "B0", "B1", "B2", "A1", "A2" };
-            for (int k = 0; k < 5; k++)
-                propAccess.SetPropertyValue(comp, inst + names[k], c[k].ToString("F10"));
-        }
-
-        /// <summary>Writes one line per coefficient ("Inst1_B0 = 1.0123456789") for every filter.</summary>
-        public static void Export(string fileName, string comp, double fs, double[][] coefficients)
-        {
-            string[] names = { "B0", "B1", "B2", "A1", "A2" };
-            using (FilterWriter writer = new FilterWriter(fileName))
-            {
-                writer.addLine("# " + comp + " PEQ filter coefficients, fs = " + fs.ToString(CultureInfo.InvariantCulture) + " Hz, H(z) = (B0 + B1 z^-1 + B2 z^-2) / (1 - A1 z^-1 - A2 z^-2)");
-                for (int i = 0; i < coefficients.Length; i++)
-                    for (int k = 0; k < 5; k++)
-                        writer.addLine("Inst" + (i + 1) + "_" + names[k] + " = " + coefficients[i][k].ToString("F10", CultureInfo.InvariantCulture));
-            }
-        }
-
-        private string Read(string property, string fallback = "")
+        /// <summary>The value of a property of the component, or fallback when it is empty or unreadable.</summary>
+        private string Read(string property, string fallback)
         {
             try
             {
@@ -146,44 +190,68 @@ namespace PEQ
             }
         }
 
-        /// <summary>Designs every row; null after reporting the first bad entry (Fc must be above 0
-        /// and at most half the sampling rate, as in the BiQuad form).</summary>
-        private double[][] DesignAll()
+        /// <summary>Checks every row; false after reporting the first bad entry (Fc must be above 0
+        /// and at most half the current sampling rate, as in the BiQuad form).</summary>
+        private bool CheckRows()
         {
-            double[][] result = new double[noOfFilters][];
             for (int i = 0; i < noOfFilters; i++)
             {
                 double fc, gain, q;
                 if (!double.TryParse(txtFc[i].Text, out fc) || !double.TryParse(txtGain[i].Text, out gain) || !double.TryParse(txtQ[i].Text, out q))
                 {
                     MessageBox.Show(this, "Filter " + (i + 1) + ": please enter numbers for Fc, gain and Q", "PEQ Message");
-                    return null;
+                    return false;
                 }
                 if (chkOn[i].Checked && (fc <= 0 || fc > sampleRate * 0.5))
                 {
                     MessageBox.Show(this, "Filter " + (i + 1) + ": Set Fc(HZ) = >0 - " + (sampleRate * 0.5) + "Hz", "Filter Parameter Error");
-                    return null;
+                    return false;
                 }
-                result[i] = Design(chkOn[i].Checked, cboType[i].Text, fc, gain, q, sampleRate);
             }
-            return result;
+            return true;
         }
 
-        private void ApplyFilters()
+        /// <summary>Coefficients of row i at the sampling rate fs (rows are checked first).</summary>
+        private double[] DesignRow(int i, double fs)
         {
-            double[][] c = DesignAll();
-            if (c == null)
+            return Design(chkOn[i].Checked, cboType[i].Text, double.Parse(txtFc[i].Text), double.Parse(txtGain[i].Text), double.Parse(txtQ[i].Text), fs);
+        }
+
+        /// <summary>
+        /// Writes the parameters of every filter, then its coefficients for each enabled rate (F10,
+        /// as the BiQuad form), in one update.
+        /// </summary>
+        private void btnApply_Click(object sender, EventArgs e)
+        {
+            if (!CheckRows())
                 return;
             propAccess.BeginUpdate();
             for (int i = 0; i < noOfFilters; i++)
-                WriteFilter(propAccess, componentName, i + 1, chkOn[i].Checked, cboType[i].Text, double.Parse(txtFc[i].Text), double.Parse(txtGain[i].Text), double.Parse(txtQ[i].Text), c[i]);
+            {
+                string inst = "Inst" + (i + 1) + "_";
+                propAccess.SetPropertyValue(componentName, inst + "On", chkOn[i].Checked ? "1" : "0");
+                propAccess.SetPropertyValue(componentName, inst + "FilterType", cboType[i].Text);
+                propAccess.SetPropertyValue(componentName, inst + "CornerFrequency", double.Parse(txtFc[i].Text).ToString());
+                propAccess.SetPropertyValue(componentName, inst + "Gain", double.Parse(txtGain[i].Text).ToString());
+                propAccess.SetPropertyValue(componentName, inst + "Q", double.Parse(txtQ[i].Text).ToString());
+                for (int k = 0; k < RateNames.Length; k++)
+                {
+                    if (rateEnabled[k])
+                    {
+                        double[] c = DesignRow(i, RateFrequencies[k]);
+                        for (int n = 0; n < CoefficientNames.Length; n++)
+                            propAccess.SetPropertyValue(componentName, inst + CoefficientNames[n] + ":" + RateNames[k], c[n].ToString("F10"));
+                    }
+                }
+            }
             propAccess.EndUpdate(componentName);
         }
 
-        private void OnExport(object sender, EventArgs e)
+        /// <summary>Writes one line per coefficient ("Inst1_B0 = 1.0123456789") of every filter at
+        /// the current rate.</summary>
+        private void btnExport_Click(object sender, EventArgs e)
         {
-            double[][] c = DesignAll();
-            if (c == null)
+            if (!CheckRows())
                 return;
             SaveFileDialog dlg = new SaveFileDialog();
             dlg.Filter = "Filter coefficients|*.txt";
@@ -192,13 +260,27 @@ namespace PEQ
             {
                 try
                 {
-                    Export(dlg.FileName, componentName, sampleRate, c);
+                    using (FilterWriter writer = new FilterWriter(dlg.FileName))
+                    {
+                        writer.addLine("# " + componentName + " PEQ filter coefficients, fs = " + sampleRate.ToString(CultureInfo.InvariantCulture) + " Hz, H(z) = (B0 + B1 z^-1 + B2 z^-2) / (1 - A1 z^-1 - A2 z^-2)");
+                        for (int i = 0; i < noOfFilters; i++)
+                        {
+                            double[] c = DesignRow(i, sampleRate);
+                            for (int n = 0; n < CoefficientNames.Length; n++)
+                                writer.addLine("Inst" + (i + 1) + "_" + CoefficientNames[n] + " = " + c[n].ToString("F10", CultureInfo.InvariantCulture));
+                        }
+                    }
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(this, ex.Message, "PEQ Message");
                 }
             }
+        }
+
+        private void btnClose_Click(object sender, EventArgs e)
+        {
+            this.Close();
         }
     }
 }
