@@ -35,9 +35,8 @@ namespace DRCGUI
 		public int ptTexStX, ptTexStY, ptTexThr1X, ptTexThr1Y, ptTexEndX, ptTexEndY;
 
 		public const double SampleRate = 48000.0;
-		public SavedState.MeasurementMode selectedMode = SavedState.MeasurementMode.Peak;
-		private TextBox txtThreshold, txtOffset, txtEndLevel, txtEnergy, txtAttack, txtDecay, txtEnhance, txtValues;
-		private Button cmdApply, cmdSave;
+		private TextBox txtThreshold, txtOffset, txtEndLevel, txtEnergy, txtAttack, txtDecay, txtEnhance;
+		private Button cmdApply;
 		private int nBlink = 0;
 		// Set once the first setting is shown; from then on every change is written to the host.
 		private bool isLive = false;
@@ -54,7 +53,6 @@ namespace DRCGUI
 			CmbTemplate.SetBounds(5, 22, 140, 21);
 			CmbTemplate.SelectedIndexChanged += new EventHandler(CmbTemplate_SelectedIndexChanged);
 			Controls.Add(CmbTemplate);
-			cmdSave = AddButton(this, "&Save Template...", 5, 48, 140, new EventHandler(cmdSave_Click));
 
 			GroupBox grpCurve = AddGroup("DRC curve (dB)", 80, 100);
 			txtThreshold = AddField(grpCurve, "Threshold", 0);
@@ -72,11 +70,6 @@ namespace DRCGUI
 			button1.Paint += new PaintEventHandler(button1_Paint);
 			cmdHelp = AddButton(this, "Saturation &Help", 40, 348, 105, new EventHandler(cmdHelp_Click));
 			cmdHelp.Enabled = false;
-			txtValues = new TextBox();
-			txtValues.Multiline = true;
-			txtValues.ReadOnly = true;
-			txtValues.SetBounds(5, 385, 140, 190);
-			Controls.Add(txtValues);
 
 			timer = new System.Windows.Forms.Timer();
 			timer.Interval = 500;
@@ -137,12 +130,12 @@ namespace DRCGUI
 		}
 
 		/// <summary>One-pole coefficient of a time constant in ms, and back.</summary>
-		public static double AlphaFromMs(double ms)
+		private static double AlphaFromMs(double ms)
 		{
 			return 1 - Math.Exp(-1.0 / (SampleRate * ms / 1000.0));
 		}
 
-		public static double MsFromAlpha(double alpha)
+		private static double MsFromAlpha(double alpha)
 		{
 			return -1000.0 / (SampleRate * Math.Log(1 - alpha));
 		}
@@ -240,7 +233,6 @@ namespace DRCGUI
 			SavedState st;
 			using(StreamReader reader = new StreamReader(strPath))
 				st = (SavedState)new XmlSerializer(typeof(SavedState)).Deserialize(reader);
-			selectedMode = st.selectedMode;
 			SetFields(d25.FromHexToDecimal(st.wrThresh1File), d25.FromHexToDecimal(st.wrOffset1File),
 				d5.FromHexToDecimal(st.wrregion1File), Parse(st.wrenergy), Parse(st.wrattack),
 				Parse(st.wrdecay), Parse(st.wrenhance_energy));
@@ -292,9 +284,6 @@ namespace DRCGUI
 			double ae = AlphaFromMs(msEnergy), aa = AlphaFromMs(msAttack), ad = AlphaFromMs(msDecay), eae = AlphaFromMs(msEnhance);
 			string[] values = { Fixed(d25, dThr), Fixed(d25, dOff), Fixed(d5, dK), Fixed(d5, ae), Fixed(d5, 1 - ae),
 				Fixed(d5, aa), Fixed(d5, 1 - aa), Fixed(d5, ad), Fixed(d5, 1 - ad), Fixed(d5, eae), Fixed(d5, 1 - eae) };
-			txtValues.Text = "";
-			for(int i = 0; i < names.Length; i++)
-				txtValues.AppendText(names[i] + " = " + values[i] + "\r\n");
 			WriteToJALTETRO(names, values);
 			CFrame.Text = strTitle + userTemplate;
 			isLive = true;
@@ -318,35 +307,6 @@ namespace DRCGUI
 			pa.EndUpdate(comp);
 		}
 
-		/// <summary>Writes the fields as a .DRC preset (an XML SavedState).</summary>
-		public void SaveToFile(string strPath)
-		{
-			double dThr = Parse(txtThreshold.Text), dOff = Parse(txtOffset.Text);
-			int nEndX = PanelRight.controlPoint2EndBoundary.X;
-			double dK = (Parse(txtEndLevel.Text) - (dThr + dOff)) / (nEndX - dThr) - 1;
-			double ae = AlphaFromMs(Parse(txtEnergy.Text)), aa = AlphaFromMs(Parse(txtAttack.Text));
-			double ad = AlphaFromMs(Parse(txtDecay.Text)), eae = AlphaFromMs(Parse(txtEnhance.Text));
-			SavedState st = new SavedState();
-			st.wrThresh1File = d25.FromDecimalTo25Or5_23HexString(dThr);
-			st.wrOffset1File = d25.FromDecimalTo25Or5_23HexString(dOff);
-			st.wrregion1File = d5.FromDecimalTo25Or5_23HexString(dK);
-			st.wrenergy = txtEnergy.Text;
-			st.wrattack = txtAttack.Text;
-			st.wrdecay = txtDecay.Text;
-			st.wrenhance_energy = txtEnhance.Text;
-			st.wrae = d5.FromDecimalTo25Or5_23HexString(ae);
-			st.wrae_1 = d5.FromDecimalTo25Or5_23HexString(1 - ae);
-			st.wraa = d5.FromDecimalTo25Or5_23HexString(aa);
-			st.wraa_1 = d5.FromDecimalTo25Or5_23HexString(1 - aa);
-			st.wrad = d5.FromDecimalTo25Or5_23HexString(ad);
-			st.wrad_1 = d5.FromDecimalTo25Or5_23HexString(1 - ad);
-			st.wreae = d5.FromDecimalTo25Or5_23HexString(eae);
-			st.wreae_1 = d5.FromDecimalTo25Or5_23HexString(1 - eae);
-			st.selectedMode = selectedMode;
-			using(StreamWriter writer = new StreamWriter(strPath))
-				new XmlSerializer(typeof(SavedState)).Serialize(writer, st);
-		}
-
 		private void CmbTemplate_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if(isFilling || CmbTemplate.SelectedItem == null)
@@ -367,20 +327,6 @@ namespace DRCGUI
 				CalulateAndvalidateDataFromControls();
 			else
 				MessageBox.Show("Template file " + strPath + " not found.", "DRC-GUI");
-		}
-
-		private void cmdSave_Click(object sender, EventArgs e)
-		{
-			SaveFileDialog dlg = new SaveFileDialog();
-			dlg.Filter = "DRC templates (*.DRC)|*.DRC";
-			if(Directory.Exists(PresetDir)) dlg.InitialDirectory = PresetDir;
-			if(dlg.ShowDialog(CFrame) != DialogResult.OK)
-				return;
-			SaveToFile(dlg.FileName);
-			string strName = Path.GetFileNameWithoutExtension(dlg.FileName);
-			if(!CmbTemplate.Items.Contains(strName)) CmbTemplate.Items.Add(strName);
-			userTemplate = strName;
-			CFrame.Text = strTitle + userTemplate;
 		}
 
 		private void cmdApply_Click(object sender, EventArgs e)

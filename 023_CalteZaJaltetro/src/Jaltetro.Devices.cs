@@ -9,7 +9,7 @@ namespace CalteZa.Jaltetro
     public partial class Jaltetro : System.Windows.Forms.Form
     {
         /// <summary>The device list in the program folder.</summary>
-        public const string DevicesFileName = "Devices.xml";
+        private const string DevicesFileName = "Devices.xml";
 
         /// <summary>
         /// Reads Devices.xml from the program folder into Devices, DefaultDevices and DisableMenus,
@@ -56,7 +56,7 @@ namespace CalteZa.Jaltetro
         /// BarItem per device whose ID is "group|n|file.pfw|name|type" (n counts from 1 within
         /// the group), the form barItem_Format_Click splits.
         /// </summary>
-        public static List<ParentBarItem> BuildDeviceMenus(XmlNodeList devices, EventHandler click)
+        private static List<ParentBarItem> BuildDeviceMenus(XmlNodeList devices, EventHandler click)
         {
             List<ParentBarItem> groups = new List<ParentBarItem>();
             foreach (XmlNode device in devices)

@@ -43,12 +43,6 @@ namespace CalteZa.Jaltetro
         private void barItemViewRuler_Click(object sender, EventArgs e)
         {
             barItemViewRuler.Checked = !barItemViewRuler.Checked;
-            foreach (Form child in MdiChildren)
-            {
-                DiagramForm form = child as DiagramForm;
-                if (form != null)
-                    ShowRulers(form.Diagram);
-            }
         }
 
         /// <summary>

@@ -34,11 +34,8 @@ namespace CalteZa.Jaltetro
     [TypeConverter(typeof(JaltetroModelHeaderConverter))]
     public class JaltetroModelHeader
     {
-        private JaltetroModel model;
-
         public JaltetroModelHeader(JaltetroModel m)
         {
-            model = m;
         }
 
         public string Left { get; set; }
@@ -51,11 +48,8 @@ namespace CalteZa.Jaltetro
     [TypeConverter(typeof(JaltetroModelFooterConverter))]
     public class JaltetroModelFooter
     {
-        private JaltetroModel model;
-
         public JaltetroModelFooter(JaltetroModel m)
         {
-            model = m;
         }
 
         public string Left { get; set; }
@@ -68,11 +62,8 @@ namespace CalteZa.Jaltetro
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class SampleRates
     {
-        private JaltetroModel model;
-
         public SampleRates(JaltetroModel m)
         {
-            model = m;
         }
 
         public bool Sample8 { get; set; }
@@ -93,11 +84,8 @@ namespace CalteZa.Jaltetro
     [TypeConverter(typeof(DevicesConverter))]
     public class Devices
     {
-        private JaltetroModel model;
-
         public Devices(JaltetroModel m)
         {
-            model = m;
         }
 
         public bool D5705 { get; set; }

@@ -23,8 +23,7 @@ namespace CalteZa.Jaltetro
         private bool i2cInUse;
         private bool expandableI2CProperty;
         private int i2cInterfaceNumber;
-        private readonly JaltetroProperty i2cAddressProp, i2cLengthProp, coefAddressProp, coefLengthProp,
-            dataAddressProp, dataLengthProp, handlerFunctionProp;
+        private readonly JaltetroProperty i2cAddressProp, i2cLengthProp, coefAddressProp, dataAddressProp;
 
         /// <summary>A design (design true) or I²C (false) property; both kinds are kept in lists of their own.</summary>
         public JaltetroProperty(Property prop, Property.SampleRate rate, bool design, JaltetroSymbol sym)
@@ -48,10 +47,7 @@ namespace CalteZa.Jaltetro
             i2cAddressProp = i2cAddress;
             i2cLengthProp = i2cLength;
             coefAddressProp = coefStart;
-            coefLengthProp = coefLength;
             dataAddressProp = dataStart;
-            dataLengthProp = dataLength;
-            handlerFunctionProp = handlerFunction;
         }
 
         [Browsable(false)]

@@ -5,18 +5,12 @@
 using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;
-using System.IO;
 using System.Text.RegularExpressions;
 
 namespace Microsoft.JScript
 {
     public class JScriptCodeProvider : CodeDomProvider
     {
-        public override string FileExtension
-        {
-            get { return "js"; }
-        }
-
         [Obsolete]
         public override ICodeCompiler CreateCompiler()
         {
@@ -45,14 +39,10 @@ namespace Microsoft.JScript
                 return results;
             }
 
-            public CompilerResults CompileAssemblyFromSourceBatch(CompilerParameters options, string[] sources)
-            {
-                return CompileAssemblyFromSource(options, string.Join(Environment.NewLine, sources));
-            }
-
+            public CompilerResults CompileAssemblyFromSourceBatch(CompilerParameters options, string[] sources) { throw new NotSupportedException(); }
             public CompilerResults CompileAssemblyFromDom(CompilerParameters options, CodeCompileUnit compilationUnit) { throw new NotSupportedException(); }
             public CompilerResults CompileAssemblyFromDomBatch(CompilerParameters options, CodeCompileUnit[] compilationUnits) { throw new NotSupportedException(); }
-            public CompilerResults CompileAssemblyFromFile(CompilerParameters options, string fileName) { return CompileAssemblyFromSource(options, File.ReadAllText(fileName)); }
+            public CompilerResults CompileAssemblyFromFile(CompilerParameters options, string fileName) { throw new NotSupportedException(); }
             public CompilerResults CompileAssemblyFromFileBatch(CompilerParameters options, string[] fileNames) { throw new NotSupportedException(); }
         }
     }

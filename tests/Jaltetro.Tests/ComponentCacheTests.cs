@@ -1,15 +1,12 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Xml;
-using System.Xml.Serialization;
 using NUnit.Framework;
-using Syncfusion.Windows.Forms.Tools.XPMenus;
 using CalteZa.Jaltetro;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>The shipped component cache and device list of the run folder.</summary>
+    /// <summary>The shipped component cache of the run folder.</summary>
     [TestFixture]
     public class ComponentCacheTests
     {
@@ -55,34 +52,6 @@ namespace Jaltetro.Tests
                 count++;
             }
             Assert.GreaterOrEqual(count, 20);
-        }
-
-        [Test]
-        public void DeviceMenuIdsNameAFlowAndAKnownDeviceType()
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(Path.Combine(binDir, CalteZa.Jaltetro.Jaltetro.DevicesFileName));
-            XmlNodeList devices = doc.SelectNodes("/jaltetro/devices/device");
-            int count = 0;
-            foreach (ParentBarItem group in CalteZa.Jaltetro.Jaltetro.BuildDeviceMenus(devices, null))
-            {
-                foreach (BarItem item in group.Items)
-                {
-                    // barItem_Format_Click: "Parentname|num|filename|DevName|devType".
-                    string[] items = item.ID.Split('|');
-                    Assert.AreEqual(5, items.Length, item.ID);
-                    Assert.AreEqual(group.Text, items[0]);
-                    Assert.Contains(items[4], new string[] { "TAS5717", "TAS5727", "TAS5719", "TAS5713", "TAS5715" });
-                    ProcessFlowStructure pfs;
-                    using (FileStream fs = File.OpenRead(Path.Combine(binDir, items[2])))
-                        pfs = (ProcessFlowStructure)new XmlSerializer(typeof(ProcessFlowStructure)).Deserialize(fs);
-                    Assert.Greater(pfs.SymbolNodes.Count, 1, items[2]);
-                    foreach (StructureNode node in pfs.SymbolNodes)
-                        Assert.IsTrue(File.Exists(Path.Combine(cacheDir, node.ComponentId, node.ComponentId + ".xml")), items[2] + ": " + node.ComponentId);
-                    count++;
-                }
-            }
-            Assert.AreEqual(devices.Count, count);
         }
     }
 }

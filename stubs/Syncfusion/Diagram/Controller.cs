@@ -1,6 +1,6 @@
 // Stands in for Syncfusion Essential Diagram (Syncfusion.Windows.Forms.Diagram): commands with undo/redo,
 // the controller (selection, hit-testing, tools, clipboard, text formatting) and the view (painting, grid,
-// rulers, magnification, page settings). Written from the project's call sites (notes/syncfusion.md).
+// rulers, magnification, page settings). Written from the project's call sites.
 using System;
 using System.Collections;
 using System.Drawing;

@@ -1,6 +1,6 @@
 // Stands in for Syncfusion Essential Diagram's controls (Syncfusion.Windows.Forms.Diagram.Controls): the Diagram
 // canvas control, the symbol palette bar/view, the property editor and the overview. Plain WinForms, written from
-// the project's call sites (notes/syncfusion.md).
+// the project's call sites.
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -1,7 +1,7 @@
 // Stands in for Syncfusion Essential Diagram (Syncfusion.Windows.Forms.Diagram): the node model.
 // Nodes, shapes, groups and symbols, ports, labels, links with their connections, and the model that
 // names its nodes and raises the insert/remove events the project handles. Written from the project's
-// call sites (notes/syncfusion.md), plain GDI+ drawing.
+// call sites, plain GDI+ drawing.
 using System;
 using System.Collections;
 using System.Drawing;
@@ -867,10 +867,10 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 	public class ConnectionCollection : CollectionBase
 	{
-		public Connection this[int index] { get { return (Connection)List[index]; } }
-		public int Add(Connection c) { return List.Add(c); }
+		internal Connection this[int index] { get { return (Connection)List[index]; } }
+		internal int Add(Connection c) { return List.Add(c); }
 		public void Remove(Connection c) { if (List.Contains(c)) List.Remove(c); }
-		public bool Contains(Connection c) { return List.Contains(c); }
+		internal bool Contains(Connection c) { return List.Contains(c); }
 		public object Clone()
 		{
 			ConnectionCollection cc = new ConnectionCollection();

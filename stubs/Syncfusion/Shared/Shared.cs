@@ -71,7 +71,7 @@ namespace Syncfusion.Runtime.Serialization
     }
 }
 
-namespace Syncfusion.Shared { public static class SharedPlaceholder { } }
-namespace Syncfusion.Windows.Forms.Editors { public static class EditorsPlaceholder { } }
-namespace Syncfusion.Windows.Chart { public static class ChartPlaceholder { } }
-namespace Syncfusion.Windows.Forms.Grid.Grouping { public static class GroupingPlaceholder { } }
+namespace Syncfusion.Shared { internal static class SharedPlaceholder { } }
+namespace Syncfusion.Windows.Forms.Editors { internal static class EditorsPlaceholder { } }
+namespace Syncfusion.Windows.Chart { internal static class ChartPlaceholder { } }
+namespace Syncfusion.Windows.Forms.Grid.Grouping { internal static class GroupingPlaceholder { } }
