@@ -11,7 +11,7 @@ using MainForm = CalteZa.Jaltetro.Jaltetro;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>The Build menu's board jobs from the main window, read on the board stand-in's EVM_LOG.</summary>
+    /// <summary>Menu jobs of the main window that end in a dialog or on the board stand-in (read from its EVM_LOG).</summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class BoardTests
     {
@@ -57,6 +57,14 @@ namespace Jaltetro.Tests
             return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
         }
 
+        /// <summary>Devices > TAS571x EVM > TAS5715 EVM.</summary>
+        private void OpenDevice()
+        {
+            BarItem device = new BarItem();
+            device.ID = "TAS571x EVM|1|TAS5715.pfw|TAS5715 EVM|TAS5715";
+            Click("barItem_Format_Click", device);
+        }
+
         /// <summary>An empty process flow saved in the test folder.</summary>
         private string NewSavedFlow()
         {
@@ -69,9 +77,7 @@ namespace Jaltetro.Tests
         [Test]
         public void RunFiresEveryPfcThenEachGridEditReachesTheBoardUntilEditMode()
         {
-            BarItem device = new BarItem();
-            device.ID = "TAS571x EVM|1|TAS5715.pfw|TAS5715 EVM|TAS5715";
-            Click("barItem_Format_Click", device);
+            OpenDevice();
             Click("barItemRun_Click");
             Assert.AreEqual(MainForm.RunEditModeType.RunMode, form.CurrentRunEditMode);
             StringAssert.Contains("reg=0x25 len=4 data=00 01 23 00", string.Join("\n", Log()), "OutMux fired on entering run mode");
@@ -89,6 +95,66 @@ namespace Jaltetro.Tests
             int lines = Log().Length;
             volume.SetValue(master, "-20");
             Assert.AreEqual(lines, Log().Length, "edit mode writes nothing");
+        }
+
+        /// <summary>Hands each dialog the next clicks open, newest first, to the next step, one a tick.</summary>
+        private void OnDialogs(params Action<Form>[] steps)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            Form last = null;
+            int step = 0;
+            timer.Interval = 300;
+            timer.Tick += delegate
+            {
+                Form f = null;
+                foreach (Form open in Application.OpenForms)
+                    if (open.Visible)
+                        f = open;
+                if (f == form || f == last)
+                    return;
+                last = f;
+                f.BeginInvoke(steps[step++], f);
+                if (step == steps.Length)
+                    timer.Dispose();
+            };
+            timer.Start();
+        }
+
+        /// <summary>Types text (unless null) into the dialog's editable box and presses the button of that caption.</summary>
+        private static void Press(Form f, string text, string button)
+        {
+            foreach (Control c in f.Controls)
+                if (text != null && (c is TextBox && !((TextBox)c).ReadOnly || c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown))
+                    c.Text = text;
+            foreach (Control c in f.Controls)
+                if (c is Button && c.Text == button)
+                    ((Button)c).PerformClick();
+        }
+
+        [Test]
+        public void I2CLoggingAndAChangedDeviceAddressShowInTheWrites()
+        {
+            string oldCwd = Environment.CurrentDirectory, i2c = Path.Combine(dir, "run.i2c");
+            Environment.CurrentDirectory = dir;   // where the device address file is kept
+            try
+            {
+                OnDialogs(f => Press(f, i2c, "Save"));
+                Click("i2CLoggingBarItem_Click");
+                OnDialogs(f => Press(f, "3A", "Change"), f => Press(f, null, "Yes"), f => Press(f, null, "OK"), f => Press(f, null, "Close"));
+                Click("barItemChangeDeviceAddress_Click");
+                OpenDevice();
+                Click("barItemRun_Click");
+                StringAssert.Contains("W dev=0x3A reg=0x25 len=4 data=00 01 23 00", string.Join("\n", Log()));
+                StringAssert.Contains("X25 00  01  23  00 ", File.ReadAllText(i2c));
+            }
+            finally
+            {
+                if (CalteZa.Common.I2C.IsI2CLogging)
+                    Click("i2CLoggingBarItem_Click");
+                File.Delete("evm.address");
+                CalteZa.Common.I2C.GetDeviceAddress(true);
+                Environment.CurrentDirectory = oldCwd;
+            }
         }
 
         [Test]
@@ -115,14 +181,39 @@ namespace Jaltetro.Tests
         }
 
         [Test]
-        public void WriteSSFormatGroupsEachWriteInFourByteWordsAfterItsRegister()
+        public void WriteSSFormatWritesTheFlowsPfcWritesInFourByteWords()
         {
-            // What Write SS Format hands PostProcess: the PFC writes captured as "X" lines.
             string cfg = Path.Combine(dir, "ss.cfg");
-            typeof(MainForm).Assembly.GetType("CalteZa.Jaltetro.PostProcess").GetMethod("ProcessFileSSFormat").Invoke(null,
-                new object[] { "TAS5713", new StringReader("X07 03  FF \nX29 00  40  00  00  00  80  00  00 \nX0C 44 \n"), cfg, false, false });
-            CollectionAssert.AreEqual(new[] { "! I2C Configuration file for TAS5713x", "Addr 0x07 Data 0x03FF",
-                "Addr 0x29 Data 0x00400000", "Addr 0xFE Data 0x00800000", "Addr 0x0C Data 0x44" }, File.ReadAllLines(cfg));
+            OpenDevice();
+            OnDialogs(f => Press(f, cfg, "Save"));
+            Click("barItemWriteSSFormat_Click");
+            string[] lines = File.ReadAllLines(cfg);
+            // The 20 bytes of biquad 0x29 are five words: one after its register, four after 0xFE.
+            int biquad = Array.IndexOf(lines, "Addr 0x29 Data 0x00800000");
+            Assert.AreEqual("Addr 0xFE Data 0x00000000", lines[biquad + 4]);
+            Assert.AreEqual("Addr 0x2A Data 0x00800000", lines[biquad + 5]);
+            Assert.AreEqual("Addr 0x25 Data 0x00012300", lines[lines.Length - 1], "the OutMux's last write");
+            Assert.IsEmpty(Log(), "the writes go to the file, not to the board");
+        }
+
+        [Test]
+        public void PrintPreviewDrawsTheDiagramOnAPage()
+        {
+            Assume.That(System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count, Is.GreaterThan(0), "printing needs a printer (cups-pdf)");
+            Click("biFileNew_Click");
+            int pages = 0;
+            bool drawn = false;
+            OnDialogs(f =>
+            {
+                System.Drawing.Printing.PreviewPageInfo[] infos = (System.Drawing.Printing.PreviewPageInfo[])typeof(PrintPreviewControl).GetField("page_infos", Any).GetValue(((PrintPreviewDialog)f).PrintPreviewControl);
+                System.Drawing.Bitmap page = (System.Drawing.Bitmap)infos[0].Image;
+                pages = infos.Length;
+                drawn = page.GetPixel(0, 0) != page.GetPixel(page.Width / 2, page.Height / 10);
+                f.Close();
+            });
+            Click("biPrintPreview_Click");
+            Assert.AreEqual(1, pages);
+            Assert.IsTrue(drawn, "the diagram is drawn inside the margins");
         }
 
         [Test]

@@ -4,12 +4,13 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
+using Syncfusion.Windows.Forms.Tools.XPMenus;
 using CalteZa.Jaltetro;
 using MainForm = CalteZa.Jaltetro.Jaltetro;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>Tools > Options and Tools > Development Mode of the main window, under Xvfb.</summary>
+    /// <summary>View, Tools > Options and Tools > Development Mode of the main window, under Xvfb.</summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class MainWindowTests
     {
@@ -69,6 +70,27 @@ namespace Jaltetro.Tests
             form.Dispose();
             form = NewForm();
             Assert.AreEqual(6, form.GridSize);
+        }
+
+        /// <summary>Clicks the View menu item of that field as the menu does, then runs the idle handler as Application.Run would.</summary>
+        private void View(string item)
+        {
+            typeof(BarItem).GetMethod("OnClick", Any).Invoke(typeof(MainForm).GetField(item, Any).GetValue(form), new object[] { EventArgs.Empty });
+            Call(form, "OnIdle");
+        }
+
+        [Test]
+        public void ViewHidesAndShowsTheOutputPaneAndTheRulers()
+        {
+            Call(form, "biFileNew_Click");
+            View("barItemOutput");
+            View("barItemViewRuler");
+            Assert.IsFalse(form.OutputWindow.Visible);
+            Assert.IsFalse(form.ActiveDiagram.View.HorizontalRuler.Visible);
+            View("barItemOutput");
+            View("barItemViewRuler");
+            Assert.IsTrue(form.OutputWindow.Visible);
+            Assert.IsTrue(form.ActiveDiagram.View.VerticalRuler.Visible);
         }
 
         [Test]

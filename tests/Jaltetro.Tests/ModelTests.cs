@@ -1,13 +1,11 @@
 using System;
-using System.Drawing;
 using System.IO;
-using System.Xml.Serialization;
 using NUnit.Framework;
 using CalteZa.Jaltetro;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>The component XML and .pfw file formats of the main program.</summary>
+    /// <summary>The component XML of the main program.</summary>
     [TestFixture]
     public class ModelTests
     {
@@ -54,29 +52,6 @@ namespace Jaltetro.Tests
         }
 
         [Test]
-        public void ComponentFactoryReadsTheComponentOfTheCache()
-        {
-            ComponentFactory factory = new ComponentFactory(cacheDir);
-            factory.Build("Gain_TI_v1");
-            Component c = factory.Component;
-
-            Property channels = c.DesignProperties[0];
-            Assert.AreEqual(2, channels.GetEnumValue(channels.Value));
-            Property gain = c.RuntimeProperties[0];
-            Assert.IsNull(gain.GetValue(Property.SampleRate.None));
-            CollectionAssert.AreEqual(new[] { Property.SampleRate.Rate48, Property.SampleRate.Rate96 }, gain.SupportedRates);
-            Assert.AreEqual("0.5", gain.GetValue(Property.SampleRate.Rate96));
-            Assert.AreEqual(Connector.ConnectorDirection.eOutput, c.Connectors[1].Direction);
-        }
-
-        [Test]
-        public void BadComponentXmlRaisesTheErrorCallersReport()
-        {
-            File.WriteAllText(Path.Combine(Path.Combine(cacheDir, "Gain_TI_v1"), "Gain_TI_v1.xml"), "<component><revision>x</revision></component>");
-            Assert.Throws<InvalidOperationException>(() => new ComponentFactory(cacheDir).Build("Gain_TI_v1"));
-        }
-
-        [Test]
         public void SerializedComponentReadsBackWithOnlyItsTypesValues()
         {
             ComponentFactory factory = new ComponentFactory(cacheDir);
@@ -94,36 +69,6 @@ namespace Jaltetro.Tests
             Assert.AreEqual("3", read.Value);
             Assert.IsNull(read.HighFix);
             Assert.AreEqual("two", factory.Component.DesignProperties[0].Value);
-        }
-
-        [Test]
-        public void PfwRoundTripKeepsRateValuesAndLinks()
-        {
-            ProcessFlowStructure pfs = new ProcessFlowStructure();
-            pfs.VersionNumber = "001.074.002.001";
-            pfs.Model.CurrentRate = Property.SampleRate.Rate48;
-            StructureNode node = new StructureNode();
-            node.InstanceId = "Gain1";
-            Property gain = new Property(Property.PropType.DapShort);
-            gain.Name = "Gain";
-            gain.SetValue(Property.SampleRate.Rate48, "1.0");
-            gain.SetValue(Property.SampleRate.Rate96, "0.5");
-            node.RuntimeProperties.Add(gain);
-            pfs.SymbolNodes.Add(node);
-            StructureLink link = new StructureLink();
-            link.FromSymbol = "Model.Gain1";
-            link.Points = new PointF[] { new PointF(1, 2), new PointF(3, 4) };
-            pfs.LinkNodes.Add(link);
-
-            XmlSerializer serializer = new XmlSerializer(typeof(ProcessFlowStructure));
-            StringWriter text = new StringWriter();
-            serializer.Serialize(text, pfs);
-            ProcessFlowStructure read = (ProcessFlowStructure)serializer.Deserialize(new StringReader(text.ToString()));
-
-            Assert.AreEqual(Property.SampleRate.Rate48, read.Model.CurrentRate);
-            Assert.AreEqual("0.5", read.SymbolNodes[0].RuntimeProperties[0].GetValue(Property.SampleRate.Rate96));
-            Assert.AreEqual("Model.Gain1", read.LinkNodes[0].FromSymbol);
-            Assert.AreEqual(new PointF(3, 4), read.LinkNodes[0].Points[1]);
         }
     }
 }

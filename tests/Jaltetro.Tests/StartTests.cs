@@ -112,6 +112,50 @@ namespace Jaltetro.Tests
             Assert.AreEqual("12", pa.GetPropertyValue("Gain_1", "Taps"));
         }
 
+        /// <summary>A left-button drag on the diagram from one port to another, as the user draws a link.</summary>
+        private static void Drag(JaltetroDiagram diagram, JaltetroSymbol from, string fromPort, JaltetroSymbol to, string toPort)
+        {
+            Press(diagram, "OnMouseDown", from, fromPort);
+            Press(diagram, "OnMouseUp", to, toPort);
+        }
+
+        private static void Press(JaltetroDiagram diagram, string what, JaltetroSymbol symbol, string port)
+        {
+            for (int x = 0; x < diagram.Width; x += 2)
+                for (int y = 0; y < diagram.Height; y += 2)
+                {
+                    Port p = diagram.View.GetPortAt(new System.Drawing.Point(x, y), PortTypeFlag.All);
+                    if (p != null && p.Container == symbol && p.Name == port)
+                    {
+                        typeof(Control).GetMethod(what, Any).Invoke(diagram, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                        return;
+                    }
+                }
+            Assert.Fail(port + " not on the diagram");
+        }
+
+        [Test]
+        public void ASecondLinkOnAUsedPortIsRefused()
+        {
+            Start(null);
+            typeof(MainForm).GetMethod("biFileNew_Click", Any).Invoke(form, new object[] { form, EventArgs.Empty });
+            JaltetroDiagram diagram = form.ActiveDiagram;
+            JaltetroSymbol sapIn = (JaltetroSymbol)form.SymbolModelTable["SAPIn3108_TI_v1"].CreateSymbol(), sapOut = (JaltetroSymbol)form.SymbolModelTable["SAPOut3108_TI_v1"].CreateSymbol();
+            foreach (JaltetroSymbol symbol in new[] { sapIn, sapOut })
+            {
+                InsertNodesCmd insert = new InsertNodesCmd();
+                insert.Nodes.Add(symbol);
+                insert.Location = new System.Drawing.PointF(symbol == sapIn ? 100 : 300, 200);
+                Assert.IsTrue(diagram.Controller.ExecuteCommand(insert));
+            }
+            Drag(diagram, sapIn, "Ch2_Out", sapOut, "Ch2_In");
+            Assert.IsNotNull(sapOut.PortsUsed["Ch2_In"]);
+            Drag(diagram, sapIn, "Ch1_Out", sapOut, "Ch2_In");
+            Assert.IsNull(sapIn.PortsUsed["Ch1_Out"]);
+            Assert.AreEqual(4, diagram.Model.Nodes.Count, "the framework, the two symbols and the first link");
+            StringAssert.Contains("Ports can only have one link connected to them", form.OutputWindow.Text);
+        }
+
         [Test]
         public void RecentFilesKeepTheLatestFourOnceEach()
         {
