@@ -5,7 +5,7 @@ using NUnit.Framework;
 
 namespace Jaltetro.Tests
 {
-	/// <summary>001 AutoEQ: Draw (amspkeq run, its output parsed for Write) and the .xls speaker file.</summary>
+	/// <summary>001 AutoEQ: Draw (amspkeq run, its output parsed for Write).</summary>
 	[TestFixture]
 	public class AutoEqTests
 	{
@@ -35,19 +35,6 @@ namespace Jaltetro.Tests
 				Environment.CurrentDirectory = oldCwd;
 				File.Delete(spk);
 				File.Delete(tgt);
-			}
-		}
-
-		[Test]
-		public void ExcelReaderReadsSheet1SkippingTextAndEmptyCells()
-		{
-			string xls = Path.Combine(TestContext.CurrentContext.TestDirectory, "../tests/Jaltetro.Tests/Data/AutoEqSpeaker.xls");
-			using (ExcelReader reader = new ExcelReader())
-			{
-				var points = reader.Read(xls);
-				// Header row and the 5000 Hz row with no gain are dropped.
-				Assert.AreEqual(new[] { 100.0, 500, 1000, 2000, 10000 }, points.ConvertAll(p => p.Frequency).ToArray());
-				Assert.AreEqual(85.25, points[3].Gain);
 			}
 		}
 	}

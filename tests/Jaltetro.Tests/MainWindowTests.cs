@@ -154,5 +154,38 @@ namespace Jaltetro.Tests
                     }
             return ends;
         }
+
+        [Test]
+        public void TheGridRefusesTextThatIsNoNumberOrOutsideTheLimitsAndKeepsTheOldValue()
+        {
+            form.GetType().GetMethod("OpenDiagram", Any).Invoke(form, new object[] { Path.Combine(MainForm.jaltetroDir, "TAS5715.pfw") });
+            // What the main window shows in the grid when the symbol is selected.
+            form.PropertyEditor.PropertyGrid.SelectedObject = form.ActiveDiagram.Model.Nodes.GetNodeByName("Master");
+            Assert.AreEqual("0 0", Enter("Mute", "abc") + " " + Enter("Volume", "30"));
+            // Hex text, as the MDRC sliders write it, is kept as its decimal number.
+            Assert.AreEqual("1 -6.5", Enter("Mute", "0x1") + " " + Enter("Volume", "-6.5"));
+        }
+
+        /// <summary>Enters the text in the grid's row of the property, as a user does; gives the value the row then holds.</summary>
+        private static string Enter(string label, string text)
+        {
+            GridItem row = MainForm.mainForm.PropertyEditor.PropertyGrid.SelectedGridItem;
+            while (row.Parent != null)
+                row = row.Parent;
+            row = Find(row, label);
+            object[] args = { text, null };
+            row.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() }).Invoke(row, args);
+            return ((JaltetroProperty)row.Value).Value;
+        }
+
+        private static GridItem Find(GridItem item, string label)
+        {
+            if (item.Label == label)
+                return item;
+            GridItem found = null;
+            foreach (GridItem child in item.GridItems)
+                found = found ?? Find(child, label);
+            return found;
+        }
     }
 }

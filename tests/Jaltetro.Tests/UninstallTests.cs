@@ -18,18 +18,11 @@ namespace Jaltetro.Tests
             start.WorkingDirectory = root;
             start.EnvironmentVariables["PATH"] = Path.Combine(root, "stubs/msiexec") + ":" + start.EnvironmentVariables["PATH"];
             start.EnvironmentVariables["MSIEXEC_LOG"] = log;
-            try
-            {
-                Process.Start(start).WaitForExit();
-                // Uninstall does not wait for msiexec.
-                for (int i = 0; i < 50 && new FileInfo(log).Length == 0; i++)
-                    Thread.Sleep(100);
-                Assert.AreEqual("cwd=" + root + " args=/x {11111111-2222-3333-4444-555555555555} /qb\n", File.ReadAllText(log));
-            }
-            finally
-            {
-                File.Delete(log);
-            }
+            Process.Start(start).WaitForExit();
+            // Uninstall does not wait for msiexec.
+            for (int i = 0; i < 50 && new FileInfo(log).Length == 0; i++)
+                Thread.Sleep(100);
+            Assert.AreEqual("cwd=" + root + " args=/x {11111111-2222-3333-4444-555555555555} /qb\n", File.ReadAllText(log));
         }
     }
 }
