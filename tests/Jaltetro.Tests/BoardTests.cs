@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -135,9 +136,19 @@ namespace Jaltetro.Tests
         /// <summary>Opens the symbol's popup as a double-click does; act works its dialog, which is then closed.</summary>
         private void Popup(string symbol, Action<Form> act)
         {
-            OnDialogs(f => { act(f); f.Close(); });
+            bool done = false;
+            OnDialogs(f =>
+            {
+                try { act(f); }
+                finally { f.Close(); done = true; }
+            });
             JaltetroSymbol sym = (JaltetroSymbol)form.ActiveDiagram.Model.Nodes.Cast<object>().First(n => n is JaltetroSymbol && ((JaltetroSymbol)n).InstanceId == symbol);
             typeof(JaltetroDiagram).GetMethod("OpenPopUpGui", Any).Invoke(form.ActiveDiagram, new object[] { sym });
+            for (int i = 0; i < 100 && !done; i++)   // the DRC editor is not modal
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
         }
 
         private static T Field<T>(object o, string name)
@@ -181,6 +192,90 @@ namespace Jaltetro.Tests
             PropertyAccess pa = form.ActiveDiagram.Model.PropertyAccess;
             Assert.AreEqual("1.0642898713", pa.GetPropertyValue("PEQ", "Inst1_B0:Rate32"));
             Assert.AreEqual("1.0225198963", pa.GetPropertyValue("PEQ", "Inst1_B0:Rate96"));
+        }
+
+        [Test]
+        public void DrcPresetAndDragReachTheBoardInRunMode()
+        {
+            string title = null;
+            OpenDevice("TAS5727");
+            Click("barItemRun_Click");
+            Popup("DRC1", f =>
+            {
+                title = f.Text;
+                SplitContainer split = (SplitContainer)f.Controls[0];
+                Field<ComboBox>(split.Panel1.Controls[0], "CmbTemplate").SelectedItem = "Midnight Mode";
+                // Drag the threshold handle from (-60 dB, -48 dB) to (-45, -43).
+                Control graph = split.Panel2.Controls[0];
+                object cnv = Field<object>(graph, "cnv");
+                string[] steps = { "OnMouseDown", "OnMouseMove", "OnMouseUp" };
+                for (int i = 0; i < 3; i++)
+                {
+                    object[] at = { i == 0 ? new Point(-60, -48) : new Point(-45, -43) };
+                    cnv.GetType().GetMethod("TexasToIndiaWithZoom", new[] { typeof(Point).MakeByRefType() }).Invoke(cnv, at);
+                    typeof(Control).GetMethod(steps[i], Any).Invoke(graph, new object[] { new MouseEventArgs(MouseButtons.Left, 1, ((Point)at[0]).X, ((Point)at[0]).Y, 0) });
+                }
+            });
+            StringAssert.EndsWith("Current Settings", title, "DRC1's stored curve is read, not a preset");
+            // Midnight Mode: threshold -60 dB and offset 12 dB in 9.23, slope (-30 - -48) / (20 - -60) - 1 in 5.23.
+            string written = string.Join("\n", Log());
+            StringAssert.Contains("reg=0x40 len=4 data=E2 00 00 00\nW dev=0x36 reg=0x41 len=4 data=FF 9C CC CD\nW dev=0x36 reg=0x42 len=4 data=06 00 00 00\nW dev=0x36 reg=0x46 len=4 data=00 00 00 03", written);
+            // The drag: threshold -45 dB, offset -43 - -45 = 2 dB, slope (-30 - -43) / (20 - -45) - 1 = -0.8.
+            PropertyAccess pa = form.ActiveDiagram.Model.PropertyAccess;
+            Assert.AreEqual("-45", pa.GetPropertyValue("DRC1", "T1_input"));
+            Assert.AreEqual("-0.799999952", pa.GetPropertyValue("DRC1", "k1"));
+            StringAssert.EndsWith("reg=0x40 len=4 data=E9 80 00 00\nW dev=0x36 reg=0x41 len=4 data=FF 99 99 9A\nW dev=0x36 reg=0x42 len=4 data=01 00 00 00\nW dev=0x36 reg=0x46 len=4 data=00 00 00 03", written);
+        }
+
+        [Test]
+        public void MdrcThresholdSliderReachesTheBoardInRunMode()
+        {
+            OpenDevice();   // its COMMONBAND is the one MDRC band of the shipped flows
+            Click("barItemRun_Click");
+            Popup("COMMONBAND", f =>
+            {
+                TrackBar threshold = Field<TrackBar>(f, "trackThreshold");
+                threshold.Value = 0x30;
+                typeof(Control).GetMethod("OnMouseUp", Any).Invoke(threshold, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            });
+            // Threshold 0x00300000, release threshold one less, both at I2CAddress1 (0x40).
+            Assert.AreEqual("3145727", form.ActiveDiagram.Model.PropertyAccess.GetPropertyValue("COMMONBAND", "ReleaseThreshold"));
+            StringAssert.EndsWith("reg=0x40 len=8 data=00 30 00 00 00 2F FF FF", Log()[Log().Length - 1]);
+        }
+
+        [Test]
+        public void AutoEqFiltersReachTheBoardInRunMode()
+        {
+            string oldCwd = Environment.CurrentDirectory, spk = Path.Combine(dir, "speaker.csv"), tgt = Path.Combine(dir, "target.csv"), filters = null;
+            // A speaker 6 dB low around 1 kHz against a flat target: the first filter must boost.
+            File.WriteAllLines(spk, new[] { "100, 0", "500, 0", "1000, -6", "2000, 0", "10000, 0" });
+            File.WriteAllLines(tgt, new[] { "80, 0", "200, 0", "512, 0", "1280, 0", "3200, 0", "8000, 0", "20000, 0" });
+            Environment.CurrentDirectory = MainForm.jaltetroDir;   // the optimiser amspkeq.exe runs from here, as in the start command
+            try
+            {
+                OpenDevice("TAS5719");
+                Click("barItemRun_Click");
+                Popup("AutoEQ", f =>
+                {
+                    OnDialogs(d => Press(d, spk, "Open"));
+                    Field<Button>(f, "browseSpekaerButton").PerformClick();
+                    OnDialogs(d => Press(d, tgt, "Open"));
+                    Field<Button>(f, "browseTargetButton").PerformClick();
+                    Field<Button>(f, "drawButton").PerformClick();
+                    filters = Field<TextBox>(f, "filtersTextBox").Text;
+                    OnDialogs(d => Press(d, null, "OK"));
+                    Field<Button>(f, "writeButton").PerformClick();
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldCwd;
+            }
+            Assert.Greater(Convert.ToInt32(filters.Substring(5, 11).Replace(" ", ""), 16), 0x800000, "B0 of filter 1 above 1.0");
+            // Each filter line of the optimiser ("0x29 <20 bytes>", up to 0x2F) reaches the board.
+            string written = string.Join("\n", Log());
+            foreach (string line in filters.Trim().Split('\n'))
+                StringAssert.Contains("reg=" + line.Substring(0, 4) + " len=20 data=" + line.Substring(5).Trim(), written);
         }
 
         [Test]
