@@ -28,12 +28,7 @@ namespace Jaltetro.Tests
             Directory.CreateDirectory(dir);
             log = Path.Combine(dir, "evm.log");
             Environment.SetEnvironmentVariable("EVM_LOG", log);
-            MainForm.jaltetroDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            MainForm.componentCacheDir = Path.Combine(MainForm.jaltetroDir, "ComponentCache");
-            form = MainForm.mainForm = new MainForm();
-            form.NunitTesting = true;
-            form.Show();
-            Application.DoEvents();
+            form = MainWindow.Start();
         }
 
         [TearDown]
@@ -42,9 +37,7 @@ namespace Jaltetro.Tests
             Environment.SetEnvironmentVariable("EVM_LOG", null);
             if (form.CurrentRunEditMode == MainForm.RunEditModeType.RunMode)
                 form.SetEditMode();
-            foreach (Form child in form.MdiChildren)
-                ((DiagramForm)child).Diagram.Model.Modified = false;
-            form.Dispose();
+            MainWindow.Stop(form);
             JaltetroConstants.allLoadedDeviceGUIs.Clear();
             Directory.Delete(dir, true);
         }

@@ -27,26 +27,13 @@ namespace Jaltetro.Tests
             // The settings file lives under the XDG config folder; keep the user's own file out of it.
             oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-            MainForm.jaltetroDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            MainForm.componentCacheDir = Path.Combine(MainForm.jaltetroDir, "ComponentCache");
-            form = NewForm();
-        }
-
-        private static MainForm NewForm()
-        {
-            MainForm f = MainForm.mainForm = new MainForm();
-            f.NunitTesting = true;
-            f.Show();
-            Application.DoEvents();
-            return f;
+            form = MainWindow.Start();
         }
 
         [TearDown]
         public void Stop()
         {
-            foreach (Form child in form.MdiChildren)
-                ((DiagramForm)child).Diagram.Model.Modified = false;
-            form.Dispose();
+            MainWindow.Stop(form);
             MainForm.DevlopmentMode = false;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
             if (Directory.Exists(config))
@@ -70,7 +57,7 @@ namespace Jaltetro.Tests
             Assert.AreEqual(6, form.GridSize);
             form.GetType().GetMethod("SaveSettings", Any).Invoke(form, null);
             form.Dispose();
-            form = NewForm();
+            form = MainWindow.Start();
             Assert.AreEqual(6, form.GridSize);
         }
 

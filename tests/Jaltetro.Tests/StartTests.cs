@@ -22,21 +22,13 @@ namespace Jaltetro.Tests
         /// <summary>Starts the main window as Main does, with pfw as the file named on the command line.</summary>
         private void Start(string pfw, string cache = null)
         {
-            MainForm.jaltetroDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            MainForm.componentCacheDir = cache ?? Path.Combine(MainForm.jaltetroDir, "ComponentCache");
-            form = MainForm.mainForm = new MainForm();
-            form.NunitTesting = true;
-            typeof(MainForm).GetField("pfwToOpen", Any).SetValue(form, pfw);
-            form.Show();
-            Application.DoEvents();
+            form = MainWindow.Start(pfw, cache);
         }
 
         [TearDown]
         public void Stop()
         {
-            foreach (Form child in form.MdiChildren)
-                ((DiagramForm)child).Diagram.Model.Modified = false;
-            form.Dispose();
+            MainWindow.Stop(form);
             if (Directory.Exists(dir))
                 Directory.Delete(dir, true);
         }
