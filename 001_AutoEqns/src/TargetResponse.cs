@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace AutoEq_ns
@@ -33,11 +34,11 @@ namespace AutoEq_ns
                 switch (count)
                 {
                     case 0:
-                        if (double.TryParse(strArr[index], out freq))
+                        if (double.TryParse(strArr[index], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out freq))
                             count++;
                         break;
                     case 1:
-                        if (double.TryParse(strArr[index], out gain))
+                        if (double.TryParse(strArr[index], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out gain))
                             count++;
                         break;
                 }
@@ -61,7 +62,7 @@ namespace AutoEq_ns
         }
         public override string ToString()
         {
-            return Frequency.ToString() + ", " + Gain.ToString();
+            return Frequency.ToString(CultureInfo.InvariantCulture) + ", " + Gain.ToString(CultureInfo.InvariantCulture);
         }
 
         public double Frequency;
