@@ -125,6 +125,7 @@ namespace BiQuad
 			catch(Exception ex)
 			{
 				MessageBox.Show("Unable to load the BiQuad Form :"+ex.Message);
+				return;
 			}
 			form.ComponentName = componentName;
 			if(upperName =="")
