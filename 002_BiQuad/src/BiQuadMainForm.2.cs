@@ -195,9 +195,6 @@ namespace BiQuad
 						// Integer division: with more than 10 stages the step is 0, and with 3
 						// stages it is 3, so the progress can fall short of the full 10.
 						this.waitDialog.ProgressStep(10/intNoOfFilters);
-						// Updated for every stage, including skipped ones, so the change test
-						// above compares against the state from this pass.
-						arrFilterPrevCheckedStatus[j] = this.chkFilterStatus[j].Checked;
 					} // Loop through all Filters
 					// Set only after a selected rate has been processed, so unselected rates do
 					// not use up the one-time settings write.
@@ -207,6 +204,11 @@ namespace BiQuad
 						break;
 				}	// if the sampling frequency was selected
 			}	// Samling rate loop
+
+			// Updated for every stage, including skipped ones, after all rates have been
+			// processed, so the change test above applies at every selected rate.
+			for (int j = 0; j < intNoOfFilters; j++)
+				arrFilterPrevCheckedStatus[j] = this.chkFilterStatus[j].Checked;
 
 			this.propAccess.EndUpdate(this.strBiQuadComponentName);
 			// All later writes apply the "recalculate" half of the stage condition.
@@ -378,10 +380,10 @@ namespace BiQuad
 		{
 			
 			string docName = "Frequency Response Graph :" + lblFilterName.Text;
-			// The dialog is always bound to chartControl1, but the printed chart depends on the
-			// log-scale menu: the log scale prints chartControl1 and the linear scale prints
+			// The dialog is bound to the chart that is printed, which depends on the log-scale
+			// menu: the log scale prints chartControl1 and the linear scale prints
 			// chartControl3.
-			printDialog1.Document = this.chartControl1.PrintDocument;						
+			printDialog1.Document = this.mnuFrequencyLogScale.Checked ? this.chartControl1.PrintDocument : this.chartControl3.PrintDocument;
 			if(printDialog1.ShowDialog()==System.Windows.Forms.DialogResult.OK)
 			{
 				if (this.mnuFrequencyLogScale.Checked)
