@@ -99,7 +99,7 @@ namespace BiQuad
 							else
 							{
 								//Assigning the Y value to the custom point
-								if(currentCpValue.YValues[0] >=-24 && currentCpValue.YValues[0] <=24)
+								if(currentCpValue.YValues[0] >=-18 && currentCpValue.YValues[0] <=18)
 								{
 									cpCollection[intcpSelectedIndex].YValue=Math.Round(currentCpValue.YValues[0],2);
 									arrGainText[intcpSelectedIndex].Text=Math.Round(currentCpValue.YValues[0],2).ToString();
@@ -802,11 +802,23 @@ namespace BiQuad
 			}
 
 		}	
+		private bool blnFormPainting=false;
+
 		private void OnFormPaint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			// Refresh inside Paint invalidates the form again, so painting repeats with every
-			// paint message.
-			this.Refresh();//Refreshing the Form completely
+			// Refresh runs once per paint; the paint it triggers does not refresh again.
+			if(!blnFormPainting)
+			{
+				blnFormPainting=true;
+				try
+				{
+					this.Refresh();//Refreshing the Form completely
+				}
+				finally
+				{
+					blnFormPainting=false;
+				}
+			}
 			chartControl1.Redraw(false);//Redrawing completely
 			chartControl2.Redraw(false);//Redrawing completely
 			chartControl3.Redraw(false);//Redrawing completely
