@@ -81,6 +81,7 @@ namespace BiQuad
                     }
 
 
+                    PowerValue = 1;
                     for (int d = 1; d < (int)(dblCurrentSampleFrequency / NoOfPoints); d++)
                     {
                         PowerValue = PowerValue + 0.1;
@@ -318,6 +319,7 @@ namespace BiQuad
                         break;
                     }
 
+                    PowerValue = 1;
                     for (int d = 1; d < (int)(dblCurrentSampleFrequency / NoOfPoints); d++)
                     {
                         PowerValue = PowerValue + 0.1;
@@ -510,6 +512,7 @@ namespace BiQuad
                         break;
                     }
 
+                    PowerValue = 1;
                     for (int d = 1; d < (int)(dblCurrentSampleFrequency / NoOfPoints); d++)
                     {
                         PowerValue = PowerValue + 0.1;
