@@ -571,6 +571,7 @@ namespace BiQuad {
 	    case "Butterworth 2":
 		arrPbrText[index].Text="";
 		arrQText[index].Text="0.707";
+		arrPbrText[index].Enabled = false;
 		arrFcText[index].Enabled = true;
 		arrFcText[index].Text="";
 		arrQText[index].Enabled = true;
@@ -987,9 +988,18 @@ namespace BiQuad {
 		{
 		    MessageBox.Show(exp.Message,"BiQuad Message");
 		}
+		catch(IOException exp)
+		{
+		    MessageBox.Show(exp.Message,"BiQuad Message");
+		}
+		catch(UnauthorizedAccessException exp)
+		{
+		    MessageBox.Show(exp.Message,"BiQuad Message");
+		}
 		finally
 		{
-		    textWriter.Close();
+		    if(textWriter != null)
+			textWriter.Close();
 		}
 	    }     
 	}
