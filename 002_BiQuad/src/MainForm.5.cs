@@ -871,13 +871,13 @@ namespace BiQuad
 
 		/// <summary>
 		/// Prints whichever chart matches the scale menu: chartControl1 when log scale is checked,
-		/// chartControl3 otherwise. The dialog's document is always chartControl1's, but that does
-		/// not change which chart is printed.
+		/// chartControl3 otherwise. The dialog is given the document of the chart that is printed,
+		/// so the printer settings chosen in it apply to that chart.
 		/// </summary>
 		private void OnFrequencyResponsePrint(object sender, System.EventArgs e)
 		{
 			string strDocumentName = "Frequency Response Graph :" + lblFilterName.Text;
-			printDialog1.Document = chartControl1.PrintDocument;
+			printDialog1.Document = mnuFrequencyLogScale.Checked ? chartControl1.PrintDocument : chartControl3.PrintDocument;
 
 			// display a print dialog to the user
 			if(this.printDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
