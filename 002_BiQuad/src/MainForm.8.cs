@@ -806,15 +806,18 @@ namespace BiQuad
         private void chartControl3_ChartAreaPaint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
 
+            bool blnRangeChanged = false;
             // Keeps the zoomed view inside the full axis range.
             if (chartControl3.PrimaryXAxis.VisibleRange.Max > chartControl3.PrimaryXAxis.Range.Max)
             {
                 chartControl3.PrimaryXAxis.VisibleRange.Max = chartControl3.PrimaryXAxis.Range.Max;
+                blnRangeChanged = true;
             }
 
             if (chartControl3.PrimaryYAxis.VisibleRange.Min < chartControl3.PrimaryYAxis.Range.Min)
             {
                 chartControl3.PrimaryYAxis.VisibleRange.Min = chartControl3.PrimaryYAxis.Range.Min;
+                blnRangeChanged = true;
             }
 
             // Zooming out past the full range resets both axes and locks keyboard zoom, the same
@@ -838,8 +841,12 @@ namespace BiQuad
                 chartControl3.ZoomOut = Keys.Exsel;
                 chartControl3.ZoomIn = Keys.Exsel;
                 blnKeyPressExpiry = true;
+                blnRangeChanged = true;
             }
-            chartControl3.Redraw(true);
+            if (blnRangeChanged)
+            {
+                chartControl3.Redraw(true);
+            }
         }
 
         #endregion
