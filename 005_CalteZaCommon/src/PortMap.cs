@@ -80,6 +80,7 @@ namespace CalteZa.Common {
 		/// </summary>
 		public void ReadXml(XmlReader reader) {
 			if (reader.IsEmptyElement) {
+				reader.Read();
 				return;
 			}
 		
