@@ -20,10 +20,16 @@ namespace CalteZa.Common {
 			string key = String.Format("{0}|{1}", filename, line);
 
 			// A duplicate address or source line is reported and skipped instead of thrown. If
-			// only the second Add fails, the address entry is left in place.
+			// only the second Add fails, the address entry is removed again.
 			try {
 				dictByAddress.Add(address, key);
-				dictBySrcLine.Add(key, address);
+				try {
+					dictBySrcLine.Add(key, address);
+				}
+				catch {
+					dictByAddress.Remove(address);
+					throw;
+				}
 			}
 			catch (Exception ex) {
 				SDS_Debug.Print("Exception adding src {0} at address {1}: {2}", key, address, ex.Message);
