@@ -148,11 +148,11 @@ namespace DRCGUI {
 			if(pFnSetRect == null) {
 				rcContainer = new Rectangle();
 				// Example: xOffset=10, yOffset=20, origin=5, nWd=100, nHt=80 gives X=15, Y=25,
-				// Width=15-5+10+100=120, Height=25-5+20+80=120.
+				// Width=10+100-15=95, Height=20+80-25=75.
 				rcContainer.X = xOffset + nXYGrapOrign;
 				rcContainer.Y = yOffset + nXYGrapOrign;
-				rcContainer.Width = rcContainer.X - nXYGrapOrign + xOffset + nWd;
-				rcContainer.Height = rcContainer.Y - nXYGrapOrign + yOffset + nHt;
+				rcContainer.Width = xOffset + nWd - rcContainer.X;
+				rcContainer.Height = yOffset + nHt - rcContainer.Y;
 			} else {
 				rcContainer = new Rectangle();
 				pFnSetRect(ref rcContainer);
@@ -222,7 +222,7 @@ namespace DRCGUI {
 			} else if (bFlag == 1) {
 				
 				nStartOrEnd = 2;
-				ptBone = pt[bFlag];
+				ptBone = new Point(pt[bFlag].X + xOffset, pt[bFlag].Y + yOffset);
 				ptBoneIndex = bFlag;
 				return 1;
 				
@@ -334,9 +334,9 @@ namespace DRCGUI {
 		}
 		
 		public void	DrawExtremeBox( Graphics dc , Point p ) {
-			// Adds the offsets, so the box is placed in panel coordinates even when dc is the
-			// bitmap.
-			Rectangle drawrect = new Rectangle( p.X - 7 + xOffset, p.Y - 7 + yOffset, 14 , 14);
+			// Uses bitmap coordinates, the same as the hit rectangles made by SetRect with
+			// nOffset 1.
+			Rectangle drawrect = new Rectangle( p.X - 7, p.Y - 7, 14 , 14);
 			 
 			Pen penArc = new Pen( Color.FromArgb( 140 , 40 , 100 ), 1);
 			dc.DrawRectangle( penArc , drawrect );
@@ -464,7 +464,7 @@ namespace DRCGUI {
 						for(i = _Bone ; i < pt.Length-1 ; i++)
 							dcMem.DrawLine(penBlue , pt[i] , pt[i+1]);					
 						DrawArcAt( ref dcMem , ref _ptBonePoint , 1);
-						DrawArcs(pt[i]);
+						DrawArcs(pt[ptBoneIndex]);
 						// The hit rectangle is moved together with the point, so the next press
 						// finds the handle at its new place.
 						pt[ptBoneIndex] = _ptBonePoint;
