@@ -195,6 +195,7 @@ namespace DRCGUI
             imgSize.Width*=nRatio;
             imgSize.Height*=nRatio;
             gfx.DrawImage(img,bounds.X+(bounds.Width-imgSize.Width)/2,bounds.Y+(bounds.Height-imgSize.Height)/2,imgSize.Width,imgSize.Height);
+            img.Dispose();
         }
 
         private void onPrintPreviewPage(Object obj,PrintPageEventArgs ppea)
@@ -208,6 +209,7 @@ namespace DRCGUI
             imgSize.Width*=nRatio;
             imgSize.Height*=nRatio;
             gfx.DrawImage(img,bounds.X+(bounds.Width-imgSize.Width)/2,bounds.Y+(bounds.Height-imgSize.Height)/2,imgSize.Width,imgSize.Height);
+            img.Dispose();
         }
 
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
