@@ -68,7 +68,7 @@ namespace DRCGUI {
 
             // stopThread stays 0 until MyCallbackFunction sets it to 1, so the thread is started
             // only while that flag is still 0.
-            if (stopThread == 0 && thread != null) {
+            if (stopThread == 0 && thread != null && (thread.ThreadState & System.Threading.ThreadState.Unstarted) != 0) {
                 thread.Start();
             }
 
