@@ -324,7 +324,7 @@ namespace DRCGUI
 		/// </summary>
 		public double GetTickPos(double nPos)
 		{
-			if(nPos > nRange-1 )          // nPos > nMax-nMin
+			if(nPos - nMin > nRange-1 )   // nPos-nMin > nMax-nMin
 				return 0;
 			if(nPos > nMax )          // nPos > nMax
 				return 0;
