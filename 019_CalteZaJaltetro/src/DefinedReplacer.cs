@@ -179,7 +179,7 @@ namespace CalteZa.Jaltetro
                         endIndex = i;
                     }
                 }
-                else if (after[i] == ' ')
+                else if (char.IsWhiteSpace(after[i]))
                 {
                     // spaces do not end the search
                     continue;
