@@ -119,6 +119,7 @@ namespace CalteZa.Jaltetro
                     ProcessArg(m.Groups["after"].ToString());
                     break;
                 default:
+                    error = ErrorStatus.Error;
                     argument = String.Format("invalid command '{0}'", cmd);
                     break;
             }
