@@ -197,6 +197,12 @@ namespace CalteZa.Jaltetro
                     errorMessage += (errorMessage == null ? String.Empty : ", ") + String.Format("arguments must be integers : ({0}, {1})", resPropValue, words[1].Trim());
                     return 0;
                 }
+                catch (OverflowException)
+                {
+                    error = ErrorStatus.InvalidFormat;
+                    errorMessage += (errorMessage == null ? String.Empty : ", ") + String.Format("arguments must be integers : ({0}, {1})", resPropValue, words[1].Trim());
+                    return 0;
+                }
             }
 
             // move past %%prop(...)
