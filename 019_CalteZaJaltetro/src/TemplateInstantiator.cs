@@ -168,7 +168,12 @@ namespace CalteZa.Jaltetro {
                 else
                 {
                     // add "regular" rate
-                    instanceProperties.Add(p.Name, p.GetValue(displayRate));
+                    value = p.GetValue(displayRate);
+                    if (p.Type == Property.PropType.Enum)
+                    {
+                        value = p.GetEnumValue(value).ToString();
+                    }
+                    instanceProperties.Add(p.Name, value);
 
                     // add properties for other rates
                     foreach (object otherRate in p.SupportedRates)
