@@ -157,6 +157,9 @@ namespace CalteZa.Jaltetro
                     
                     break;
 	            #endregion
+
+                default:
+                    return;
 			}
             
             //Write data
