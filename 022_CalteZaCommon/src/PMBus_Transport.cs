@@ -436,7 +436,7 @@ namespace CalteZa.Common
                             return Status.invalidLength;
                         }
 
-                        for (i = 0; i <= len; i++)
+                        for (i = 0; i < len; i++)
                         {
                             data[i] = Globals.rxBuffer[i + 3];
                         }
@@ -769,7 +769,7 @@ namespace CalteZa.Common
                 outputReportBuffer[2] = (byte)regAddr;
                 outputReportBuffer[3] = (byte)len;
 
-                for (i = 0; i <= len; i++)
+                for (i = 0; i < len; i++)
                 {
                     outputReportBuffer[i + 4] = (byte)data[i];
                 }
@@ -1137,10 +1137,15 @@ namespace CalteZa.Common
             {
                 if (Globals.rxBuffer[1] == (int)Status.success)
                 {
-                    // The returned count comes from the device and is not range-checked against
-                    // inData.
+                    // The returned count comes from the device and is checked against inData
+                    // before copying.
                     inByteCount = Globals.rxBuffer[2];
-                    for (i = 0; i <= inByteCount; i++)
+                    if (inByteCount > inData.Length)
+                    {
+                        mUsbHidInUse = false;
+                        return Status.invalidLength;
+                    }
+                    for (i = 0; i < inByteCount; i++)
                     {
                         inData[i] = Globals.rxBuffer[i + 3];
                     }
@@ -1252,7 +1257,7 @@ namespace CalteZa.Common
                 outputReportBuffer[4] = 0x00;
             }
 
-            for (i = 0; i <= byteCount; i++)
+            for (i = 0; i < byteCount; i++)
             {
                 outputReportBuffer[i + 5] = (byte)data[i];
             }
@@ -1361,7 +1366,7 @@ namespace CalteZa.Common
 
             if (Globals.rxBuffer[0] == (int)UsbCommand.pollPmbusSignalLinesResponse)
             {
-                if ((Globals.rxBuffer[1] & (int)Math.Round(Math.Pow((int)lineNum, 2))) != 0)
+                if ((Globals.rxBuffer[1] & (1 << (int)lineNum)) != 0)
                     level = LogicLevel.high;
                 else
                     level = LogicLevel.low;
@@ -1441,12 +1446,12 @@ namespace CalteZa.Common
             outputReportBuffer[0] = (byte)UsbCommand.setControl;
             outputReportBuffer[1] = 0x00;
 
-            for (i = (int)ControlLine.CONTROL_1; i <= 5; i++)
+            for (i = (int)ControlLine.CONTROL_1; i <= (int)ControlLine.CONTROL_5; i++)
             {
-                if ((lineMask & (Math.Pow(i, 2) == 0 ? 0 : -1)) != 0)
+                if ((lineMask & (1 << i)) != 0)
                 {
-                    if ((levelMask & (Math.Pow(i, 2) == 0 ? 0 : -1)) != 0)
-                        outputReportBuffer[1] = (byte)(outputReportBuffer[1] | (byte)Math.Round(Math.Pow(i, 2)));
+                    if ((levelMask & (1 << i)) != 0)
+                        outputReportBuffer[1] = (byte)(outputReportBuffer[1] | (1 << i));
                 }
             }
 
@@ -1461,12 +1466,17 @@ namespace CalteZa.Common
             if (Globals.rxBuffer[0] != (int)UsbCommand.setControlResponse)
             {
                 mUsbHidInUse = false;
-                return Status.invalidResponse;
+                return Status.driverError;
+            }
+            else if (Globals.rxBuffer[1] == (int)Status.success)
+            {
+                mUsbHidInUse = false;
+                return Status.success;
             }
             else
             {
                 mUsbHidInUse = false;
-                return Status.driverError;
+                return Status.invalidResponse;
             }
 
         }
@@ -1649,7 +1659,7 @@ namespace CalteZa.Common
                 // The chunk is flushed when index 0x3B (59) of the buffer has been filled.
                 if (j == 0x3B)
                 {
-                    WriteIICData = StatusStr((int)i2cWrite(IICAddr, RegAddr, j, outputReportBuffer));
+                    WriteIICData = StatusStr((int)i2cWrite(IICAddr, RegAddr, j + 1, outputReportBuffer));
                     j = 0;
                 }
                 else
@@ -1791,7 +1801,7 @@ namespace CalteZa.Common
                 }
 
                 NumBytes = total - 62 * j;
-                rep = total / (62 * j);
+                rep = NumBytes > 0 ? total / (62 * j) : 0;
             }
 
             return ReadIICData;
@@ -1861,7 +1871,8 @@ namespace CalteZa.Common
             if ((RegAddr < 0) | (RegAddr > 0xFF))
                 return Status.invalidRegister;
 
-            if ((dataLen < 1) | (dataLen > 62))
+            // The payload must fit after the 4-byte header in the 43-byte report.
+            if ((dataLen < 1) | (dataLen > (0x2A + 1) - 4))
                 return Status.invalidLength;
 
             // Block until device is freed up
@@ -1881,7 +1892,7 @@ namespace CalteZa.Common
             outputReportBuffer[3] = (byte)RegAddr;
 
             // Copy the data
-            for (i = 0; i <= dataLen; i++)
+            for (i = 0; i < dataLen; i++)
             {
                 outputReportBuffer[i + 4] = (byte)data[i];
             }
