@@ -286,8 +286,9 @@ namespace CalteZa.Jaltetro
                             int ptr;
                             // A stored pointer above 15 cannot name a 24-bit slot, so it is
                             // discarded and a free slot is searched for; a valid stored value
-                            // keeps its slot, so pointers stay stable across recalculations.
-                            if (assignedPtr > 15)
+                            // keeps its slot unless an earlier delay already holds it, so
+                            // pointers stay stable across recalculations.
+                            if (assignedPtr > 15 || (assignedPtr >= 0 && delayUsage24bit[assignedPtr] != null))
                             {
                                 ptr = -1;
                             }
@@ -323,9 +324,8 @@ namespace CalteZa.Jaltetro
                                 usage.Width = 1;
                                 usage.Component = sym.LabelText;
                                 usage.Property = jaltetroProp.Name;
-                                // A saved pointer that is still in range overwrites this slot even
-                                // if another delay already claimed it, so two delays sharing a
-                                // saved value end up with one listed entry.
+                                // A saved pointer whose slot is already taken was replaced by a
+                                // free one above, so each slot holds one delay.
                                 delayUsage24bit[ptr] = usage;
 
                                 // Track total size
@@ -566,7 +566,7 @@ namespace CalteZa.Jaltetro
                     }
 
                     // Write a pointer only if it is used
-                    if (t1usage == null)
+                    if (t1usage == null && t2usage == null)
                     {
                         continue;
                     }
@@ -587,8 +587,17 @@ namespace CalteZa.Jaltetro
                     }
 
                     // Set the high bytes ptrs time usage (note. this should be the delay count times the width)
-                    pramArr[2] = (byte)(((t1usage.Depth * t1usage.Width) & 0xff00) >> 8);
-                    pramArr[3] = (byte)((t1usage.Depth * t1usage.Width) & 0x00ff);
+                    if (t1usage != null)
+                    {
+                        pramArr[2] = (byte)(((t1usage.Depth * t1usage.Width) & 0xff00) >> 8);
+                        pramArr[3] = (byte)((t1usage.Depth * t1usage.Width) & 0x00ff);
+                    }
+                    else
+                    {
+                        // Set to length of one and depth of zero
+                        pramArr[2] = 0;
+                        pramArr[3] = 1;
+                    }
 
                     // Write out the pointer
                     SDS_Debug.Print("Pointers {0},{1} : {2,4:X}{3,4:X}{4,4:X}{5,4:X}\n", ptrIndex + 1, ptrIndex, pramArr[0], pramArr[1], pramArr[2], pramArr[3]);
