@@ -22,8 +22,8 @@ namespace CalteZa.Jaltetro
             // Only string conversion is special-cased; everything else goes to the base converter.
             if (destType == typeof(string))
             {
-                // Exact type check; a null value throws here.
-                if (value.GetType() == typeof(Devices))
+                // Exact type check; a null value goes to the base converter.
+                if (value != null && value.GetType() == typeof(Devices))
                 {
                     Devices pm2 = value as Devices;
                     if (null != pm2)
