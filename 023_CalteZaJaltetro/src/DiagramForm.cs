@@ -281,6 +281,7 @@ namespace CalteZa.Jaltetro
                     Jaltetro.mainForm.ProcessFlowRootDir = saveFileDialog.RootDirectory;
 
                     SaveAsFile(saveFileDialog.FileName);
+                    return;
                 }
                 else
                 {
