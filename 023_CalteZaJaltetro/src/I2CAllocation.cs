@@ -433,7 +433,7 @@ namespace CalteZa.Jaltetro
             addr = addrin;
 
             // NOTE: Make sure to verify the validity of the address. 
-            if (!i2cAddressList[addr].Contains(name))
+            if (addr != -1 && !i2cAddressList[addr].Contains(name))
                 i2cAddressList[addr].Add(name);
         }
           
