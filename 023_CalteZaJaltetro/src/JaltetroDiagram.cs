@@ -763,6 +763,7 @@ namespace CalteZa.Jaltetro
 			// and with 3 against 5 the user gets a message instead.
 			if(FrameworkIsSelected())
 			{
+				AddSymbolLinks();
 				// can only remove framework component when all other components are removed
 				if (GetTrueComponentCount(SelectionList) == GetTrueComponentCount(Model.Nodes))
 				{
