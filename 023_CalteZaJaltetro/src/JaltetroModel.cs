@@ -93,12 +93,12 @@ namespace CalteZa.Jaltetro
             // them unsupported.
             this.supportedDevices.D5707 = true;
             this.supportedDevices.D5708 = true;
+            this.propertyAccess = new PropertyAccess( this );
+            this.pfcMgr = new ProcessFlowControllerManager();
             this.CurrentDevice = (Enums.DeviceType)info.GetValue( "CurrentDevice", typeof( Enums.DeviceType ) );
             // A freshly loaded model counts as unmodified, even though setting CurrentRate above
             // marked it modified.
             this.Modified = false;
-            this.propertyAccess = new PropertyAccess( this );
-            this.pfcMgr = new ProcessFlowControllerManager();
             this.initSampleRates = false;
         }
         #endregion
@@ -318,7 +318,7 @@ namespace CalteZa.Jaltetro
                     this.PropertyAccess.SetReadOnly(lowerStr, "ReleaseThreshold", false);
                     this.PropertyAccess.SetReadOnly(lowerStr, "RateSliders", false);
                     this.PropertyAccess.SetReadOnly(lowerStr, "SofteningFilterLower", false);
-                    if (coefSuffix == "TAS5713_17EVM")
+                    if (this.CurrentDevice == Enums.DeviceType.TAS5713_17EVM)
                         this.PropertyAccess.SetPropertyValue(upperStr, "Threshold", "0x090A0000");
                     else
                         this.PropertyAccess.SetPropertyValue(upperStr, "Threshold", "0x0D480000");
@@ -328,7 +328,7 @@ namespace CalteZa.Jaltetro
                     this.PropertyAccess.SetPropertyValue(upperStr, "Attack", "0x00001000");
                     this.PropertyAccess.SetPropertyValue(upperStr, "Release", "0xFFFFFFFD");
 
-                    if (coefSuffix == "TAS5713_17EVM")
+                    if (this.CurrentDevice == Enums.DeviceType.TAS5713_17EVM)
                         this.PropertyAccess.SetPropertyValue(lowerStr, "Threshold", "0x0438874F");
                     else
                         this.PropertyAccess.SetPropertyValue(lowerStr, "Threshold", "0x0D480000");
@@ -367,7 +367,7 @@ namespace CalteZa.Jaltetro
                     this.PropertyAccess.SetReadOnly(lowerStr, "Release", true);
                     this.PropertyAccess.SetReadOnly(lowerStr, "RateSliders", true);
                     this.PropertyAccess.SetReadOnly(lowerStr, "SofteningFilterLower", true);
-                    if (coefSuffix == "TAS5713_17EVM")
+                    if (this.CurrentDevice == Enums.DeviceType.TAS5713_17EVM)
                         this.PropertyAccess.SetPropertyValue(upperStr, "Threshold", "0x090A0000");
                     else
                         this.PropertyAccess.SetPropertyValue(upperStr, "Threshold", "0x0D480000");
@@ -377,7 +377,7 @@ namespace CalteZa.Jaltetro
                     this.PropertyAccess.SetPropertyValue(upperStr, "Attack", "0x00001000");
                     this.PropertyAccess.SetPropertyValue(upperStr, "Release", "0xFFFFFFFD");
 
-                    if (coefSuffix == "TAS5713_17EVM")
+                    if (this.CurrentDevice == Enums.DeviceType.TAS5713_17EVM)
                         this.PropertyAccess.SetPropertyValue(lowerStr, "Threshold", "0x0438874F");
                     else
                         this.PropertyAccess.SetPropertyValue(lowerStr, "Threshold", "0x0D480000");
@@ -418,7 +418,7 @@ namespace CalteZa.Jaltetro
                     this.PropertyAccess.SetReadOnly(lowerStr, "RateSliders", true);
                     this.PropertyAccess.SetReadOnly(lowerStr, "SofteningFilterLower", true);
 
-                    if (coefSuffix == "TAS5713_17EVM")
+                    if (this.CurrentDevice == Enums.DeviceType.TAS5713_17EVM)
                         this.PropertyAccess.SetPropertyValue(upperStr, "Threshold", "0x090A0000");
                     else
                         this.PropertyAccess.SetPropertyValue(upperStr, "Threshold", "0x0D480000");
@@ -428,7 +428,7 @@ namespace CalteZa.Jaltetro
                     this.PropertyAccess.SetPropertyValue(upperStr, "Attack", "0x00001000");
                     this.PropertyAccess.SetPropertyValue(upperStr, "Release", "0xFFFFFFFD");
 
-                    if (coefSuffix == "TAS5713_17EVM")
+                    if (this.CurrentDevice == Enums.DeviceType.TAS5713_17EVM)
                         this.PropertyAccess.SetPropertyValue(lowerStr, "Threshold", "0x0438874F");
                     else
                         this.PropertyAccess.SetPropertyValue(lowerStr, "Threshold", "0x0D480000");
@@ -1958,7 +1958,7 @@ namespace CalteZa.Jaltetro
                         {
                             // Initialize the slider control with default values
                             SliderControl slider = ctrl as SliderControl;
-                            slider.SliderStep = Decimal.Parse( property.Value );
+                            slider.SliderStep = Decimal.Parse( property.Value, culture );
                         }
                         else if (ctrl is SpinControl)
                         {
@@ -2154,6 +2154,7 @@ namespace CalteZa.Jaltetro
                     msg += "\n";
                     Jaltetro.mainForm.ShowOutputWindow(true);
                     Jaltetro.mainForm.PrintOutputWindowError( msg );
+                    return false;
                 }
             }
             // If a user adds a non-framework component, there must already be a framework in the diagram
