@@ -114,7 +114,7 @@ namespace CalteZa.Jaltetro
                             // Takes inputChan/8 of the full list, e.g. 16 names with 4 input
                             // channels keeps the first 8; the list built here is not what gets
                             // returned.
-                            int arrayLength = (int)(currLength * (inputChan / 8.0));
+                            int arrayLength = Math.Min(currLength, (int)(currLength * (inputChan / 8.0)));
                             for (int i = 0; i < arrayLength; ++i)
                             {
                                 listEnumName.Add(vals[i]);
