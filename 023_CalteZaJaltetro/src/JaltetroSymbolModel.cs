@@ -162,7 +162,7 @@ namespace CalteZa.Jaltetro
                 // piece 2 the version.
                 int index = component.ComponentId.LastIndexOf('_');
                 Regex regex = new Regex("(_)");
-                string[] pieces = regex.Split(component.ComponentId, 3, index);
+                string[] pieces = regex.Split(component.ComponentId, 3, Math.Max(index, 0));
                 
                 foreach (SymbolModel sm in newView.Palette.Nodes)
                 {
