@@ -117,8 +117,8 @@ public class SamplingRateDescriptor : PropertyDescriptor
   {
     get
     {
-      // Reports CurrentDevice instead of the wrapped property's own type.
-      return typeof(CurrentDevice);
+      // Reports the wrapped property's own type.
+      return basePropertyDescriptor.PropertyType;
     }
   }
 }
