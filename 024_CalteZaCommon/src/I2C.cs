@@ -164,10 +164,13 @@ namespace CalteZa.Common
             }
             finally 
             {
-                // This runs even when validation or the file write failed, so an invalid hex
-                // string makes Convert.ToInt32 throw here despite throwException being false.
+                // This runs even when validation or the file write failed; an unparsable string
+                // only throws here when throwException is true.
                 if (setAsCurrent)
-                    devAddr = Convert.ToInt32(hexDeviceAddress, 16);
+                {
+                    try { devAddr = Convert.ToInt32(hexDeviceAddress, 16); }
+                    catch (System.Exception) { if (throwException) throw; }
+                }
             }
           
             return retVal;
@@ -325,9 +328,8 @@ namespace CalteZa.Common
         /// <returns></returns>
         public I2C.Status SetGPIO(byte mask)
         {
-            // The mask is passed by reference to gpioGet, so the caller's value is overwritten by
-            // the read rather than sent to the board.
-            this.bus.gpioGet(ref mask);
+            // The mask is sent to the board as the new GPIO state.
+            this.bus.gpioSet(mask);
             return (I2C.Status.success);
         }
 
@@ -402,16 +404,17 @@ namespace CalteZa.Common
         /// </summary>
         public static bool IsWritingConfig
         {
-            // Turning capture off disposes the shared buffer, so it must have been turned on
-            // before, or i2cFile must have been set, else this throws NullReferenceException.
-            // Because logging and config capture share the buffer, switching either one replaces
-            // or disposes the other's buffer.
+            // Turning capture off disposes the shared buffer, and logging, if on, goes on in a
+            // new one. Because logging and config capture share the buffer, turning capture on
+            // replaces the logging buffer, and turning logging off disposes the capture buffer.
             set
             {
-                if (value == false)
+                if (value == false && i2cFile != null)
                 {
                     i2cFile.Dispose();
                     i2cFile.Close();
+                    if (isI2CLogging)
+                        i2cFile = new StringWriter();
                 }
                 if (value == true)
                 {
