@@ -431,7 +431,7 @@ namespace CalteZa.Jaltetro
 
 			public void ReadXml(System.Xml.XmlReader reader)
 			{
-				if(reader.IsEmptyElement) return;
+				if(reader.IsEmptyElement) { I2CAddress = reader.GetAttribute(XMLI2CAddress); reader.Read(); return; }
 
 				// The address attribute is read before ReadStartElement, since the reader leaves
 				// the element's attributes once it moves inside.
