@@ -58,6 +58,13 @@ namespace CalteZa.Jaltetro
                 case "Mix52":
                     FillByteArray(mixer2, mixer1, mixer0);
                     break;
+
+                case "Mix52_2_1_0":
+                    FillByteArray(mixer2, mixer1, mixer0);
+                    break;
+
+                default:
+                    return;
             }
 
             // All three coefficients go out in a single 12-byte write starting at register 0x0C.
