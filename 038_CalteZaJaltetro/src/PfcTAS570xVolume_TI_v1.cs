@@ -91,12 +91,12 @@ namespace CalteZa.Jaltetro
                 else
                 {
                     string tempStr = value;
-                    // For Master, the stored volume is used, not the incoming value. This way a
-                    // Mute change still sends a numeric volume instead of trying to parse the mute
-                    // text.
-                    if (component.Equals("Master"))
+                    // For Master, and for any Mute change, the component's stored volume is used,
+                    // not the incoming value. This way a Mute change still sends a numeric volume
+                    // instead of trying to parse the mute text.
+                    if (component.Equals("Master") || property.Equals("Mute"))
                     {
-                        tempStr = pAccess.GetPropertyValue("Master", "Volume");
+                        tempStr = pAccess.GetPropertyValue(component, "Volume");
                     }
 
                     double dValue = double.Parse(tempStr);
@@ -159,6 +159,7 @@ namespace CalteZa.Jaltetro
                     // as lower ones.
                     int iDecibel = (int)(Math.Round(dValue * 2));
                     int temp = Math.Abs(iDecibel - 0x30);
+                    temp = temp > 255 ? 255 : temp;
 
                     data[0] = (byte)(temp);
                 }
@@ -217,8 +218,8 @@ namespace CalteZa.Jaltetro
 
                     float dValue = float.Parse(value);
                     // Clamps at -100 dB, which gives |-200 - 48| = 248, so the cast to byte never
-                    // wraps. The TAS5713 path has no such clamp, and values below about -103.5 dB
-                    // wrap past 255.
+                    // wraps. The TAS5713 path instead caps the code at 255 for values below about
+                    // -103.5 dB.
                     dValue = dValue < -100 ? -100 : dValue; 
                     int iDecibel = (int)(Math.Round(dValue * 2));
                     int temp = Math.Abs(iDecibel - 0x30);
