@@ -657,10 +657,6 @@ namespace BiQuad
 						// The step is integer division. With 4 filters each step is 2, and with
 						// more than 10 filters it is 0.
 						waitDialog.ProgressStep(10 / this.intNoOfFilters);
-						// This is recorded for each rate pass. After the first enabled rate the
-						// two states match, so the check-box change condition no longer triggers
-						// for later rates.
-						arrFilterPrevCheckedStatus[i] = this.chkFilterStatus[i].Checked;
 					}
 					blnRegSetup = false;
 
@@ -670,6 +666,10 @@ namespace BiQuad
 					}
 				}
 			}
+			// Recorded after all rates, so the check-box change condition applies at every
+			// enabled rate.
+			for (int i = 0; i < this.intNoOfFilters; i++)
+				arrFilterPrevCheckedStatus[i] = this.chkFilterStatus[i].Checked;
 			// The update is closed under the main component's name only, even when the ganged
 			// component was also written.
 			propAccess.EndUpdate(this.strBiQuadComponentName);
