@@ -145,8 +145,8 @@ namespace BiQuad
                             }
                             else
                             {
-                                //For other than EQ option , gains can be within the range of -24 to 24 dbs
-                                if ((cpSelection.YValues[0] >= -24) && (cpSelection.YValues[0] <= 24))
+                                //For other than EQ option , gains can be within the range of -18 to 18 dbs
+                                if ((cpSelection.YValues[0] >= -18) && (cpSelection.YValues[0] <= 18))
                                 {
                                     cpCollection[intcpSelectedIndex].YValue = Math.Round(cpSelection.YValues[0], 2);
                                     this.arrGainText[intcpSelectedIndex].Text = Math.Round(cpSelection.YValues[0], 2).ToString();
@@ -154,9 +154,8 @@ namespace BiQuad
                                 }
                                 else
                                 {
-                                    // Outside ±24 dB the gain snaps to -18 or 18, not to ±24. A
-                                    // value that is somehow neither below -18 nor above 18 would
-                                    // leave it at 0.
+                                    // Outside ±18 dB the gain snaps to -18 or 18, the limits the
+                                    // gain box accepts for shelf filters.
                                     int intCPVal = 0;
                                     if (cpSelection.YValues[0] < -18)
                                         intCPVal = -18;
