@@ -68,6 +68,7 @@ namespace CalteZa.Common {
 		
 		public void ReadXml(XmlReader reader) {
 			if (reader.IsEmptyElement) {
+				reader.Read();
 				return;
 			}
 		

@@ -80,11 +80,12 @@ namespace CalteZa.Common {
 		}
 		
 		/// <summary>
-		/// An empty element holds no mappings and has no end tag, so the method returns before
-		/// ReadStartElement.
+		/// An empty element holds no mappings and has no end tag, so the method moves past it and
+		/// returns before ReadStartElement.
 		/// </summary>
 		public void ReadXml(XmlReader reader) {
 			if (reader.IsEmptyElement) {
+				reader.Read();
 				return;
 			}
 		
