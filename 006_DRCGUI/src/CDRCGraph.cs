@@ -306,7 +306,7 @@ namespace DRCGUI {
 					for(i = _Bone ; i < pt.Length-1 ; i++)
 						dcMem.DrawLine(penBlue , pt[i] , pt[i+1]);
 					DrawArcAt( ref dcMem , ref _ptBonePoint , 1);
-					DrawArcs(pt[i]);
+					DrawArcs(pt[ptBoneIndex]);
 					dc.DrawImage( mapMem , xOffset , yOffset);
 					dc.Dispose();
 					break;
