@@ -1120,7 +1120,7 @@ namespace CalteZa.Common
             outputReportBuffer[3] = (byte)byteCount;
             outputReportBuffer[4] = (byte)(devAddr * 2 + 1);
 
-            for (i = 0; i <= byteCount; i++)
+            for (i = 0; i < byteCount; i++)
             {
                 outputReportBuffer[i + 5] = (byte)data[i];
             }
