@@ -347,8 +347,9 @@ namespace CalteZa.Jaltetro
                             // Reassign the pointer
                             int ptr;
                             // Pointers 0 to 15 belong to the 24-bit bank, so a stored value below
-                            // 16 cannot be a 48-bit slot and forces a new search.
-                            if (assignedPtr < 16)
+                            // 16 cannot be a 48-bit slot and forces a new search, as does a slot
+                            // an earlier delay already holds.
+                            if (assignedPtr < 16 || delayUsage48bit[assignedPtr - 16] != null)
                             {
                                 ptr = -1;
                             }
