@@ -225,12 +225,18 @@ namespace Jaltetro.Tests
         {
             OpenDevice();   // its COMMONBAND is the one MDRC band of the shipped flows
             Click("barItemRun_Click");
+            string byKey = null;
             Popup("COMMONBAND", f =>
             {
                 TrackBar threshold = Field<TrackBar>(f, "trackThreshold");
+                // PageDown moves a track bar as the arrows do, and its release writes the value too.
+                threshold.Value = 0x28;
+                typeof(Control).GetMethod("OnKeyUp", Any).Invoke(threshold, new object[] { new KeyEventArgs(Keys.PageDown) });
+                byKey = Log()[Log().Length - 1];
                 threshold.Value = 0x30;
                 typeof(Control).GetMethod("OnMouseUp", Any).Invoke(threshold, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
             });
+            StringAssert.EndsWith("reg=0x40 len=8 data=00 28 00 00 00 27 FF FF", byKey);
             // Threshold 0x00300000, release threshold one less, both at I2CAddress1 (0x40).
             Assert.AreEqual("3145727", form.ActiveDiagram.Model.PropertyAccess.GetPropertyValue("COMMONBAND", "ReleaseThreshold"));
             StringAssert.EndsWith("reg=0x40 len=8 data=00 30 00 00 00 2F FF FF", Log()[Log().Length - 1]);
@@ -286,6 +292,11 @@ namespace Jaltetro.Tests
                 Click("barItemRun_Click");
                 StringAssert.Contains("W dev=0x3A reg=0x25 len=4 data=00 01 23 00", string.Join("\n", Log()));
                 StringAssert.Contains("X25 00  01  23  00 ", File.ReadAllText(i2c));
+                // Write SS Format while logging: its writes go to its own file, and logging goes on.
+                OnDialogs(f => Press(f, Path.Combine(dir, "ss.cfg"), "Save"));
+                Click("barItemWriteSSFormat_Click");
+                Click("barItemRun_Click");
+                Assert.AreEqual(2, File.ReadAllText(i2c).Split(new[] { "X25 00  01  23  00 " }, StringSplitOptions.None).Length - 1);
             }
             finally
             {

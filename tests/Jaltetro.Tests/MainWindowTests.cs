@@ -126,6 +126,13 @@ namespace Jaltetro.Tests
             CollectionAssert.AreEquivalent(links, Links(nodes));
             Call(form, "barItemEditRedo_Click");
             Assert.AreEqual(0, nodes.Count);
+            // Every symbol clicked, the framework among them, but no link: the links go with them.
+            Call(form, "barItemEditUndo_Click");
+            foreach (INode node in flow)
+                if (!(node is Link))
+                    form.ActiveDiagram.SelectionList.Add(node);
+            Call(form, "barItemDelete_Click");
+            Assert.AreEqual(0, nodes.Count, "the framework goes when every other symbol goes");
         }
 
         /// <summary>The symbol ports the links are joined to, as "link symbol.port".</summary>
