@@ -657,10 +657,6 @@ namespace BiQuad
 						// The step is integer division. With 4 filters each step is 2, and with
 						// more than 10 filters it is 0.
 						waitDialog.ProgressStep(10 / this.intNoOfFilters);
-						// This is recorded for each rate pass. After the first enabled rate the
-						// two states match, so the check-box change condition no longer triggers
-						// for later rates.
-						arrFilterPrevCheckedStatus[i] = this.chkFilterStatus[i].Checked;
 					}
 					blnRegSetup = false;
 
@@ -670,6 +666,10 @@ namespace BiQuad
 					}
 				}
 			}
+			// Recorded after all rates, so the check-box change condition applies at every
+			// enabled rate.
+			for (int i = 0; i < this.intNoOfFilters; i++)
+				arrFilterPrevCheckedStatus[i] = this.chkFilterStatus[i].Checked;
 			// The update is closed under the main component's name only, even when the ganged
 			// component was also written.
 			propAccess.EndUpdate(this.strBiQuadComponentName);
@@ -871,13 +871,13 @@ namespace BiQuad
 
 		/// <summary>
 		/// Prints whichever chart matches the scale menu: chartControl1 when log scale is checked,
-		/// chartControl3 otherwise. The dialog's document is always chartControl1's, but that does
-		/// not change which chart is printed.
+		/// chartControl3 otherwise. The dialog is given the document of the chart that is printed,
+		/// so the printer settings chosen in it apply to that chart.
 		/// </summary>
 		private void OnFrequencyResponsePrint(object sender, System.EventArgs e)
 		{
 			string strDocumentName = "Frequency Response Graph :" + lblFilterName.Text;
-			printDialog1.Document = chartControl1.PrintDocument;
+			printDialog1.Document = mnuFrequencyLogScale.Checked ? chartControl1.PrintDocument : chartControl3.PrintDocument;
 
 			// display a print dialog to the user
 			if(this.printDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
