@@ -1,4 +1,4 @@
-// Stand-in for amspkeq.exe, the AutoEQ optimiser that 001_AutoEqns/src/AutoEQ.cs starts as
+// Stand-in for amspkeq.exe, the AutoEQ optimiser that AutoEQ/AutoEQ.cs starts as
 //   amspkeq -cmd <fs> "<speaker file>" asr|csv "<output file>" "<target file>" -noprompt
 // in the folder holding registeraddress.cfg ("address=0x11,0x21,...", "output_format=20").
 // It designs, greedily, one peaking-EQ biquad per address: the correction wanted is the target

@@ -28,7 +28,7 @@ namespace Jaltetro.Tests
             foreach (string dir in Directory.GetDirectories(cacheDir))
             {
                 string id = Path.GetFileName(dir);
-                // As the palette does: Singletons is no component; MidaRia holds only 030's map.
+                // As the palette does: Singletons is no component; MidaRia holds only the generic PFC's map.
                 if (id == "Singletons" || !File.Exists(Path.Combine(dir, id + ".xml")))
                     continue;
                 ComponentFactory factory = new ComponentFactory(cacheDir);

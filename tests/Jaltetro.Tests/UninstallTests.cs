@@ -5,7 +5,7 @@ using NUnit.Framework;
 
 namespace Jaltetro.Tests
 {
-    /// <summary>014 Uninstall, started as the README's command starts it, with the msiexec stand-in on the PATH.</summary>
+    /// <summary>Uninstall, started as the README's command starts it, with the msiexec stand-in on the PATH.</summary>
     [TestFixture]
     public class UninstallTests
     {
