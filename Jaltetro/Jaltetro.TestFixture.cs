@@ -16,7 +16,7 @@ namespace CalteZa.Jaltetro
     {
 #if NUNIT_ENABLED
         /// <summary>
-        /// Set-up half of the fixture in Jaltetro.3.cs: one main form with the palette built from
+        /// Set-up half of the fixture in Jaltetro.TestCases.cs: one main form with the palette built from
         /// the ComponentCache beside Jaltetro.exe, and a fresh diagram window for every test.
         /// Needs a display (run under xvfb-run).
         /// </summary>

@@ -19,7 +19,7 @@ namespace PEQ
     public class frmPEQ : System.Windows.Forms.Form
     {
         private static readonly string[] FilterTypes = { "EQ", "Bass Shelf", "Treble Shelf", "Notch", "AllPass" };
-        // The designer's rate slots: property names and sampling frequencies (MainForm.2.cs).
+        // The designer's rate slots: property names and sampling frequencies (MainForm.Load.cs).
         private static readonly string[] RateNames = { "Rate8", "Rate12", "Rate16", "Rate24", "Rate32", "Rate44", "Rate48", "Rate88", "Rate96", "Rate176", "Rate192" };
         private static readonly double[] RateFrequencies = { 8000, 12000, 16000, 24000, 32000, 44100, 48000, 88200, 96000, 176400, 192000 };
         private static readonly string[] CoefficientNames = { "B0", "B1", "B2", "A1", "A2" };
