@@ -118,10 +118,10 @@ namespace DRCGUI
         }
         private void trackThreshold_KeyUp(object sender, KeyEventArgs e)
         {
-            // Key codes 33 to 40 are PageUp, PageDown, End, Home and the arrow keys, the keys that
+            // PageUp through Down are PageUp, PageDown, End, Home and the arrow keys, the keys that
             // move a track bar. The property is written only on such key release or mouse
             // release, so each drag step does not cause a write.
-            if (e.KeyValue >= 33 && e.KeyValue <= 40)
+            if (e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down)
             {
                 string hexval = trackThreshold.Value.ToString("X4") + "0000";
                 setThresholdPropertyValue(hexval);
@@ -152,7 +152,7 @@ namespace DRCGUI
         }
         private void timeSliderSofteningFilterRate_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue >= 33 && e.KeyValue <= 40)
+            if (e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down)
             {
                 long scrollValue = timeSliderSofteningFilterRate.Value;
                 txtSofteningFilterRate.Text = scrollValue.ToString("X8");
@@ -188,7 +188,7 @@ namespace DRCGUI
         }
         private void timeSliderAttackRate_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue >= 33 && e.KeyValue <= 40)// we dont want to update property when user is just typing in value for slider bar
+            if (e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down)// we dont want to update property when user is just typing in value for slider bar
             {
                 long scrollValue = timeSliderAttackRate.Value;
                 txtAttackRate.Text = scrollValue.ToString("X8");
@@ -214,7 +214,7 @@ namespace DRCGUI
         }
         private void timeSliderReleaseRate_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue >= 33 && e.KeyValue <= 40)
+            if (e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down)
             {
                 long scrollValue = timeSliderReleaseRate.Value;
                 txtReleaseRate.Text = getReleaseRateValueHexTxt();
