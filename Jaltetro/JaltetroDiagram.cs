@@ -758,17 +758,17 @@ namespace CalteZa.Jaltetro
 			// don't allow user to make changes to read only pfw
 			if(Jaltetro.readOnlyPfw) return;
 			
+			// The links of the selected symbols go with them, for either kind of delete.
+			AddSymbolLinks();
 			// The framework component can only go when every countable node in the model is in the
 			// selection. For example, with a selection of 5 against 5 in the model it is deleted,
 			// and with 3 against 5 the user gets a message instead.
 			if(FrameworkIsSelected())
 			{
-				AddSymbolLinks();
 				// can only remove framework component when all other components are removed
 				if (GetTrueComponentCount(SelectionList) == GetTrueComponentCount(Model.Nodes))
 				{
 					// do special framework delete
-					AddSymbolLinks();
 					JaltetroSymbol frameworkPtr = null;
 					foreach(INode node in SelectionList)
 					{
@@ -810,7 +810,6 @@ namespace CalteZa.Jaltetro
 			}
 			else
 			{
-				AddSymbolLinks();
 				// Any symbol that is an alias of a selected symbol loses that alias, so no alias
 				// points at a deleted instance.
 				foreach(INode node in Model.Nodes)
