@@ -191,13 +191,7 @@ namespace CalteZa.Jaltetro
                     int offset = int.Parse(words[1]);
                     result += (resPropValueInt + offset).ToString();
                 }
-                catch (FormatException)
-                {
-                    error = ErrorStatus.InvalidFormat;
-                    errorMessage += (errorMessage == null ? String.Empty : ", ") + String.Format("arguments must be integers : ({0}, {1})", resPropValue, words[1].Trim());
-                    return 0;
-                }
-                catch (OverflowException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     error = ErrorStatus.InvalidFormat;
                     errorMessage += (errorMessage == null ? String.Empty : ", ") + String.Format("arguments must be integers : ({0}, {1})", resPropValue, words[1].Trim());
