@@ -56,9 +56,6 @@ namespace CalteZa.Jaltetro
                     break;
 
                 case "Mix52":
-                    FillByteArray(mixer2, mixer1, mixer0);
-                    break;
-
                 case "Mix52_2_1_0":
                     FillByteArray(mixer2, mixer1, mixer0);
                     break;
