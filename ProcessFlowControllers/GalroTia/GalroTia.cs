@@ -518,9 +518,10 @@ namespace CalteZa.Jaltetro
             data0x05[0] = (byte)(Creg | Cmask);
             writeI2C(data0x05, length0x05, address0x05);
             System.Threading.Thread.Sleep(50); // sleep for 50ms.
+            // Masking with 0x00 clears the 0x40 shutdown bit before the init bits are set.
             Cmask = 0x00;
             Creg = data0x05[0];
-            data0x05[0] = (byte)(Creg | Cmask);
+            data0x05[0] = (byte)(Creg & Cmask);
             writeI2C(data0x05, length0x05, address0x05);
 			string hpinitValue = pAccess.GetPropertyValue(component, "HP_Init_Shutdown_AUDIO");
 				
@@ -660,9 +661,10 @@ namespace CalteZa.Jaltetro
             length0x70 = 0x01;
             writeI2C(data0x70, length0x70, address0x70);
             System.Threading.Thread.Sleep(50); // sleep for 50ms.
+            // Masking with 0x00 clears the 0x40 shutdown bit before the init bits are set.
             byte Cmask = 0x00;
             byte Creg = data0x70[0];
-            data0x70[0] = (byte)(Creg | Cmask);
+            data0x70[0] = (byte)(Creg & Cmask);
             writeI2C(data0x70, length0x70, address0x70);
 			
 			
@@ -1034,8 +1036,9 @@ namespace CalteZa.Jaltetro
             }
         }
 		 /// <summary>
-		 /// The mapping is inverted: "0" writes 0x01 to register 0x05 and "1" writes 0x00. Any
-		 /// other value also writes 0x00, because the array starts zeroed.
+		 /// Sets the init bit 0x01 of register 0x05 for "1" and clears it for "0", as the init
+		 /// sequences do. The other bits are read back from the register and kept; any other value
+		 /// writes them back unchanged.
 		 /// </summary>
 		 private void writeHP_Init_Shutdown_Out(string component, string hp_init_value)
         {
@@ -1044,11 +1047,12 @@ namespace CalteZa.Jaltetro
 			
 			
 			byte[] data0x05 = new byte[4];
+			i2c.Read(address0x05, length0x05, ref data0x05);
 			if (!string.IsNullOrEmpty(hp_init_value) && hp_init_value.Equals("0")){
-				data0x05[0] = 0x01;
+				data0x05[0] = (byte)(data0x05[0] & ~0x01);
 			}
 			else if (!string.IsNullOrEmpty(hp_init_value) && hp_init_value.Equals("1")){
-				 data0x05[0] = 0x00;
+				 data0x05[0] = (byte)(data0x05[0] | 0x01);
 			}
 			
 			 writeI2C(data0x05, length0x05, address0x05);
@@ -1095,9 +1099,10 @@ namespace CalteZa.Jaltetro
             data0x70[0] = (byte)(Creg0x70 | Cmask0x70);	//Software Shutdown
             writeI2C(data0x70, length0x70, address0x70);
             System.Threading.Thread.Sleep(50); // sleep for 50ms.
+            // Masking with 0x00 clears the 0x40 shutdown bit before the init bits are set.
             Cmask0x70 = 0x00;
             Creg0x70 = data0x70[0];
-            data0x70[0] = (byte)(Creg0x70 | Cmask0x70);	//SpeakerInit: On
+            data0x70[0] = (byte)(Creg0x70 & Cmask0x70);	//SpeakerInit: On
             writeI2C(data0x70, length0x70, address0x70);
 			string hpinitValue = pAccess.GetPropertyValue(component, "HP_Init_Shutdown_AUDIO");
 				
@@ -1125,6 +1130,9 @@ namespace CalteZa.Jaltetro
 				
 	
 
+            // A band matching none of the words below sends four zero bytes, as a DRCEnabled
+            // change does, not what the buffer held from the 0x05 writes.
+            Array.Clear(data0x70, 0, 4);
             string ifDRCenable = pAccess.GetPropertyValue(component, "DRCEnabled");
             if (!string.IsNullOrEmpty(ifDRCenable) && ifDRCenable.Equals("0"))
             {
@@ -1208,9 +1216,10 @@ namespace CalteZa.Jaltetro
             }
             else
             {
-				// Because isMuteTwoBytesWrite is always true, this branch runs and writes 03 FF to
-				// 0x07, not the single 0x30 byte in the other branch.
-				I2C.Status errStatus0 = i2c.Write(0x07,2,new byte[]{0x03,0xFF});
+				// Because isMuteTwoBytesWrite is always true, this branch runs. It unmutes with
+				// the same 0 dB as the single 0x30 byte in the other branch, in the two-byte
+				// form's 0.125 dB steps: 00 C0.
+				I2C.Status errStatus0 = i2c.Write(0x07,2,new byte[]{0x00,0xC0});
 
             }
 
@@ -1260,6 +1269,9 @@ namespace CalteZa.Jaltetro
             length0x70 = 0x1;
             writeI2C(data0x70, length0x70, address0x70);
 
+            // A band matching none of the words below sends four zero bytes, as a DRCEnabled
+            // change does, not what the buffer held from the 0x05 writes.
+            Array.Clear(data0x70, 0, 4);
             string ifDRCenable = pAccess.GetPropertyValue(component, "DRCEnabled");
             if (!string.IsNullOrEmpty(ifDRCenable) && ifDRCenable.Equals("0"))
             {
@@ -1324,7 +1336,8 @@ namespace CalteZa.Jaltetro
             }
             else
             {
-				I2C.Status errStatus0 = i2c.Write(0x07,2,new byte[]{0x03,0xFF});
+				// The unmute: 0 dB, as 0x30 is in the one-byte form.
+				I2C.Status errStatus0 = i2c.Write(0x07,2,new byte[]{0x00,0xC0});
 
             }
 
@@ -1411,7 +1424,7 @@ namespace CalteZa.Jaltetro
         }
         /// <summary>
         /// CurrentDevice and DRCBand must be non-null. Only TAS5715 gets writes. NoDRC writes just
-        /// register 0x1B, while one- and two-band also write the 0x46 word (00 02 00 23 or 00 02 06
+        /// register 0x1B, while one- and two-band also write the 0x46 word (00 00 00 03 or 00 02 06
         /// 23).
         /// </summary>
         public void writeTo0x46ForTas5715()
@@ -1443,12 +1456,13 @@ namespace CalteZa.Jaltetro
                 length0x48 = 0x1;
                 writeI2C(data0x48, length0x48, address0x48);
  
+                // The one-band word, 00 00 00 03, as band "1" writes it.
                 length0x48 = 0x4;
                 address0x48 = 0x46;
                 data0x48[0] = 0x00;
-                data0x48[1] = 0x02;
+                data0x48[1] = 0x00;
                 data0x48[2] = 0x00;
-                data0x48[3] = 0x23;
+                data0x48[3] = 0x03;
 
                 
                 writeI2C(data0x48, length0x48, address0x48);
