@@ -65,22 +65,22 @@ namespace CalteZa.Jaltetro
                 string startBiquad = "";
                 if (xoverOn)
                 {
+                    // The bank of this pass: pass 1 gives 32, pass 2 48, pass 3 96. The header
+                    // names the bank that the following writes belong to.
+                    switch (i)
+                    {
+                        case 1:
+                            startBiquad = "32";
+                            break;
+                        case 2:
+                            startBiquad = "48";
+                            break;
+                        case 3:
+                            startBiquad = "96";
+                            break;
+                    }
                     if (I2C.IsWritingConfig)
                     {
-                        // The header names the bank that the following writes belong to: pass 1
-                        // gives drc32, pass 2 drc48, pass 3 drc96.
-                        switch (i)
-                        {
-                            case 1:
-                                startBiquad = "32";
-                                break;
-                            case 2:
-                                startBiquad = "48";
-                                break;
-                            case 3:
-                                startBiquad = "96";
-                                break;
-                        }
                         configWriter.WriteLine("drc{0}", startBiquad);
                     }
                 }
