@@ -112,8 +112,9 @@ namespace CalteZa.Jaltetro
                 #endregion
 
                 #region Mix51_1_0
-                // Only the first eight bytes of the shared buffer are refreshed here. Any byte
-                // past that keeps what an earlier component left in it.
+                // The two gains fill the first eight bytes of the twelve written. The third word
+                // has no gain in this component and is sent as zero, not as what an earlier
+                // component left in the shared buffer.
                 case "Mix51_1_0":
                     length = 12;
                     string ch1_string = pAccess.GetPropertyValue(component, "Mixer_1");
@@ -131,6 +132,7 @@ namespace CalteZa.Jaltetro
 					data[5] = (byte)((ch0_value & 0x00FF0000) >> 16);
 					data[6] = (byte)((ch0_value & 0x0000FF00) >> 8);
 					data[7] = (byte)(ch0_value & 0x000000FF);
+					Array.Clear(data, 8, 4);
                     
                     break;
                 #endregion
