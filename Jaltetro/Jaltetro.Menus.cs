@@ -130,8 +130,13 @@ namespace CalteZa.Jaltetro
                     MessageBox.Show("Device " + deviceName + " is already loaded");
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // As OpenDiagram does: the user is told, and the half-loaded form is closed, which
+                // also takes it out of the loaded devices, so the device can be loaded again.
+                PrintOutputWindowError(string.Format("{0}: {1}\n", pfwFileName, ex.Message));
+                if (child != null)
+                    child.Close();
             }
 		}
 
@@ -273,6 +278,7 @@ namespace CalteZa.Jaltetro
                 catch (Exception)
                 {
                     child.Close();
+                    return;
                 }
                 AddMRUEntry(child.FileName);
                 if (ActiveDiagramForm != null && (!ActiveDiagramForm.HasFileName && !ActiveDiagramForm.Diagram.Model.Modified))
