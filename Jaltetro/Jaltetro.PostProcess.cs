@@ -219,35 +219,40 @@ namespace CalteZa.Jaltetro
         /// <param name="isAppending">Flag to indicate whether to append file version to last line of .cfg file (for debugging). </param>
         public static void Process(string device, TextReader text, string cf, bool isGangingOn, bool isAppending)
         {
-            // Parse must run first, because BuildString reads the static lists it fills.
-            Parse(device, text);
-            List<string> strCommands = BuildString(device, isGangingOn);
-
-            // The extension test is exact and case-sensitive: ".CFG" or any other extension writes
-            // nothing, though the lists are still cleared.
-            if (Path.GetExtension(cf) == ".cfg")
+            try
             {
-                WriteCfg(device, strCommands, cf, isAppending);
+                // Parse must run first, because BuildString reads the static lists it fills.
+                Parse(device, text);
+                List<string> strCommands = BuildString(device, isGangingOn);
 
-            }
-            else if (Path.GetExtension(cf) == ".csv")
-            {
-                WriteCsv(device, strCommands, cf);
-            }
-            else if (Path.GetExtension(cf) == ".4cfg")
-            {
-                Write4Cfg(device, strCommands, cf, isAppending);
-            }
-            // Clearing only happens after the writer returns. If writing throws, the lines stay
-            // and come ahead of the next run's output.
-            allRates.Clear();
-            biquad32.Clear();
-            biquad48.Clear();
-            biquad96.Clear();
-            drc32.Clear();
-            drc48.Clear();
-            drc96.Clear();
+                // The extension test is exact and case-sensitive: ".CFG" or any other extension
+                // writes nothing, though the lists are still cleared.
+                if (Path.GetExtension(cf) == ".cfg")
+                {
+                    WriteCfg(device, strCommands, cf, isAppending);
 
+                }
+                else if (Path.GetExtension(cf) == ".csv")
+                {
+                    WriteCsv(device, strCommands, cf);
+                }
+                else if (Path.GetExtension(cf) == ".4cfg")
+                {
+                    Write4Cfg(device, strCommands, cf, isAppending);
+                }
+            }
+            finally
+            {
+                // The lists are cleared even when parsing or writing throws, so no line of this
+                // run comes ahead of the next run's output.
+                allRates.Clear();
+                biquad32.Clear();
+                biquad48.Clear();
+                biquad96.Clear();
+                drc32.Clear();
+                drc48.Clear();
+                drc96.Clear();
+            }
         }
 
         /// <summary>
@@ -256,16 +261,22 @@ namespace CalteZa.Jaltetro
         /// </summary>
         public static void ProcessFileSSFormat(string device, TextReader text, string cf, bool isGangingOn, bool isAppending)
         {
-            Parse(device, text);
-            List<string> strCommands = BuildString(device, isGangingOn);
-            WriteFileSSFormatCfg(strCommands, cf, isAppending);
-            allRates.Clear();
-            biquad32.Clear();
-            biquad48.Clear();
-            biquad96.Clear();
-            drc32.Clear();
-            drc48.Clear();
-            drc96.Clear();
+            try
+            {
+                Parse(device, text);
+                List<string> strCommands = BuildString(device, isGangingOn);
+                WriteFileSSFormatCfg(strCommands, cf, isAppending);
+            }
+            finally
+            {
+                allRates.Clear();
+                biquad32.Clear();
+                biquad48.Clear();
+                biquad96.Clear();
+                drc32.Clear();
+                drc48.Clear();
+                drc96.Clear();
+            }
         }
 
 
@@ -324,11 +335,12 @@ namespace CalteZa.Jaltetro
                             con += list[(i - 1)];
                         }
                     }
-                    // With fewer than four bytes no group closes in the loop, so this writes them
-                    // all under the original address, e.g. "X07 FF" gives "Addr 0x07 Data 0xFF".
-                    if (list.Length < 4)
+                    // Bytes after the last full group of four are written as one last, shorter
+                    // group: with fewer than four bytes under the original address, e.g. "X07 FF"
+                    // gives "Addr 0x07 Data 0xFF", and after a full group under 0xFE.
+                    if (con != string.Empty)
                     {
-                        sw.WriteLine(head + con);
+                        sw.WriteLine((first ? head : "Addr 0xFE Data 0x") + con);
                     }
                 }
                 else sw.WriteLine(line);
@@ -347,16 +359,22 @@ namespace CalteZa.Jaltetro
         /// <param name="isAppending">Flag to indicate whether to append file version to last line of .cfg file (for debugging). </param>
         public static void ProcessI2CCommandFile(string device, TextReader text, string cf, bool isGangingOn, bool isAppending)
         {
-            Parse(device, text);
-            List<string> strCommands = BuildString(device, isGangingOn);
-            WriteI2CCommandCfg(strCommands, cf, isAppending);
-            allRates.Clear();
-            biquad32.Clear();
-            biquad48.Clear();
-            biquad96.Clear();
-            drc32.Clear();
-            drc48.Clear();
-            drc96.Clear();
+            try
+            {
+                Parse(device, text);
+                List<string> strCommands = BuildString(device, isGangingOn);
+                WriteI2CCommandCfg(strCommands, cf, isAppending);
+            }
+            finally
+            {
+                allRates.Clear();
+                biquad32.Clear();
+                biquad48.Clear();
+                biquad96.Clear();
+                drc32.Clear();
+                drc48.Clear();
+                drc96.Clear();
+            }
         }
 
         /// <summary>
