@@ -100,17 +100,17 @@ namespace CalteZa.Jaltetro
 
             foreach (StructureLink link in structure.LinkNodes)
             {
-                // Duplicates are detected by LabelText rather than by reference. Two different
-                // nodes with the same label therefore link only once, and a repeated link between
-                // the same pair adds no second edge.
-                if (!nodeTable[link.FromSymbol].Successors.Exists(n => n.LabelText == nodeTable[link.ToSymbol].LabelText))
+                // Duplicates are detected by reference, so a repeated link between the same pair
+                // adds no second edge, while two different nodes with the same label, or none,
+                // each get their own.
+                if (!nodeTable[link.FromSymbol].Successors.Exists(n => n == nodeTable[link.ToSymbol]))
                 {
                     SDS_Debug.Print("Adding node {0} as successor of {1}", nodeTable[link.ToSymbol].LabelText, 
                         nodeTable[link.FromSymbol].LabelText);
                     nodeTable[link.FromSymbol].Successors.Add(nodeTable[link.ToSymbol]);
                 }
 
-                if (!nodeTable[link.ToSymbol].Predecessors.Exists(n => n.LabelText == nodeTable[link.FromSymbol].LabelText))
+                if (!nodeTable[link.ToSymbol].Predecessors.Exists(n => n == nodeTable[link.FromSymbol]))
                 {
                     SDS_Debug.Print("Adding node {0} as predecessor of {1}", nodeTable[link.FromSymbol].LabelText,
                         nodeTable[link.ToSymbol].LabelText);
@@ -446,12 +446,19 @@ namespace CalteZa.Jaltetro
                 stdIn.Close();
 
                 // Both streams are read before WaitForExit, since waiting first could block when a
-                // pipe buffer fills. The exit code is never checked, so whatever the tool wrote to
-                // stdout is stored.
+                // pipe buffer fills.
                 SDS_ProcUtils.ReadProcOutStreams(p, ref outStream, ref errStream);
                 Console.Error.Write(errStream);
 
                 p.WaitForExit();
+                // A tool that exits with a failure code fails the generation, so its output is
+                // never written out.
+                if (p.ExitCode != 0)
+                {
+                    errors.AppendLine(String.Format("Error: {0} {1} exited with code {2} while processing {3}.",
+                        startInfo.FileName, startInfo.Arguments, p.ExitCode, node.InstanceName));
+                    ++numErrors;
+                }
 
                 // NameValueCollection.Add appends, so several recipes with the same Output
                 // accumulate under one file key.
@@ -468,11 +475,12 @@ namespace CalteZa.Jaltetro
             Arguments cmdLineArgs = new Arguments(new string[] { rcp.Arguments });
 
             template_instantiator.Init(node);
-            // Init errors go only to the console and do not increment numErrors, so code
-            // generation is still reported as successful.
+            // Init errors are code generation errors, so generation ends without writing output.
             if (template_instantiator.NumErrors > 0)
             {
-                System.Console.Error.Write(template_instantiator.Errors);
+                errors.AppendLine(String.Format("Error: Template errors while processing {0}:", node.InstanceName));
+                errors.Append(template_instantiator.Errors);
+                numErrors += template_instantiator.NumErrors;
             }
             else
             {
@@ -491,14 +499,16 @@ namespace CalteZa.Jaltetro
                 {
                     // operate on the inputstream
                     EncryptedStreamReader esr = new EncryptedStreamReader(pathToTemplateFile);
-                    // Template errors are also written to the console only. The result is stored
-                    // whether or not errors occurred.
+                    // Template errors are code generation errors too. The result is stored, but with
+                    // errors no output file is written.
                     template_instantiator.Instantiate(esr);
                     esr.Close();
 
                     if (template_instantiator.NumErrors > 0)
                     {
-                        System.Console.Error.Write(template_instantiator.Errors);
+                        errors.AppendLine(String.Format("Error: Template errors while processing {0}:", node.InstanceName));
+                        errors.Append(template_instantiator.Errors);
+                        numErrors += template_instantiator.NumErrors;
                     }
                     if (template_instantiator.NumWarnings > 0)
                     {
