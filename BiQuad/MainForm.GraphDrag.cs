@@ -604,10 +604,10 @@ namespace BiQuad
                 double dblYmin = chartControl1.PrimaryYAxis.Range.Min;
                 double dblYmax = chartControl1.PrimaryYAxis.Range.Max;
 
-                // The frequency is applied only when it lies between the visible minimum and half
-                // the sample rate. Outside that range, the point and the table keep their old
-                // frequency with no message.
-                if (dblmin <= Convert.ToDouble(txtGraphFrequency.Text) && Convert.ToDouble(txtGraphFrequency.Text) <= (int)dblCurrentSampleFrequency * 0.5)
+                // The frequency is applied only when its field is enabled and it lies between the
+                // visible minimum and half the sample rate. Otherwise the point and the table keep
+                // their old frequency with no message.
+                if (txtGraphFrequency.Enabled && dblmin <= Convert.ToDouble(txtGraphFrequency.Text) && Convert.ToDouble(txtGraphFrequency.Text) <= (int)dblCurrentSampleFrequency * 0.5)
                 {
                     cpCollection[intTempCpIndex].XValue = Math.Round(Convert.ToDouble(txtGraphFrequency.Text));
                     this.arrFcText[intTempCpIndex].Text = Math.Round(Convert.ToDouble(txtGraphFrequency.Text)).ToString();

@@ -81,8 +81,9 @@ namespace CalteZa.Jaltetro
             this.LayoutSize = (JaltetroModelSize)info.GetValue( "Size", typeof( JaltetroModelSize ) );
             this.SampleRates = (SampleRates)info.GetValue( "SampleRate", typeof( SampleRates ) );
             this.SupportedDevices = (Devices)info.GetValue( "SupportedDevices", typeof( Devices ) );
-            // Loading a saved model always resets the sample-rate set to the 48 kHz family and the
-            // banking and ganging options to their defaults. The saved values do not carry these.
+            // Loading a saved model resets the sample-rate set to the 48 kHz family and the banking
+            // and ganging options to their defaults; the saved values do not carry these. A saved
+            // Use441K set to Enabled moves the rates to the 44.1 kHz family below.
             this.sampleRates.Sample32 = true;
             this.sampleRates.Sample48 = true;
             this.sampleRates.Sample96 = true;
@@ -96,6 +97,7 @@ namespace CalteZa.Jaltetro
             this.propertyAccess = new PropertyAccess( this );
             this.pfcMgr = new ProcessFlowControllerManager();
             this.CurrentDevice = (Enums.DeviceType)info.GetValue( "CurrentDevice", typeof( Enums.DeviceType ) );
+            this.Use441K = (Enums.EnableDisableType)info.GetValue( "Use441K", typeof( Enums.EnableDisableType ) );
             // A freshly loaded model counts as unmodified, even though setting CurrentRate above
             // marked it modified.
             this.Modified = false;

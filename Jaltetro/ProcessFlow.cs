@@ -47,8 +47,8 @@ namespace CalteZa.Jaltetro
             pfs.VersionNumber = string.Format("{0,3}.{1,3}.{2,3}.{3,3}", 
                 typeof(About).Assembly.GetName().Version.Major.ToString("D3"),
                 typeof(About).Assembly.GetName().Version.Minor.ToString("D3"),
-                typeof(About).Assembly.GetName().Version.Revision.ToString("D3"),
-                typeof(About).Assembly.GetName().Version.Build.ToString("D3"));
+                typeof(About).Assembly.GetName().Version.Build.ToString("D3"),
+                typeof(About).Assembly.GetName().Version.Revision.ToString("D3"));
             // The form's FileName is changed before serialisation, so it is already updated even
             // if Serialize then throws.
             form.FileName = fileName;
