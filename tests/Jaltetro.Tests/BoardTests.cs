@@ -69,6 +69,19 @@ namespace Jaltetro.Tests
             return pfw;
         }
 
+        /// <summary>The data of each write to the register, in order.</summary>
+        private string[] Writes(string reg)
+        {
+            return Log().Where(l => l.Contains(" reg=" + reg + " ")).Select(l => l.Substring(l.IndexOf("data=") + 5)).ToArray();
+        }
+
+        /// <summary>Sets the symbol's property as the property grid does.</summary>
+        private void Set(string symbol, string property, string value)
+        {
+            object sym = form.ActiveDiagram.Model.Nodes.GetNodeByName(symbol);
+            TypeDescriptor.GetProperties(sym)[property].SetValue(sym, value);
+        }
+
         [Test]
         public void RunFiresEveryPfcThenEachGridEditReachesTheBoardUntilEditMode()
         {
@@ -90,6 +103,64 @@ namespace Jaltetro.Tests
             int lines = Log().Length;
             volume.SetValue(master, "-20");
             Assert.AreEqual(lines, Log().Length, "edit mode writes nothing");
+        }
+
+        [Test]
+        public void TheFrameworksOutputSwitchesLeaveShutdownAndUnmute()
+        {
+            OpenDevice();
+            Click("barItemRun_Click");
+            // The headphone init and the way out of shutdown: the shutdown bit 0x40 is cleared first.
+            Assert.AreEqual("40 00 00 00 10 10 40 00 00 00 10 10", string.Join(" ", Writes("0x05")));
+            File.Delete(log);
+            Set("TAS57xxEVM", "HP_Init_Shutdown_AUDIO", "1");
+            Assert.AreEqual("11", Writes("0x05").Single(), "the init bit set, the other bits of 0x05 kept");
+            // Two bands under a model without two-band DRC: no compression word of the output switches fits.
+            Set("TAS57xxEVM", "DRCBand", "2");
+            foreach (string output in new[] { "1", "0" })   // speaker, then headphone
+            {
+                File.Delete(log);
+                Set("TAS57xxEVM", "PWM_OUT_AUDIO", output);
+                Assert.AreEqual("00 00 00 00", Writes("0x46").Single(), "output " + output);
+                Assert.AreEqual("00 C0", Writes("0x07").Last(), "output " + output + " ends unmuted, at 0 dB");
+            }
+            Assert.AreEqual("40 00 01 03 13 13", string.Join(" ", Writes("0x05")), "headphone");
+        }
+
+        [Test]
+        public void ADrcChangeWithCoefficientBankingWritesTheDrcWordsAfterTheLastBank()
+        {
+            OpenDevice("TAS5727");
+            form.ActiveDiagram.Model.CoefBanking = CalteZa.Common.Enums.CoefBankingType.Enabled;
+            Click("barItemRun_Click");
+            File.Delete(log);
+            Set("DRC1", "ae", "0.5");
+            Assert.AreEqual(3, Writes("0x3A").Length, "one pass a bank");
+            StringAssert.EndsWith("reg=0x40 len=4 data=F1 00 00 00\nW dev=0x36 reg=0x41 len=4 data=FF C0 00 00\nW dev=0x36 reg=0x42 len=4 data=00 00 00 00\nW dev=0x36 reg=0x46 len=4 data=00 00 00 03", string.Join("\n", Log()));
+        }
+
+        [Test]
+        public void TheTwoGainsOfMix51AreWrittenWithAZeroThirdWord()
+        {
+            // The TAS5719 flow, with its mixers named as a flow with those two registers names them.
+            string pfw = Path.Combine(dir, "mix51.pfw");
+            File.WriteAllText(pfw, File.ReadAllText(Path.Combine(MainForm.jaltetroDir, "TAS5719.pfw")).Replace("Mix53_1_0", "Mix51_1_0").Replace("Mix53_3_2", "Mix54"));
+            form.GetType().GetMethod("OpenDiagram", Any).Invoke(form, new object[] { pfw });
+            Click("barItemRun_Click");
+            Set("Mix54", "Mixer_1", "0.5");
+            StringAssert.EndsWith("reg=0x54 len=16 data=00 00 00 00 00 00 00 00 00 40 00 00 00 80 00 00", Log().Last());
+            Set("Mix51_1_0", "Mixer_0", "0.25");
+            StringAssert.EndsWith("reg=0x51 len=12 data=00 00 00 00 00 20 00 00 00 00 00 00", Log().Last());
+        }
+
+        [Test]
+        public void ADeviceFlowThatFailsToLoadIsNamedAndLeavesNoDeviceWindow()
+        {
+            File.WriteAllText(Path.Combine(dir, "broken.pfw"), "<process_flow><symbols>");
+            OpenDevice(Path.Combine(dir, "broken"));
+            StringAssert.Contains(Path.Combine(dir, "broken.pfw") + ": There was an error reading", form.OutputWindow.Text);
+            Assert.AreEqual(0, form.MdiChildren.Length);
+            Assert.IsEmpty(JaltetroConstants.allLoadedDeviceGUIs, "so it can be loaded again");
         }
 
         /// <summary>Hands each dialog the next clicks open, newest first, to the next step, one a tick.</summary>
@@ -345,6 +416,17 @@ namespace Jaltetro.Tests
             Assert.AreEqual("Addr 0x2A Data 0x00800000", lines[biquad + 5]);
             Assert.AreEqual("Addr 0x25 Data 0x00012300", lines[lines.Length - 1], "the OutMux's last write");
             Assert.IsEmpty(Log(), "the writes go to the file, not to the board");
+        }
+
+        [Test]
+        public void SSFormatKeepsTheBytesAfterTheLastWordAndNoLineOfAFailedRun()
+        {
+            MethodInfo process = typeof(MainForm).Assembly.GetType("CalteZa.Jaltetro.PostProcess").GetMethod("ProcessFileSSFormat");
+            string cfg = Path.Combine(dir, "ss.cfg");
+            // The target is a folder, so the writer throws.
+            Assert.Throws<TargetInvocationException>(() => process.Invoke(null, new object[] { "TAS5713", new StringReader("X21 01 02"), dir, false, false }));
+            process.Invoke(null, new object[] { "TAS5713", new StringReader("X20 11 22 33 44 55 66"), cfg, false, false });
+            CollectionAssert.AreEqual(new[] { "! I2C Configuration file for TAS5713x", "Addr 0x20 Data 0x11223344", "Addr 0xFE Data 0x5566", "Addr 0x07 Data 0xFF" }, File.ReadAllLines(cfg));
         }
 
         [Test]

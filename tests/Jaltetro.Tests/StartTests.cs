@@ -172,6 +172,22 @@ namespace Jaltetro.Tests
         }
 
         [Test]
+        public void ARecentFileThatFailsToLoadLeavesTheOpenWindowsAsTheyWere()
+        {
+            string broken = Path.Combine(Directory.CreateDirectory(dir).FullName, "broken.pfw");
+            File.WriteAllText(broken, "<process_flow><symbols>");
+            Start(null);
+            typeof(MainForm).GetMethod("biFileNew_Click", Any).Invoke(form, new object[] { form, EventArgs.Empty });
+            DiagramForm created = form.ActiveDiagramForm;
+            form.AddMRUEntry(broken);
+            object click = Activator.CreateInstance(typeof(ListBarItemClickedEventArgs), Any, null, new object[] { 0 }, null);
+            typeof(MainForm).GetMethod("biFileMRU_Click", Any).Invoke(form, new object[] { form, click });
+            StringAssert.Contains("There was an error reading " + broken, form.OutputWindow.Text);
+            CollectionAssert.AreEqual(new[] { created }, form.MdiChildren, "the new, empty flow stays open");
+            CollectionAssert.AreEqual(new[] { broken }, ((ListBarItem)typeof(MainForm).GetField("biFileMRU", Any).GetValue(form)).ChildCaptions);
+        }
+
+        [Test]
         public void RecentFilesKeepTheLatestFourOnceEach()
         {
             Start(null);
